@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System;
+using System.IO;
+
+namespace MT_Normalizer {
+    public class Dispatcher2 : DispatcherBase {
+        public delegate void SetStatus(string item0text, string item1text, string item2text, string item3text);
+
+        public StatusStrip statusstrip { get; set; }
+        public string progress { get; set; }
+        public string compareobjective { get; set; }
+        public bool calceditdistance { get; set; }
+        public string targetbase { get; set; }
+        public bool includeidenticalseg { get; set; }
+        public bool includetag { get; set; }
+        public string ignore_english_letter { get; set; }
+        public string ignore_punctuation { get; set; }
+        public string ignore_arabic_numeral { get; set; }
+
+        public void SetStatusMessage(string item0text, string item1text, string item2text, string item3text) {
+            // Scorers may report progress from a worker thread, so the update is marshalled onto
+            // the UI thread. The strip must hold at least four items.
+            if(statusstrip.InvokeRequired) {
+                SetStatus d = new SetStatus(SetStatusMessage);
+                statusstrip.Invoke(d, new object[] { item0text, item1text, item2text, item3text });
+            } else {
+                statusstrip.Items[0].Text = item0text;
+                statusstrip.Items[1].Text = item1text;
+                statusstrip.Items[2].Text = item2text;
+                statusstrip.Items[3].Text = item3text;
+            }
+        }
+
+        public override T Run<T>(params object[] parameters) {
+            string projecttypenamesp = MethodInfo.GetCurrentMethod().DeclaringType.Namespace.ToString();
+
+            List<string> interseg = new List<string>();
+
+            string sourcepath = parameters[0].ToString();
+            string targetpath = parameters[1].ToString();
+
+            //Here it checks if the right file type is selected
+            string[] validfileextensions = new string[] { ".doc", ".docx", ".html", ".htm", ".rtf", ".txt", ".xlf" };
+            // When either file has an unlisted extension, nothing is scored and an empty list is
+            // returned.
+            if(validfileextensions.Contains(Path.GetExtension(sourcepath).ToLower()) && validfileextensions.Contains(Path.GetExtension(targetpath).ToLower())) {
+                string suffix = Path.GetExtension(sourcepath).Substring(1).ToUpper();
+
+                // The scorer type is found by name: "EditDistance_" plus the upper-cased source
+                // extension, e.g. "report.docx" gives EditDistance_DOCX. Only the source extension
+                // picks it, so a .txt source with a .docx target uses EditDistance_TXT.
+                dynamic result = Assembly.GetExecutingAssembly().CreateInstance(projecttypenamesp + ".EditDistance_" + suffix);
+                ((dynamic)result).statusstrip = statusstrip;
+                ((dynamic)result).progress = progress;
+                ((dynamic)result).compareobjective = compareobjective;
+                ((dynamic)result).calceditdistance = calceditdistance;
+                ((dynamic)result).targetbase = targetbase;
+                ((dynamic)result).includeidenticalseg = includeidenticalseg;
+                ((dynamic)result).includetag = includetag;
+                ((dynamic)result).ignore_english_letter = ignore_english_letter;
+                ((dynamic)result).ignore_punctuation = ignore_punctuation;
+                ((dynamic)result).ignore_arabic_numeral = ignore_arabic_numeral;
+
+                interseg = ((dynamic)result).EditScores(sourcepath, targetpath);
+            }
+
+            // Convert.ChangeType only works when T is the list type itself or object; any other T
+            // throws.
+            return (T)Convert.ChangeType(interseg, typeof(T));
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Diagnostics;
+using System.Windows.Forms;
+using System.Reflection;
+using System.IO;
+
+namespace MT_Normalizer
+{
+    public class Dispatcher3 : DispatcherBase
+    {
+        public StatusStrip statusstrip { get; set; }
+        public bool addspace { get; set; }
+        public string customfile { get; set; }
+        public string progress { get; set; }
+        public List<string> exceptionitems { get; set; }
+        public List<string> replaceitems { get; set; }
+
+        public delegate void SetStatus(string item0text, string item1text, string item2text, string item3text);
+        public void SetStatusMessage(string item0text, string item1text, string item2text, string item3text)
+        {
+            // Status updates can come from a worker thread, so they are marshalled to the UI
+            // thread.
+            if (statusstrip.InvokeRequired)
+            {
+                SetStatus d = new SetStatus(SetStatusMessage);
+                statusstrip.Invoke(d, new object[] { item0text, item1text, item2text, item3text});
+            }
+            else
+            {
+                // The status strip must hold at least four items.
+                statusstrip.Items[0].Text = item0text;
+                statusstrip.Items[1].Text = item1text;
+                statusstrip.Items[2].Text = item2text;
+                statusstrip.Items[3].Text = item3text;
+            }
+        }
+        public override T Run<T>(params object[] parameters)
+        {
+            string typennamespace = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
+            string v2 = "";
+            string filepath = parameters[0].ToString();
+            string[] filetypes = {".txt", ".tmx", ".tsv", ".csv"};
+            if (filetypes.Contains(Path.GetExtension(filepath).ToLower()))
+            {
+                string str = Path.GetExtension(filepath).Substring(1).ToUpper();
+                // The handler type name is built from the extension: ".tmx" becomes
+                // "Dispatcher3TMX" in this class's namespace, so each supported extension needs a
+                // class with exactly that name.
+                object dispatcher = Assembly.GetExecutingAssembly().CreateInstance(typennamespace + ".Dispatcher3" + str + "");
+
+                // Settings are copied by property name, so every handler must expose public
+                // settable properties with these exact names.
+                dispatcher.GetType().GetProperty("statusstrip").SetValue(dispatcher, statusstrip);
+                dispatcher.GetType().GetProperty("addspace").SetValue(dispatcher, addspace);
+                dispatcher.GetType().GetProperty("customfile").SetValue(dispatcher, customfile);
+                dispatcher.GetType().GetProperty("progress").SetValue(dispatcher, progress);
+                dispatcher.GetType().GetProperty("exceptionitems").SetValue(dispatcher, exceptionitems);
+                dispatcher.GetType().GetProperty("replaceitems").SetValue(dispatcher, replaceitems);
+                // Process is bound at run time through dynamic, so it must accept the file path
+                // and return something assignable to a string.
+                v2 = ((dynamic)dispatcher).Process(filepath);
+            }
+           
+            // An unsupported extension skips the handler and returns an empty string converted to
+            // T.
+            return (T)Convert.ChangeType(v2, typeof(T));
+        }
+    }
+}

@@ -1,0 +1,148 @@
+#pragma warning disable
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Management;
+using System.Reflection;
+using System.Windows.Forms;
+
+using System.Runtime.CompilerServices;
+namespace MT_Normalizer
+{
+    public class Dispatcher4 : DispatcherBase
+    {
+        /// <summary>
+        /// Matches SetStatusMessage so that method can marshal itself onto the UI thread through
+        /// Control.Invoke.
+        /// </summary>
+        public delegate void SetStatus(string item0text, string item1text, string item2text, string item3text);
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private StatusStrip _statusstrip;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _progress;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private List<string> _ruleitems;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool _removetag;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool _autoescape;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _checkfield;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool _includecontext;
+        public StatusStrip statusstrip
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _statusstrip;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => _statusstrip = value;
+        }
+        public string progress
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _progress;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => _progress = value;
+        }
+        public List<string> ruleitems
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _ruleitems;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => _ruleitems = value;
+        }
+        public bool removetag
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _removetag;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => _removetag = value;
+        }
+        public bool autoescape
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _autoescape;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => _autoescape = value;
+        }
+        public string checkfield
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _checkfield;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => _checkfield = value;
+        }
+        public bool includecontext
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _includecontext;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => _includecontext = value;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetStatusMessage(string item0text, string item1text, string item2text, string item3text)
+        {
+            // The status strip belongs to the UI thread, but Run may be called from a worker.
+            // Touching it off-thread raises a cross-thread exception, so the call is re-posted
+            // through Invoke, which blocks until the UI thread applies it.
+            if (statusstrip.InvokeRequired)
+            {
+                var setstatusDelegate = new SetStatus(SetStatusMessage);
+                statusstrip.Invoke(setstatusDelegate, item0text, item1text, item2text, item3text);
+            }
+            else
+            {
+                // The strip must already hold at least four items, or these indexers throw.
+                statusstrip.Items[0].Text = item0text;
+                statusstrip.Items[1].Text = item1text;
+                statusstrip.Items[2].Text = item2text;
+                statusstrip.Items[3].Text = item3text;
+            }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override T Run<T>(params object[] parameters)
+        {
+            var currentList = new List<List<string>>();
+            // The parser type is resolved by name inside this class's own namespace, so parser
+            // classes must live in that namespace too.
+            var namesp = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
+            // The first parameter is the input file path. It must be present and non-null.
+            var srclang = parameters[0].ToString();
+            string[] match = new string[] { "XML", "OXML", "XLIFF", "SDLXLIFF", "SDLPPX" };
+            if (match.Contains(Path.GetExtension(srclang).ToLower()))
+            {
+                // Substring(1) drops the leading dot of the extension. Anything other than XML is
+                // routed to the one XLIFF parser.
+                string ext = Path.GetExtension(srclang).Substring(1).ToUpper();
+                if (ext != "XML")
+                {
+                    ext = "XLIFF";
+                }
+                // This builds a type name such as "XMLParser" or "XLIFFParser". CreateInstance
+                // returns null if no such type exists, and the dynamic calls below would then
+                // fail.
+                object obj1 = Assembly.GetExecutingAssembly().CreateInstance(namesp + "." + ext + "Parser");
+                ((dynamic)obj1).statusstrip = statusstrip;
+                ((dynamic)obj1).progress = progress;
+                ((dynamic)obj1).ruleitems = ruleitems;
+                ((dynamic)obj1).removetag = removetag;
+                ((dynamic)obj1).autoescape = autoescape;
+                ((dynamic)obj1).checkfield = checkfield;
+                ((dynamic)obj1).includecontext = includecontext;
+                // The parser is bound late, so it must expose writable properties with these exact
+                // names and a Run(string) method that returns List<List<string>>.
+                currentList = ((dynamic)obj1).Run(srclang);
+            }
+            // When no parser ran, an empty list is returned. Convert.ChangeType hands back a
+            // List<List<string>> only when T is exactly that type; any other T throws
+            // InvalidCastException.
+            return (T)Convert.ChangeType(currentList, typeof(T));
+        }
+
+    }
+
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using System.Reflection;
+using Microsoft.CSharp.RuntimeBinder;
+using System.IO;
+using System.Runtime.CompilerServices;
+
+namespace MT_Normalizer
+{
+    public class Dispatcher6 : DispatcherBase
+    {
+        //MT related
+        public StatusStrip statusstrip { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string progress { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+
+
+
+        //Pseudo-translate related
+        public bool accuratemode { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string fullmock { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string mtmock { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string reffile { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+
+
+
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetStatusMessage(string item0text, string item1text)
+        {
+            // Calls from a worker thread are sent to the UI thread. Invoke blocks until the status
+            // strip has been updated.
+            if (statusstrip.InvokeRequired)
+            {
+                SetStatus dele = SetStatusMessage;
+                statusstrip.Invoke(dele, new object[] { item0text, item1text });
+            }
+            else
+            {
+                // The status strip must have at least two items. Item 0 gets the progress text and
+                // item 1 gets the file name.
+                statusstrip.Items[0].Text = item0text;
+                statusstrip.Items[1].Text = item1text;
+            }
+        }
+
+
+
+
+        public delegate void SetStatus(string item0text, string item1text);
+
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override T Run<T>(params object[] parameters)
+        {
+            string NameSpace = MethodInfo.GetCurrentMethod().DeclaringType.Namespace.ToString();
+
+            string ret = "";
+
+            string CurrentFile = parameters[0].ToString();
+
+            // The extension is lower-cased first, so ".XLIFF" also qualifies. Any other file
+            // leaves ret as the empty string.
+            string[] supportType = { ".xliff" };
+
+            if (supportType.Contains(Path.GetExtension(CurrentFile).ToLower()))
+            {
+
+                // The extension ".xliff" becomes "XLIFF", which selects the type
+                // SDLXLIFF_PseudoTranslate in this namespace. Renaming that class breaks the
+                // lookup.
+                string tempfiletype = Path.GetExtension(CurrentFile).Substring(1).ToUpper();
+
+                var data = Assembly.GetExecutingAssembly().CreateInstance(NameSpace + "." + "SDL" + tempfiletype + "_PseudoTranslate");
+
+                ((dynamic)data).statusstrip = statusstrip;
+                ((dynamic)data).progress = progress;
+
+
+
+                //Detect mock logic
+                ((dynamic)data).accuratemode = accuratemode;
+                ((dynamic)data).fullmock = fullmock;
+                ((dynamic)data).mtmock = mtmock;
+                ((dynamic)data).reffile = reffile;
+
+
+                // The settings must be copied before this call, because PseudoTranslate reads them
+                // while it runs.
+                ret = ((dynamic)data).PseudoTranslate(CurrentFile);
+
+
+            }
+
+
+
+
+
+            // The result is always a string, so T must be a type that a string can convert to.
+            return (T)Convert.ChangeType(ret, typeof(T));
+        }
+    }
+}

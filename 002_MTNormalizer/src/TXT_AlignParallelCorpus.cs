@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace MT_Normalizer
+{
+    /// <summary>
+    /// Plain-text alignment: line i of each source file is paired with line i of the target file at
+    /// the same position.
+    /// </summary>
+    public class TXT_AlignParallelCorpus : Dispatcher11, IAlignParallelCorpus
+    {
+        private Common common;
+        string[] sourcefiles;
+        string[] targetfiles;
+
+        public TXT_AlignParallelCorpus()
+        {
+            common = new Common();
+        }
+
+        public string AlignParallelCorpus(string sourcefolder, string targetfolder)
+        {
+            string result = "";
+            // The two file lists are paired by index. Throws if the target folder holds fewer
+            // matching files than the source folder.
+            IEnumerable<string> files = Directory.EnumerateFiles(sourcefolder, generalfiletyp, SearchOption.AllDirectories).Where(s => s.EndsWith(filetype));
+            sourcefiles = files.ToArray();
+            files = Directory.EnumerateFiles(targetfolder, generalfiletyp, SearchOption.AllDirectories).Where(s => s.EndsWith(filetype));
+            targetfiles = files.ToArray();
+
+            List<string> sourcesentence = new List<string>();
+            List<string> targetsentence = new List<string>();
+
+            for (int i = 0; i < sourcefiles.Length; i++)
+            {
+                string statusinfo = (i + 1) + " / " + sourcefiles.Length;
+
+                List<string> temp1 = new List<string>();
+                List<string> temp2 = new List<string>();
+                temp1 = common.getEachLineFromFile(sourcefiles[i]);
+                temp2 = common.getEachLineFromFile(targetfiles[i]);
+                // A file pair whose line counts differ is skipped entirely, because its lines
+                // cannot be paired reliably.
+                if (temp1.Count > 0 && temp2.Count == temp1.Count)
+                {
+                    sourcesentence.AddRange(temp1);
+                    targetsentence.AddRange(temp2);
+                }
+                SetStatusMessage(statusinfo);
+            }
+            if (sourcesentence.Count > 0 && sourcesentence.Count == targetsentence.Count)
+            {
+                // Returns an empty string when no file pair had matching line counts.
+                result = common.generateTMX(sourcesentence, targetsentence, sourcelang, targetlang);
+            }
+
+
+            return result;
+        }
+    }
+}

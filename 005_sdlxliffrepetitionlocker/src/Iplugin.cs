@@ -1,0 +1,14 @@
+namespace sdlxliff_repetition_locker
+{
+    /// <summary>
+    /// Contract every add-on implements; the host reads Function to identify it.
+    /// </summary>
+    public interface Iplugin
+    {
+        /// <summary>
+        /// Both readable and writable, so implementers must provide a setter.
+        /// </summary>
+        string Function { get; 
+            set; }
+    }
+}
