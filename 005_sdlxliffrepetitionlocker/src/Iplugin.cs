@@ -1,4 +1,4 @@
-namespace sdlxliff_repetition_locker
+namespace Processor
 {
     /// <summary>
     /// Contract every add-on implements; the host reads Function to identify it.
