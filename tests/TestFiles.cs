@@ -1,16 +1,31 @@
 using System;
 using System.IO;
+using Xunit;
+
+// The tools keep their run state in static fields and write to the console: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace MT_Normalizer.Tests
 {
-    /// <summary>A fresh empty folder per test, under the system temp folder.</summary>
     static class TestFiles
     {
+        /// <summary>A fresh empty folder per test, under the system temp folder.</summary>
         public static string NewFolder()
         {
             string dir = Path.Combine(Path.GetTempPath(), "mtn_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
+        }
+
+        /// <summary>What the action writes to the console.</summary>
+        public static string Console_Output(Action action)
+        {
+            TextWriter old = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try { action(); }
+            finally { Console.SetOut(old); }
+            return output.ToString();
         }
     }
 }

@@ -17,14 +17,14 @@ namespace sdlxliff_copy_source_target
         public string action { get; set; }
 
         /// <summary>
-        /// Without -l, segments whose state contains Lock="1" are treated as protected.
+        /// Without -l, segments whose sdl:seg tag contains locked="true" are treated as protected.
         /// </summary>
         [Option('l', "Locked", Required = false,
           HelpText = "Touch locked segment or not? Adding -l means to allow touching locked segment")]
         public bool locked { get; set; }
 
         /// <summary>
-        /// Without -c, segments whose state contains Confirm="T" are treated as protected.
+        /// Without -c, segments whose sdl:seg tag contains conf="Translated" are treated as protected.
         /// </summary>
         [Option('c', "Confirmed", Required = false,
           HelpText = "Touch translation confirmed segment or not? Adding -c means to allow touching confirmed segment")]

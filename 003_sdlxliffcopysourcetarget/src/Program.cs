@@ -28,17 +28,22 @@ namespace sdlxliff_copy_source_target {
         /// </summary>
         static RegexOptions ro = RegexOptions.Singleline | RegexOptions.IgnoreCase;
         /// <summary>
-        /// Matches only trans-units marked translate="yes", with an optional size attribute. The
-        /// lazy "(.+?)" stops each match at the nearest closing tag, so units next to each other
-        /// are not merged.
+        /// Matches only trans-units marked translate="yes", with an optional size attribute. Group 1
+        /// is the content of seg-source, group 2 the content of target and group 3 the rest of the
+        /// unit (the seg-defs). The lazy groups stop each match at the nearest closing tag, so units
+        /// next to each other are not merged.
         /// </summary>
-        static string tupattern = @"<trans-unit\s+id=\""\d+\""(?:\s+size=\""\d+\"")?\s+translate=\""yes\"">(.+?)</trans-unit>";
-        static string segpattern = "<seg\\s+id=\"\\d+\">(.*?)</seg>";
+        static string tupattern = @"<trans-unit\s+id=\""\d+\""(?:\s+size=\""\d+\"")?\s+translate=\""yes\"">.*?<seg-source>(.+?)</seg-source>\s*<target>(.+?)</target>(.+?)</trans-unit>";
         /// <summary>
-        /// Group 1 captures the conf value of an sdl:seg element, and group 0 is the whole opening
-        /// tag. canTouch later searches that tag text for forbidden markers.
+        /// Group 1 captures the segment id (mid), and group 0 is the segment from its opening tag up
+        /// to its closing tag, which is left out so the replacements keep it.
         /// </summary>
-        static string seginfopattern = "<sdl:seg\\s+id=\"\\d+\"\\s+conf=\"(\\w+?)\">";
+        static string segpattern = "<mrk\\s+mtype=\"seg\"\\s+mid=\"(\\d+)\">(.*?)(?=</mrk>)";
+        /// <summary>
+        /// Group 1 captures the id of an sdl:seg element, and group 0 is the whole opening tag.
+        /// canTouch later searches that tag text for forbidden markers.
+        /// </summary>
+        static string seginfopattern = "<sdl:seg\\s+id=\"(\\d+)\"[^>]*>";
         static List<string> forbiddentexts;
 
 
@@ -92,11 +97,14 @@ namespace sdlxliff_copy_source_target {
             Stopwatch timer = new Stopwatch();
             timer.Start();
 
+            // ReplaceText reads the action from the static field.
+            MT_Normalizer_Plugin.action = action;
+
             // Built fresh on each call. A segment is protected when its state tag contains one of
             // these markers, so -l and -c each remove one marker from the list.
             forbiddentexts = new List<string>();
-            if (!locked) { forbiddentexts.Add("Lock=\"1\"");}
-            if (!confirmed) { forbiddentexts.Add("Confirm=\"T\"");}
+            if (!locked) { forbiddentexts.Add("locked=\"true\"");}
+            if (!confirmed) { forbiddentexts.Add("conf=\"Translated\"");}
 
 
             string[] allowedExtensions = new[] { ".sdlxliff" };
@@ -245,9 +253,9 @@ namespace sdlxliff_copy_source_target {
                     }
 
 
-                    if (s != "<trans-unit>" + srccontent + "</mrk></seg-source>" + new_tar + "</target>" + metacontent + "</trans-unit>")
+                    if (s != s.Replace("<target>" + tarcontent + "</target>", "<target>" + new_tar + "</target>"))
                     {
-                        return "<trans-unit>" + srccontent + "</mrk></seg-source>" + new_tar + "</target>" + metacontent + "</trans-unit>";
+                        return s.Replace("<target>" + tarcontent + "</target>", "<target>" + new_tar + "</target>");
                     }
 
                 }
@@ -260,22 +268,25 @@ namespace sdlxliff_copy_source_target {
 
                     for (int i = 0; i < srcsegs_ids.Count; i++)
                     {
-                        if (metasegstates_ids[i][0] == srcsegs_ids[i][0])
+                        for (int z = 0; z < metasegstates_ids.Count; z++)
                         {
-                            if (canTouch(metasegstates_ids[i][1], forbiddentexts))
+                            if (metasegstates_ids[z][0] == srcsegs_ids[i][0])
                             {
-                                for (int y = 0; y < tarsegs_ids.Count; y++)
+                                if (canTouch(metasegstates_ids[z][1], forbiddentexts))
                                 {
-                                    if (srcsegs_ids[i][0] == tarsegs_ids[y][0])
+                                    for (int y = 0; y < tarsegs_ids.Count; y++)
                                     {
-                                        // A target seg is copied back only when it has visible
-                                        // text after tags are removed. For example, "<g/> " strips
-                                        // to " ", which trims to empty, so it is skipped.
-                                        if (!tarsegs_ids[y][1].EndsWith("</mrk>") && stripTags(tarsegs_ids[y][1]).Trim() != "")
+                                        if (srcsegs_ids[i][0] == tarsegs_ids[y][0])
                                         {
-                                            new_src = new_src.Replace(srcsegs_ids[i][1], tarsegs_ids[y][1]);
-                                        }
+                                            // A target seg is copied back only when it has visible
+                                            // text after tags are removed. For example, "<g/> " strips
+                                            // to " ", which trims to empty, so it is skipped.
+                                            if (!tarsegs_ids[y][1].EndsWith("</mrk>") && stripTags(tarsegs_ids[y][1]).Trim() != "")
+                                            {
+                                                new_src = new_src.Replace(srcsegs_ids[i][1], tarsegs_ids[y][1]);
+                                            }
 
+                                        }
                                     }
                                 }
                             }
@@ -286,9 +297,9 @@ namespace sdlxliff_copy_source_target {
 
 
 
-                    if (s != "<trans-unit>" + new_src + "</mrk></seg-source>" + tarcontent + "</target>" + metacontent + "</trans-unit>")
+                    if (s != s.Replace("<seg-source>" + srccontent + "</seg-source>", "<seg-source>" + new_src + "</seg-source>"))
                     {
-                        return "<trans-unit>" + new_src + "</mrk></seg-source>" + tarcontent + "</target>" + metacontent + "</trans-unit>";
+                        return s.Replace("<seg-source>" + srccontent + "</seg-source>", "<seg-source>" + new_src + "</seg-source>");
                     }
                 }
             }
