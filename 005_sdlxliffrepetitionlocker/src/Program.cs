@@ -60,8 +60,8 @@ namespace sdlxliff_repetition_locker
         }
         static private RegexOptions ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
         /// <summary>
-        /// Singleline lets each lazy group span line breaks. Group 2 is the text between the
-        /// opening tag and seg-source, and group 4 is everything after seg-source up to the closing
+        /// Singleline lets each lazy group span line breaks. Group 3 is the content of seg-source,
+        /// which holds the segments, and group 4 is everything after seg-source up to the closing
         /// tag.
         /// </summary>
         static private string tupattern = "<trans-unit(.*?)>(.*?)<seg-source>(.*?)</seg-source>(.*?)</trans-unit>";
@@ -92,7 +92,7 @@ namespace sdlxliff_repetition_locker
 
                         foreach (Match mtu in mctu)
                         {
-                            string srctu = mtu.Groups[2].Value.ToString();
+                            string srctu = mtu.Groups[3].Value.ToString();
                             string tartu = mtu.Groups[4].Value.ToString();
 
                             MatchCollection mcsrc = Regex.Matches(srctu, segpattern, ro);
@@ -155,8 +155,9 @@ namespace sdlxliff_repetition_locker
                                 for (int j = i + 1; j < sourcelist.Count; j++)
                                 {
 
-                                    // Matches stay within the same file. Content is compared
-                                    // ordinally, so case and inline tags must be identical.
+                                    // Only repeats in the file being rewritten are marked; the
+                                    // original may stand in an earlier file of the folder. Content
+                                    // is compared ordinally, so case and inline tags must be identical.
                                     if (sourcelist[j][2] == "unlocked" && sourcelist[j][3] == file && sourcelist[j][1] == sourcelist[i][1])
                                     {
 
