@@ -183,8 +183,7 @@ namespace docx_text_to_table
 
                 // This starts a new Word instance for each file. It is quit and released at the
                 // end of the loop body.
-                Type wordType = Type.GetTypeFromCLSID(new Guid("{000209FF-0000-0000-C000-000000000046}"));
-                Application wordApp = (Application)Activator.CreateInstance(wordType);
+                Application wordApp = new Application();
 
 
                 wordApp.Visible = false;
