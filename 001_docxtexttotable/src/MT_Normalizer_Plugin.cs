@@ -244,7 +244,7 @@ namespace docx_text_to_table
                 // instance stays open for each file.
                 doc.Close(Nothing, Nothing, Nothing);
                 wordApp.Quit(Nothing, Nothing, Nothing);
-                Marshal.ReleaseComObject(wordApp);
+                if (Marshal.IsComObject(wordApp)) Marshal.ReleaseComObject(wordApp);
 
                 doc = null;
                 wordApp = null;
