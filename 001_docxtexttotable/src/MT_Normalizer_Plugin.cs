@@ -198,10 +198,10 @@ namespace docx_text_to_table
 
                 foreach (Table t in doc.Tables)
                 {
-                    object TableSeparator = TableFieldSeparator.wdSeparateByParagraphs;
+                    object TableSeparator = TableFieldSeparator.wdSeparateByTabs;
                     object NestedTable = true;
                     // Tables are converted to text before the find and replace and before saving.
-                    // Otherwise table cells would not appear as plain lines in the saved text.
+                    // Otherwise table rows would not appear as tab-separated lines in the saved text.
                     t.ConvertToText(ref TableSeparator, ref NestedTable);
                 }
 
