@@ -183,8 +183,7 @@ namespace docx_text_to_table
 
                 // This starts a new Word instance for each file. It is quit and released at the
                 // end of the loop body.
-                Type wordType = Type.GetTypeFromCLSID(new Guid("{000209FF-0000-0000-C000-000000000046}"));
-                Application wordApp = (Application)Activator.CreateInstance(wordType);
+                Application wordApp = new Application();
 
 
                 wordApp.Visible = false;
@@ -199,10 +198,10 @@ namespace docx_text_to_table
 
                 foreach (Table t in doc.Tables)
                 {
-                    object TableSeparator = TableFieldSeparator.wdSeparateByParagraphs;
+                    object TableSeparator = TableFieldSeparator.wdSeparateByTabs;
                     object NestedTable = true;
                     // Tables are converted to text before the find and replace and before saving.
-                    // Otherwise table cells would not appear as plain lines in the saved text.
+                    // Otherwise table rows would not appear as tab-separated lines in the saved text.
                     t.ConvertToText(ref TableSeparator, ref NestedTable);
                 }
 
@@ -245,7 +244,7 @@ namespace docx_text_to_table
                 // instance stays open for each file.
                 doc.Close(Nothing, Nothing, Nothing);
                 wordApp.Quit(Nothing, Nothing, Nothing);
-                Marshal.ReleaseComObject(wordApp);
+                if (Marshal.IsComObject(wordApp)) Marshal.ReleaseComObject(wordApp);
 
                 doc = null;
                 wordApp = null;
