@@ -192,6 +192,16 @@ namespace MT_Normalizer
 		public static string UUID { get; set; }
 
 		public static string CurrentLanguage { get; set; }
+
+		/// <summary>
+		/// Texts of the update check: 1 and 2 are captions, 7 and 8 messages.
+		/// </summary>
+		public static readonly HelpText myHelp = new HelpText();
+	}
+
+	public class HelpText
+	{
+		public string Text(int number) => MultiLanguage.GetString("Help" + number);
 	}
 
 	public class AuthUser
