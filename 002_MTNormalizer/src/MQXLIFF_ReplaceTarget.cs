@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using MT_Normalizer.Properties;
 
 namespace MT_Normalizer
 {

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Text.RegularExpressions;
 using System;
+using MT_Normalizer.Properties;
 
 namespace MT_Normalizer
 {

@@ -3,6 +3,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using MT_Normalizer.Properties;
 
 namespace MT_Normalizer
 {

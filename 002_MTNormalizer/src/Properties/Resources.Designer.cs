@@ -55,5 +55,109 @@ namespace MT_Normalizer.Properties
                 resourceCulture = value;
             }
         }
+
+        internal static string MT1
+        {
+            get
+            {
+                return ResourceManager.GetString("MT1", resourceCulture);
+            }
+        }
+
+        internal static string MT2
+        {
+            get
+            {
+                return ResourceManager.GetString("MT2", resourceCulture);
+            }
+        }
+
+        internal static string MT3
+        {
+            get
+            {
+                return ResourceManager.GetString("MT3", resourceCulture);
+            }
+        }
+
+        internal static string MT4
+        {
+            get
+            {
+                return ResourceManager.GetString("MT4", resourceCulture);
+            }
+        }
+
+        internal static string MT5
+        {
+            get
+            {
+                return ResourceManager.GetString("MT5", resourceCulture);
+            }
+        }
+
+        internal static string MT6
+        {
+            get
+            {
+                return ResourceManager.GetString("MT6", resourceCulture);
+            }
+        }
+
+        internal static string MT7
+        {
+            get
+            {
+                return ResourceManager.GetString("MT7", resourceCulture);
+            }
+        }
+
+        internal static string MT8
+        {
+            get
+            {
+                return ResourceManager.GetString("MT8", resourceCulture);
+            }
+        }
+
+        internal static string MT9
+        {
+            get
+            {
+                return ResourceManager.GetString("MT9", resourceCulture);
+            }
+        }
+
+        internal static string MT10
+        {
+            get
+            {
+                return ResourceManager.GetString("MT10", resourceCulture);
+            }
+        }
+
+        internal static string XLZERR
+        {
+            get
+            {
+                return ResourceManager.GetString("XLZERR", resourceCulture);
+            }
+        }
+
+        internal static string WARNING
+        {
+            get
+            {
+                return ResourceManager.GetString("WARNING", resourceCulture);
+            }
+        }
+
+        internal static string XLZTARGETSTART
+        {
+            get
+            {
+                return ResourceManager.GetString("XLZTARGETSTART", resourceCulture);
+            }
+        }
     }
 }
