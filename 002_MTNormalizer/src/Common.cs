@@ -548,7 +548,7 @@ namespace MT_Normalizer
 
         //根据传入的tmx信息【index,source,target】和转入相应语言后生成一个tmx字符串
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public string createTMX(List<List<string>> inputlist,string sourcelangname,string targetlangname,string mode)
+        public string createTMX(List<List<string>> inputlist,string sourcelangname,string targetlangname,string mode = "Trados")
         {
             string rs = "";
             string sourcelangcode = PublicElement.Trados_Languages[sourcelangname];

@@ -29,6 +29,17 @@ namespace MT_Normalizer
 
         public delegate void SetStatus(string item0text);
 
+        // Search pattern of the folders' files; the handlers keep those ending in filetype.
+        public const string generalfiletyp = "*.*";
+
+        // Command line of the external Overlap Dice aligner: it aligns the machine translation of
+        // the source (Resource1.source2sentence) with the target (Resource1.target1sentence) at
+        // the threshold that follows, for the target language that follows cmd_align_target.
+        public const string cmd_overlaydice = "overlapdice source2sentence.txt target1sentence.txt --threshold ";
+        public const string cmd_align_target = " --target-language ";
+
+        public const string statusprogress_100 = "100% Alignment was done.";
+
         public StatusStrip statusstrip
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -20,6 +20,12 @@ namespace MT_Normalizer {
         public string ignore_punctuation { get; set; }
         public string ignore_arabic_numeral { get; set; }
 
+        // Values of compareobjective and targetbase that XLZ_CompareSegment tests.
+        public const string OBJECTIVE_1 = "objective1";
+        public const string OBJECTIVE_2 = "objective2";
+        public const string TARGETBASE_CHARACTER = "character";
+        public const string TARGETBASE_WORD = "word";
+
         public void SetStatusMessage(string item0text, string item1text, string item2text, string item3text) {
             // Scorers may report progress from a worker thread, so the update is marshalled onto
             // the UI thread. The strip must hold at least four items.

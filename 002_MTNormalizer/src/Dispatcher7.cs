@@ -21,6 +21,9 @@ namespace MT_Normalizer
         public bool addmtmarker { get; set; }
         public bool translaterepetition { get; set; }
 
+        // The engine whose language codes come from PublicElement.Baidu_MT_Languages.
+        public const string IMTENGINE = "baidu";
+
         public delegate void SetStatus(string item0text, string item1text, string item2text, string item3text);
         /// <summary>
         /// Marshals onto the status strip's UI thread when called from a worker; the strip must
