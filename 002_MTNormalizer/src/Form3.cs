@@ -1,0 +1,16 @@
+using System.Windows.Forms;
+
+namespace MT_Normalizer
+{
+    /// <summary>
+    /// Placeholder until this window's own issue writes it: ContainerForm opens it and finds it
+    /// again by its Name.
+    /// </summary>
+    public class Form3 : Form
+    {
+        public Form3()
+        {
+            Name = "Form3";
+        }
+    }
+}
