@@ -47,14 +47,14 @@ namespace MT_Normalizer
             string name = MethodInfo.GetCurrentMethod().DeclaringType.Namespace.ToString();
             string rtn = "";
             string path = parameters[0].ToString();
-            string[] extensions = new string[] { ".csv", ".mxliff", ".sdlxliff", ".txt", ".xliff" };
+            string[] extensions = new string[] { ".sdlxliff", ".mxliff", ".mqxliff", ".tmx", ".xlz" };
             if (extensions.Contains(Path.GetExtension(path).ToLower()))
             {
                 string extension = Path.GetExtension(path).Substring(1).ToUpper();
-                // The parser type is found by name: ".sdlxliff" resolves to ParseSDLXLIFF in this
-                // namespace. Each listed extension needs a matching class, or CreateInstance
+                // The handler type is found by name: ".sdlxliff" resolves to SDLXLIFF_ReplaceTarget
+                // in this namespace. Each listed extension needs a matching class, or CreateInstance
                 // returns null and the next line throws.
-                dynamic parse = Assembly.GetExecutingAssembly().CreateInstance(name + ".Parse" + extension);
+                dynamic parse = Assembly.GetExecutingAssembly().CreateInstance(name + "." + extension + "_ReplaceTarget");
                 // Options are set through dynamic binding, so every parser must expose these
                 // members under these exact names.
                 parse.statusstrip = statusstrip;
@@ -65,7 +65,7 @@ namespace MT_Normalizer
                 parse.exceptionitems = exceptionitems;
                 parse.replaceitems = replaceitems;
                 parse.skiplockedseg = skiplockedseg;
-                rtn = parse.Run(path);
+                rtn = parse.ReplaceTargetSegment(path);
             }
             return (T)Convert.ChangeType(rtn, typeof(T));
         }
