@@ -25,9 +25,10 @@ namespace MT_Normalizer
             filename = "";
             // file match rule
             ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
-            // Group 3 is the target text, with leading spaces trimmed off. Group 4 is the closing
-            // target tag, which is reused as the footer.
-            targetpattern = @"(\s*)<trans-unit.+?id=""(.+?)"".*?>(?:(?!</trans-unit>).)+?<target.*?>\s*((?:(?!</target>).)+?)(</target>)[\s\S]+?</trans-unit>";
+            // Group 1 is the trans-unit start tag (with m:locked), group 2 the rest up to the
+            // target text, group 3 the target text without its leading spaces. Group 4 is the
+            // closing target tag, which is reused as the footer.
+            targetpattern = @"(\s*<trans-unit[^>]*>)((?:(?!</trans-unit>).)+?<target\b[^>]*?(?<!/)>\s*)((?:(?!</target>).)+?)(</target>)";
         }
     
         /// <summary>

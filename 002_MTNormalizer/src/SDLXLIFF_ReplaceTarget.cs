@@ -30,8 +30,10 @@ namespace MT_Normalizer
             ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
             // Singleline lets dot cross line breaks, so one match can cover a whole multi-line
             // trans-unit. The lazy quantifiers stop each match at the nearest closing tag.
-            targetpattern = @"(\s*)<trans-unit.+?id=""(.+?)"".*?>(?:(?!</trans-unit>).)+?<target.*?>(.+?)</target>[\s\S]+?</trans-unit>";
-            segpattern = @"(?:\s*\<mrk mtype.*?\>(.*?)\</mrk\>)|(.+)";
+            // Group 1 is the target, group 2 the rest of the unit (its sdl:seg-defs).
+            targetpattern = @"<target>(.*?)</target>(.*?)</trans-unit>";
+            // Group 1 is the mrk start tag, group 2 its mid, group 3 the segment text.
+            segpattern = @"(\s*\<mrk mtype=""seg"" mid=""([^""]*)""\>)(.*?)\</mrk\>";
         }
     
         /// <summary>

@@ -27,9 +27,10 @@ namespace MT_Normalizer
         
             // file match rule
             ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
-            // The pattern skips the first tuv and captures the seg of the second one. Spaces
-            // around the seg text are left outside group 1.
-            tupattern = @"(?:\s*<tu\s+tuid=.+?>)(?:(?!</tu>).)+?<tuv [\s\S]+?<tuv [\s\S]+?<seg>\s*((?:(?!</seg>).)+?)\s*(</seg>)[\s\S]+?</tuv>[\s\S]+?</tu>";
+            // The pattern skips the first tuv and captures the seg of the second one: group 1 is
+            // the tu up to the seg text, group 2 the text without the spaces around it, group 3
+            // the rest of the tu.
+            tupattern = @"(\s*<tu\b[^>]*>(?:(?!</tu>).)*?<tuv [^>]*>(?:(?!</tu>).)*?<tuv [^>]*>(?:(?!</tu>).)*?<seg>\s*)((?:(?!</seg>).)+?)(\s*</seg>(?:(?!</tu>).)*</tu>)";
         }
     
         /// <summary>
@@ -69,8 +70,8 @@ namespace MT_Normalizer
             tunum += 1;
             string oritransunit = m.Value.ToString();    // orignial trans-unit
             string header = m.Groups[1].Value.ToString();     // trans-unit header
-            string sourceseg = m.Groups[3].Value.ToString();   // restored target segment
-            string footer = m.Groups[4].Value.ToString();
+            string sourceseg = m.Groups[2].Value.ToString();   // restored target segment
+            string footer = m.Groups[3].Value.ToString();
             // This class has no locked-segment or empty-segment check. Every matched unit goes
             // through exceptions and replacements.
             string normalizedseg = normalizedseg = sourceseg;

@@ -27,7 +27,9 @@ namespace MT_Normalizer
             filename = "";
             // file match rule
             ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
-            targetpattern = @"(\s*)<trans-unit.+?id=""(.+?)"".*?>(?:(?!</trans-unit>).)+?<target.*?>\s*((?:(?!</target>).)+?)(</target>)[\s\S]+?</trans-unit>";
+            // Group 1 is the trans-unit start tag, group 2 the rest up to the target text, group
+            // 3 the target text, group 4 the closing target tag.
+            targetpattern = @"(\s*<trans-unit[^>]*>)((?:(?!</trans-unit>).)+?<target\b[^>]*?(?<!/)>\s*)((?:(?!</target>).)+?)(</target>)";
         }
     
         /// <summary>
