@@ -92,7 +92,7 @@ namespace q3M46USWNZOh5IOeE3
 
             internal GwypMBBmaUfQuwjs5E(byte[] bytes)
             {
-                value = new BigInteger(bytes.Reverse().Concat(new byte[] { 0 }).ToArray());
+                value = new BigInteger(Enumerable.Reverse(bytes).Concat(new byte[] { 0 }).ToArray());
             }
 
             // Back to big-endian bytes, without the sign byte.
