@@ -94,7 +94,7 @@ namespace MT_Normalizer
                 case 0:
                     for (int i = 0; i < settings.Count; i++)
                     {
-                        if (settings[i][0] == "IgnoreLowerUpper")
+                        if (settings[i][0] == "NofillColor")
                         {
                             // This null check runs before ToLower, which would throw on a missing
                             // value.
@@ -133,7 +133,7 @@ namespace MT_Normalizer
                 case 1:
                     for (int i = 0; i < settings.Count; i++)
                     {
-                        if (settings[i][0] == "IgnoreParenthesesContents")
+                        if (settings[i][0] == "FuzzyColor")
                         {
                             if (settings[i][1] == null || settings[i][2] == null) { MessageBox.Show(AppMessage.MSG0146, AppMessage.MSG0130, MessageBoxButtons.OK, MessageBoxIcon.Error); this.Dispose(); }
                             if (settings[i][1].ToLower() == "true") { checkbox1.Checked = true; }
@@ -166,7 +166,7 @@ namespace MT_Normalizer
                 case 2:
                     for (int i = 0; i < settings.Count; i++)
                     {
-                        if (settings[i][0] == "IgnorePunctuations")
+                        if (settings[i][0] == "Fuzzy_50_74_Color")
                         {
                             // This row has three values, each a true/false switch.
                             if (settings[i][1] == null || settings[i][2] == null || settings[i][3] == null) { MessageBox.Show(AppMessage.MSG0146, AppMessage.MSG0130, MessageBoxButtons.OK, MessageBoxIcon.Error); this.Dispose(); }
@@ -207,7 +207,7 @@ namespace MT_Normalizer
                 case 3:
                     for (int i = 0; i < settings.Count; i++)
                     {
-                        if (settings[i][0] == "IgnoreSpecialCharacter")
+                        if (settings[i][0] == "MTColor")
                         {
                             if (settings[i][1] == null || settings[i][2] == null || settings[i][3] == null) { MessageBox.Show(AppMessage.MSG0146, AppMessage.MSG0130, MessageBoxButtons.OK, MessageBoxIcon.Error); this.Dispose(); }
                             // For this rule, the switch is the third value, while the first two
@@ -220,7 +220,7 @@ namespace MT_Normalizer
                             // Only the second text field is masked. The shared textbox2 appears
                             // only in this group, so the mask does not affect other groups.
                             textbox2.PasswordChar = '*';
-                            textbox2.Text = settings[i][2];
+                            textbox2.Text = common.AES_Decrypt(settings[i][2], PublicElement.aeskey);
                         }
                     }
 
@@ -267,7 +267,7 @@ namespace MT_Normalizer
                 switch (index)
                 {
                     case 0:
-                        data.Add("IgnoreLowerUpper");
+                        data.Add("NofillColor");
                         // Switches are stored as the lowercase strings "true" or "false", which is
                         // the only form the loader accepts besides case variants.
                         chkbox_string = (checkbox1.Checked) ? "true" : "false";
@@ -279,14 +279,14 @@ namespace MT_Normalizer
 
                         break;
                     case 1:
-                        data.Add("IgnoreParenthesesContents");
+                        data.Add("FuzzyColor");
                         chkbox_string = (checkbox1.Checked) ? "true" : "false";
                         data.Add(chkbox_string);
                         data.Add(textbox1.Text.Trim());
                         common.UpdateSetting(settingfile, data);
                         break;
                     case 2:
-                        data.Add("IgnorePunctuations");
+                        data.Add("Fuzzy_50_74_Color");
                         chkbox_string = (checkbox1.Checked) ? "true" : "false";
                         data.Add(chkbox_string);
 
@@ -298,7 +298,7 @@ namespace MT_Normalizer
                         common.UpdateSetting(settingfile, data);
                         break;
                     case 3:
-                        data.Add("IgnoreSpecialCharacter");
+                        data.Add("MTColor");
                         data.Add(textbox1.Text.Trim());
                         data.Add(textbox2.Text.Trim());
 
