@@ -63,19 +63,19 @@ namespace MT_Normalizer
 
             string CurrentFile = parameters[0].ToString();
 
-            // The extension is lower-cased first, so ".XLIFF" also qualifies. Any other file
+            // The extension is lower-cased first, so ".SDLXLIFF" also qualifies. Any other file
             // leaves ret as the empty string.
-            string[] supportType = { ".xliff" };
+            string[] supportType = { ".sdlxliff" };
 
             if (supportType.Contains(Path.GetExtension(CurrentFile).ToLower()))
             {
 
-                // The extension ".xliff" becomes "XLIFF", which selects the type
+                // The extension ".sdlxliff" becomes "SDLXLIFF", which selects the type
                 // SDLXLIFF_PseudoTranslate in this namespace. Renaming that class breaks the
                 // lookup.
                 string tempfiletype = Path.GetExtension(CurrentFile).Substring(1).ToUpper();
 
-                var data = Assembly.GetExecutingAssembly().CreateInstance(NameSpace + "." + "SDL" + tempfiletype + "_PseudoTranslate");
+                var data = Assembly.GetExecutingAssembly().CreateInstance(NameSpace + "." + tempfiletype + "_PseudoTranslate");
 
                 ((dynamic)data).statusstrip = statusstrip;
                 ((dynamic)data).progress = progress;
