@@ -1210,16 +1210,16 @@ namespace MT_Normalizer
         {
             string rs = inputst;
             RegexOptions ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
-            //先判断是否有<span xmlns="http://www.w3.org/1999/xhtml" class="Bold"></span>
-            //如果有则将替换函数放置在阿尔法位置
-            if (VerifyText(rs, @"<span xmlns=""http://www.w3.org/1999/xhtml""(.*?)>(.*?)<\/span>"))
+            //With tags (<span xmlns="http://www.w3.org/1999/xhtml" class="Bold">, <g id="1">, <x id="2"/>),
+            //only the text around them is replaced: each match is a text (group 1) and the tag after it (group 2)
+            if (VerifyText(rs, @"<[^>]+>"))
             {
                 string lastst = "";
                 int lastindex = rs.LastIndexOf('>');
                 lastst = rs.Substring(lastindex + 1, rs.Length - 1 - lastindex);
                 lastst = PesudoTranslateReplaceTextString(lastst, mock);
                 rs = rs.Substring(0, lastindex + 1);
-                Regex reg1 = new Regex(@"(<span xmlns=""http://www.w3.org/1999/xhtml"".*?>)(.*?)(<\/span>)", ro);
+                Regex reg1 = new Regex(@"(.*?)(<[^>]+>)", ro);
                 rs = reg1.Replace(rs, m => PesudoTranslateReplaceTextRegx(m, mock));
                 rs += lastst;
             }

@@ -68,9 +68,9 @@ namespace MT_Normalizer
 
                                 var smallList = new List<string>();
 
-                                // A mid qualifies only if the exact text mid="N" translate="no" or
-                                // "yes" appears. A segment with neither marker adds no entry.
-                                if (common.VerifyText(refdir, "mid=\"" + midpart + "\" translate=\"no\""))
+                                // A mid qualifies only if its sdl:seg definition holds percent="100"
+                                // (full match) or an MT origin. A segment with neither adds no entry.
+                                if (common.VerifyText(refdir, "<sdl:seg id=\"" + midpart + "\"[^>]*? percent=\"100\""))
                                 {
                                     smallList.Add(midpart);
                                     smallList.Add(segcontent);
@@ -78,7 +78,7 @@ namespace MT_Normalizer
 
                                     ref_target_list.Add(smallList);
                                 }
-                                else if (common.VerifyText(refdir, "mid=\"" + midpart + "\" translate=\"yes\""))
+                                else if (common.VerifyText(refdir, "<sdl:seg id=\"" + midpart + "\"[^>]*? origin=\"[a-z-]*mt\""))
                                 {
                                     smallList.Add(midpart);
                                     smallList.Add(segcontent);
@@ -116,13 +116,23 @@ namespace MT_Normalizer
         {
             string OriginalPart = m.Value.ToString();
 
-            string ret_segment_content = OriginalPart;
+            string ret_segment_content = m.Groups[2].Value.ToString();
 
 
-            // Runs once per outer match. In non-accurate mode, the translate flag is still looked
-            // up in the whole file content, not in this match.
+            // Runs once per outer match. In non-accurate mode, the seg definition is still looked
+            // up in the whole file content, not in this match. Each source segment that gets a
+            // mock replaces the target segment with the same mid; the seg-source stays as it is.
             Regex innerre = new Regex(segpattern, ro);
-            ret_segment_content = innerre.Replace(ret_segment_content, new MatchEvaluator(SubReplaceText));
+            foreach (Match s in innerre.Matches(m.Groups[1].Value))
+            {
+                string mocked = SubReplaceText(s);
+                if (mocked != s.Value)
+                {
+                    Regex targetre = new Regex("<mrk mtype=\"seg\" mid=\"" + s.Groups[2].Value + "\"(?:\\s*/>|>.*?</mrk>)", ro);
+                    ret_segment_content = targetre.Replace(ret_segment_content, x => mocked, 1);
+                }
+            }
+            ret_segment_content = m.Groups[1].Value + ret_segment_content;
 
 
 
@@ -155,9 +165,9 @@ namespace MT_Normalizer
             if (!accuratemode)
             {
 
-                // "no" is tested first. If the file holds both texts for one mid, the full mock
-                // wins.
-                if (common.VerifyText(content, "mid=\"" + mid + "\" translate=\"no\""))
+                // The full match is tested first. If the seg definition reads as both, the full
+                // mock wins.
+                if (common.VerifyText(content, "<sdl:seg id=\"" + mid + "\"[^>]*? percent=\"100\""))
                 {
 
                     // An empty mock string turns off replacement for this kind of segment and
@@ -166,15 +176,15 @@ namespace MT_Normalizer
                     {
                         segcontent = common.pesudoTranslate(segcontent, fullmock);
 
-                        // The rebuilt text keeps group 1 and a closing </mrk> but drops the text
-                        // of group 2 and everything after group 3 in the original match.
+                        // The rebuilt segment is the opening tag (group 1), the mocked text and a
+                        // closing </mrk>.
                         ret_segment_content = SegLead + segcontent + "</mrk>";
                     }
 
 
                 }
 
-                else if (common.VerifyText(content, "mid=\"" + mid + "\" translate=\"yes\""))
+                else if (common.VerifyText(content, "<sdl:seg id=\"" + mid + "\"[^>]*? origin=\"[a-z-]*mt\""))
                 {
                     if (mtmock != "")
                     {
@@ -200,8 +210,8 @@ namespace MT_Normalizer
                     {
                         if (mid == ref_target_list[x][0])
                         {
-                            // A segment is replaced only when both its mid and group 3 are exactly
-                            // equal, case included, to a reference entry.
+                            // A segment is replaced only when both its mid and source text are
+                            // exactly equal, case included, to a reference entry.
                             if (segcontent == ref_target_list[x][1])
                             {
 
@@ -253,11 +263,11 @@ namespace MT_Normalizer
 
             //For XLIFF
 
-            pattern = "(<seg-source>.*?</seg-source>\r?\n?.*?</trans-unit>)";
+            // Group 1 is the seg-source, group 2 the rest of the unit (target and seg-defs).
+            pattern = "(<seg-source>.*?</seg-source>)(\r?\n?.*?</trans-unit>)";
 
-            // Group 1 is the opening tag up to the quote, group 2 the numeric mid, and group 3 the
-            // attribute tail that ends in mtype="seg".
-            segpattern = "(<mrk mid=\")(\\d+)((\" mtype=\"seg\")|(\" translate=.*?\" mtype=\"seg\"))(>)(.*?)</mrk>";
+            // Group 1 is the opening tag, group 2 the numeric mid, and group 3 the segment text.
+            segpattern = "(<mrk mtype=\"seg\" mid=\"(\\d+)\">)(.*?)</mrk>";
 
 
             this.ref_target_list = new List<List<String>>();
