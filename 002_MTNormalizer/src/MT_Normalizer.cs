@@ -62,9 +62,9 @@ namespace MT_Normalizer
 			string res = "";
 			string arg = parameters[0].ToString();
 			// The routine is found by name at run time, so classname must match a public type in
-			// this namespace with a parameterless constructor and a Replace(string) method; a
+			// this namespace with a parameterless constructor and a VetContent(string) method; a
 			// wrong name leaves obj null and the next line throws.
-			dynamic obj = Assembly.GetExecutingAssembly().CreateInstance(@namespace + "." + classname + ", MT_Normalizer");
+			dynamic obj = Assembly.GetExecutingAssembly().CreateInstance(@namespace + "." + classname);
 			obj.statusstrip = statusstrip;
 			obj.progress = progress;
 			obj.checkcharacterlimit = checkcharacterlimit;
@@ -73,7 +73,7 @@ namespace MT_Normalizer
 			obj.checkpointstylest = checkpointstylest;
 			obj.longsentencestylest = longsentencestylest;
 			obj.styletype = styletype;
-			res = obj.Replace(arg);
+			res = obj.VetContent(arg);
 			// ChangeType only succeeds where T is string or a type the returned text converts to,
 			// such as "42" for int.
 			return (T)Convert.ChangeType(res, typeof(T));
