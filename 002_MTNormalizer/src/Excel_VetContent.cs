@@ -22,13 +22,13 @@ namespace MT_Normalizer
         public Excel_VetContent()
         {
             common = new Common();
-            // Maps style names to Excel ColorIndex values. "auto" maps to -1, which means bold
+            // Maps style names (any case) to Excel ColorIndex values. "None" maps to -1, which means bold
             // instead of a colour. An unknown style name throws KeyNotFoundException, so
             // VetContent returns the error text.
-            ExcelFonts = new Dictionary<string, int> {
+            ExcelFonts = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase) {
                 { "black",1},
                 { "blue",5},
-                { "auto",-1},
+                { "None",-1},
                 { "green",4},
                 { "magenta",10},
                 { "cyan",7},
@@ -117,9 +117,9 @@ namespace MT_Normalizer
                                     for (int pt = 0; pt < checkpoints.Count; pt++)
                                     {
                                         // Each checkpoint is a pair of [0] pattern and [1] kind.
-                                        // Kinds other than "Plain Text" or "Regular Expression"
+                                        // Kinds other than "Text" or "Regex"
                                         // are ignored.
-                                        if (checkpoints[pt][1] == "Plain Text")
+                                        if (checkpoints[pt][1] == "Text")
                                         {
                                             // The plain-text test is case-sensitive, while the
                                             // regular expression test below ignores case.
@@ -149,7 +149,7 @@ namespace MT_Normalizer
                                                 }
                                             }
                                         }
-                                        else if (checkpoints[pt][1] == "Regular Expression")
+                                        else if (checkpoints[pt][1] == "Regex")
                                         {
                                             if (common.VerifyTextWithOption(_text, checkpoints[pt][0], option1))
                                             {

@@ -34,13 +34,13 @@ namespace MT_Normalizer
             {
                 { "Black", 0 },
                 { "Red", 16711680 },
-                { "White", -1 },
+                { "None", -1 },
                 { "Purple", 9498256 },
                 { "Green", 32768 },
                 { "Pink", 13353215 },
                 { "Blue", 255 },
                 { "Yellow", 16776960 },
-                { "Light Yellow", 16777215 },
+                { "White", 16777215 },
                 { "Cyan", 65535 }
             };
         }

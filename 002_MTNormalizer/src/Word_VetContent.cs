@@ -154,9 +154,9 @@ namespace MT_Normalizer
                                     for (int vcp_cnt = 0; vcp_cnt < checkpoints.Count; ++vcp_cnt)
                                     {
                                         // Each checkpoint is a pair: [0] is the word or pattern,
-                                        // and [1] is its kind, "Plain" or "Regx". Any other kind
+                                        // and [1] is its kind, "Text" or "Regex". Any other kind
                                         // is skipped.
-                                        if (checkpoints[vcp_cnt][1] == "Plain")     //plain text
+                                        if (checkpoints[vcp_cnt][1] == "Text")     //plain text
                                         {
                                             // This is a plain substring test, so it is
                                             // case-sensitive. Regex checkpoints instead use
@@ -217,7 +217,7 @@ namespace MT_Normalizer
                                                 }
                                             }
                                         }
-                                        else if (checkpoints[vcp_cnt][1] == "Regx")
+                                        else if (checkpoints[vcp_cnt][1] == "Regex")
                                         {
                                             if (common.VerifyTextWithOption(textboxstr, checkpoints[vcp_cnt][0], regx_opt))
                                             {
@@ -386,7 +386,7 @@ namespace MT_Normalizer
                             {
                                 for (int vcp_cnt = 0; vcp_cnt < checkpoints.Count; ++vcp_cnt)
                                 {
-                                    if (checkpoints[vcp_cnt][1] == "Plain")     //plain text
+                                    if (checkpoints[vcp_cnt][1] == "Text")     //plain text
                                     {
                                         if (x_str.Contains(checkpoints[vcp_cnt][0]))
                                         {
@@ -434,7 +434,7 @@ namespace MT_Normalizer
                                             }
                                         }
                                     }
-                                    else if (checkpoints[vcp_cnt][1] == "Regx")
+                                    else if (checkpoints[vcp_cnt][1] == "Regex")
                                     {
                                         if (common.VerifyTextWithOption(x_str, checkpoints[vcp_cnt][0], regx_opt))
                                         {
@@ -572,7 +572,7 @@ namespace MT_Normalizer
                 document.Close();
                 document = null;
                 wordApplication.Quit();
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(wordApplication);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(wordApplication)) System.Runtime.InteropServices.Marshal.ReleaseComObject(wordApplication);
                 wordApplication = null;
 
                 GC.Collect();
