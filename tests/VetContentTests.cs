@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Wordprocessing;
+using Xunit;
+
+namespace MT_Normalizer.Tests
+{
+    public class VetContentTests
+    {
+        const string Body = "<w:p><w:r><w:t>The colour is wrong.</w:t></w:r></w:p>"
+            + "<w:p><w:r><w:drawing><wp:anchor><wp:docPr id=\"1\" name=\"Text Box 1\"/><a:graphic><a:graphicData uri=\"http://schemas.microsoft.com/office/word/2010/wordprocessingShape\">"
+            + "<wps:wsp><wps:txbx><w:txbxContent><w:p><w:r><w:t>A colour here.</w:t></w:r></w:p></w:txbxContent></wps:txbx></wps:wsp>"
+            + "</a:graphicData></a:graphic></wp:anchor></w:drawing></w:r><w:r><w:t>Call 555-1234 now.</w:t></w:r></w:p>"
+            + "<w:p><w:r><w:br w:type=\"page\"/></w:r><w:r><w:t>This sentence is far too long for the limit that is set.</w:t></w:r></w:p>";
+
+        // A .docx of two pages: a plain hit in the body and in a text box, a pattern hit, then a long sentence.
+        static string WriteDocx()
+        {
+            string file = Path.Combine(TestFiles.NewFolder(), "a.docx");
+            using (WordprocessingDocument doc = WordprocessingDocument.Create(file, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
+                doc.AddMainDocumentPart().FeedData(new MemoryStream(Encoding.UTF8.GetBytes(
+                    "<w:document xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\""
+                    + " xmlns:wp=\"http://schemas.openxmlformats.org/drawingml/2006/wordprocessingDrawing\" xmlns:a=\"http://schemas.openxmlformats.org/drawingml/2006/main\""
+                    + " xmlns:wps=\"http://schemas.microsoft.com/office/word/2010/wordprocessingShape\"><w:body>" + Body + "</w:body></w:document>")));
+            return file;
+        }
+
+        static string Vet(string file, string hitstyle, string longstyle, string styletype)
+        {
+            VetContentReport.VetContentReportContent.Clear();
+            StatusStrip strip = new StatusStrip();
+            strip.Items.AddRange(Enumerable.Range(0, 4).Select(i => new ToolStripStatusLabel()).ToArray());
+            Dispatcher9 dispatcher = new Dispatcher9
+            {
+                statusstrip = strip,
+                progress = "1/1",
+                classname = "Word_VetContent",
+                checkpoints = new List<List<string>> { new List<string> { "colour", "Text" }, new List<string> { @"\d{3}-\d{4}", "Regex" } },
+                checkcharacterlimit = true,
+                characterlimit = 40,
+                checkpointstylest = hitstyle,
+                longsentencestylest = longstyle,
+                styletype = styletype
+            };
+            return dispatcher.Run<string>(file);
+        }
+
+        // The marked runs of the saved document: text and what marks it.
+        static string[] Marks(string file)
+        {
+            using (WordprocessingDocument doc = WordprocessingDocument.Open(file, false))
+                return doc.MainDocumentPart.Document.Descendants<Run>().Where(r => r.RunProperties != null)
+                    .Select(r => r.InnerText + "|" + (r.RunProperties.Color?.Val ?? r.RunProperties.Highlight?.Val?.ToString() ?? (r.RunProperties.Bold != null ? "bold" : "")))
+                    .ToArray();
+        }
+
+        [Fact]
+        public void Word_ReportsHitsByPageAndColoursThemInTheSavedFile()
+        {
+            string file = WriteDocx();
+
+            Assert.Equal("", Vet(file, "Red", "Blue", "Font"));
+
+            Assert.Equal(new[] {
+                "a.docx|Page 1|Shape content: A colour here.|colour",
+                "a.docx|Page 1|The colour is wrong.|colour",
+                "a.docx|Page 1|Call 555-1234 now.|\\d{3}-\\d{4}",
+                "a.docx|Page 2|This sentence is far too long for the limit that is set.|Character count beyonds the limit [40]" },
+                VetContentReport.VetContentReportContent.Select(i => Path.GetFileName(i.file) + "|" + i.page + "|" + i.content + "|" + string.Join(";", i.issues)));
+            Assert.Equal(new[] { "colour|FF0000", "colour|FF0000", "555-1234|FF0000", "This sentence is far too long for the limit that is set.|0000FF" }, Marks(file));
+        }
+
+        [Fact]
+        public void Word_HighlightsHitsAndBoldsLongSentencesForNone()
+        {
+            string file = WriteDocx();
+
+            Assert.Equal("", Vet(file, "Yellow", "None", "Highlight"));
+
+            Assert.Equal(new[] { "colour|yellow", "colour|yellow", "555-1234|yellow", "This sentence is far too long for the limit that is set.|bold" }, Marks(file));
+        }
+    }
+}
