@@ -443,6 +443,8 @@ namespace Microsoft.Office.Interop.Word
         {
             for (int k = 0; k < story.Paragraphs.Count; k++)
             {
+                if (story.EndOf(k) <= Start || story.Starts[k] >= End)
+                    continue;
                 int offset = story.Starts[k];
                 foreach (KeyValuePair<OpenXmlElement, string> atom in Story.Atoms(story.Paragraphs[k]).ToList())
                 {
