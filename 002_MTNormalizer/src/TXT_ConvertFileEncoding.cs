@@ -179,10 +179,8 @@ namespace MT_Normalizer
 			string fullName = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
 			string result = "";
 			string text = parameters[0].ToString();
-			// Strips the namespace and the dot from this object's type name, then appends "12" to
-			// pick the class to create; a type MT_Normalizer.X gives MT_Normalizer.X12.
-			string text2 = GetType().ToString().Remove(0, fullName.Length + 1);
-			dynamic obj = Assembly.GetExecutingAssembly().CreateInstance(fullName + "." + text2 + "12");
+			// The handler of this job is TXT_ConvertFileEncoding in this namespace.
+			dynamic obj = Assembly.GetExecutingAssembly().CreateInstance(fullName + ".TXT_ConvertFileEncoding");
 			obj.statusstrip = statusstrip;
 			obj.progress = progress;
 			obj.sourceencoding = sourceencoding;
