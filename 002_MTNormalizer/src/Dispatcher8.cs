@@ -73,9 +73,8 @@ namespace MT_Normalizer
             if (xliffextensions.Contains(Path.GetExtension(file).ToLower()))
             {
                 string selectedfiletype = Path.GetExtension(file).Substring(1).ToUpper();
-                // The handler type is chosen by name from the extension, e.g. "a.mxliff" gives
-                // MXLIFF_MXLIFF_GenerateDualLanguageTranslation in this namespace.
-                dynamic callclass = Assembly.GetExecutingAssembly().CreateInstance(currentcall + ".MXLIFF_" + selectedfiletype + "_GenerateDualLanguageTranslation");
+                // Both extensions are handled by MXLIFF_GenerateDualLanguageTranslation in this namespace.
+                dynamic callclass = Assembly.GetExecutingAssembly().CreateInstance(currentcall + ".MXLIFF_GenerateDualLanguageTranslation");
 
                 callclass.statusstrip = statusstrip;
                 callclass.progress = progress;

@@ -8,8 +8,8 @@ using System.Text.RegularExpressions;
 namespace MT_Normalizer
 {
     /// <summary>
-    /// Rewrites each sdl:seg element so its translated text is followed by the matching text from
-    /// the reference file, keyed by the segment id.
+    /// Rewrites each trans-unit so its target text is followed by the matching target text from
+    /// the reference file, keyed by the trans-unit id.
     /// </summary>
     public class MXLIFF_GenerateDualLanguageTranslation : Dispatcher8, IGenerateDualLanguageTranslation
     {
@@ -48,8 +48,6 @@ namespace MT_Normalizer
                     foreach (Match m2 in mc2)
                     {
 
-                        // Group 2 is the whole id="..." attribute, not just the value, so ids are
-                        // compared including the quotes.
                         string itemid = m2.Groups[2].Value.ToString();
                         string target = m2.Groups[4].Value.ToString();
                         List<string> templist = new List<string>();
@@ -79,9 +77,9 @@ namespace MT_Normalizer
             string find = untranslated;
             if (skiplockedseg)
             {
-                // Only a literal state="final" attribute before the id marks a locked segment;
-                // with skipping on, such a segment is returned as it stands.
-                if (tokenprefix.Contains(@"state=""final"""))
+                // m:locked="true" in the start tag marks a locked segment; with skipping on, such a
+                // segment is returned as it stands.
+                if (tokenprefix.Contains(@"m:locked=""true"""))
                 {
                     return match;
                 }
@@ -96,7 +94,7 @@ namespace MT_Normalizer
                     {
                         string replacetext = targetlist[i][1];
 
-                        // Segments whose id attribute is listed as an exception get the reference
+                        // Segments whose id is listed as an exception get the reference
                         // text with tags stripped.
                         if (exceptionitems.Count > 0)
                         {
@@ -138,10 +136,10 @@ namespace MT_Normalizer
 
             ro = RegexOptions.Singleline | RegexOptions.IgnoreCase;
 
-            // Groups: 1 opening tag up to the id, 2 the id attribute, 3 its value, 4 segment text
-            // up to the first mrk, 5 from the mrk to the closing tag. Singleline lets a segment
-            // span lines.
-            targetpattern = @"(<sdl:seg\b[^>]*)(id=""(.*?)"")>(.*?)(<mrk mtype=""(seg|x-sdl-comment)"".*?)(<\/sdl:seg>)";
+            // Groups: 1 the trans-unit start tag, 2 its id, 3 from there through the first target
+            // start tag, 4 the target text, 5 from </target> to </trans-unit>. Singleline lets a
+            // unit span lines.
+            targetpattern = @"(<trans-unit\b[^>]*?\sid=""([^""]*)""[^>]*>)((?:(?!</trans-unit>).)*?<target\b[^>/]*>)(.*?)(</target>.*?</trans-unit>)";
         }
     }
 }
