@@ -41,14 +41,14 @@ namespace MT_Normalizer
             string typennamespace = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
             string v2 = "";
             string filepath = parameters[0].ToString();
-            string[] filetypes = {".txt", ".tmx", ".tsv", ".csv"};
+            string[] filetypes = {".sdlxliff", ".mxliff", ".mqxliff", ".txt"};
             if (filetypes.Contains(Path.GetExtension(filepath).ToLower()))
             {
                 string str = Path.GetExtension(filepath).Substring(1).ToUpper();
-                // The handler type name is built from the extension: ".tmx" becomes
-                // "Dispatcher3TMX" in this class's namespace, so each supported extension needs a
-                // class with exactly that name.
-                object dispatcher = Assembly.GetExecutingAssembly().CreateInstance(typennamespace + ".Dispatcher3" + str + "");
+                // The handler type name is built from the extension: ".sdlxliff" becomes
+                // "SDLXLIFF_ModifySourceSegment" in this class's namespace, so each supported
+                // extension needs a class with exactly that name.
+                object dispatcher = Assembly.GetExecutingAssembly().CreateInstance(typennamespace + "." + str + "_ModifySourceSegment");
 
                 // Settings are copied by property name, so every handler must expose public
                 // settable properties with these exact names.
@@ -58,9 +58,8 @@ namespace MT_Normalizer
                 dispatcher.GetType().GetProperty("progress").SetValue(dispatcher, progress);
                 dispatcher.GetType().GetProperty("exceptionitems").SetValue(dispatcher, exceptionitems);
                 dispatcher.GetType().GetProperty("replaceitems").SetValue(dispatcher, replaceitems);
-                // Process is bound at run time through dynamic, so it must accept the file path
-                // and return something assignable to a string.
-                v2 = ((dynamic)dispatcher).Process(filepath);
+                // ModifySourceSegment is bound at run time through dynamic.
+                v2 = ((dynamic)dispatcher).ModifySourceSegment(filepath);
             }
            
             // An unsupported extension skips the handler and returns an empty string converted to
