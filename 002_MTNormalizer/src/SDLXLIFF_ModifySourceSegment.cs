@@ -28,9 +28,9 @@ namespace MT_Normalizer
             tunum = 0;
             filename = "";
             ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
-            // Lazy matching with Singleline lets one match span line breaks. Each match stops at
-            // the nearest closing trans-unit tag, so every match covers exactly one unit.
-            sourcepattern = @"<trans-unit(.*?)<mrk mtype=""seg""(.*?)</trans-unit>";       
+            // Lazy matching with Singleline lets one match span line breaks. Group 1 runs to the
+            // first closing seg-source tag and group 2 on to the next closing trans-unit tag.
+            sourcepattern = @"<trans-unit(.*?</seg-source>)(.*?)</trans-unit>";       
             segpattern = @"(<seg-source>)(.*?)(</seg-source>)";
             
         }
@@ -73,9 +73,9 @@ namespace MT_Normalizer
             
                 Regex reg = new Regex(segpattern, ro);
                 txt = reg.Replace(txt, new MatchEvaluator(this.SubReplaceText));
-                if (txtsegment != "<trans-unit" + txt + "<mrk mtype=\"seg\"" + seginfo + "</trans-unit>")
+                if (txtsegment != "<trans-unit" + txt + seginfo + "</trans-unit>")
                 {
-                    return "<trans-unit" + txt + "<mrk mtype=\"seg\"" + seginfo + "</trans-unit>";
+                    return "<trans-unit" + txt + seginfo + "</trans-unit>";
                 }
                 else
                 {
@@ -96,8 +96,8 @@ namespace MT_Normalizer
 
             bool exceptionFlag = false;
 
-            exceptionFlag = common.hasExceptionalItem(txt_rear, exceptionitems);
-            string processResult = txt_rear;
+            exceptionFlag = common.hasExceptionalItem(txt_foremost, exceptionitems);
+            string processResult = txt_foremost;
             if (!exceptionFlag)
             {
 
