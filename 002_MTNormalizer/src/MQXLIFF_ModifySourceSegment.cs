@@ -26,8 +26,8 @@ namespace MT_Normalizer
             tunum = 0;
             ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
             // Lazy Singleline matching gives one match per source element, even across line
-            // breaks.
-            pattern = @"(<source>)(.*?)(</source>)";
+            // breaks. memoQ writes the source tag with attributes (xml:space="preserve").
+            pattern = @"(<source[^>]*>)(.*?)(</source>)";
 
         }
         public string ModifySourceSegment(string file)
