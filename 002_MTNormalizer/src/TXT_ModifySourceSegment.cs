@@ -72,8 +72,8 @@ namespace MT_Normalizer
                                     if ((items[4].ToLower().Trim() == "true" || items[4].ToLower().Trim() == "false"))
                                     {
                                         // The 1-based rule number goes along with the filtered
-                                        // exception list.
-                                        filecontent = common.replaceTextsInString(filecontent, items[0], items[1], items[3].ToLower().Trim(), items[4].ToLower().Trim(), (k + 1).ToString(), midifyExceptionitems);
+                                        // exception list; the flags go over as "1" (true) or "2" (false).
+                                        filecontent = common.replaceTextsInString(filecontent, items[0], items[1], items[3].ToLower().Trim() == "true" ? "1" : "2", items[4].ToLower().Trim() == "true" ? "1" : "2", (k + 1).ToString(), midifyExceptionitems);
                                     }
                                     else
                                     {
