@@ -26,22 +26,23 @@ namespace MT_Normalizer
         public PPT_VetContent()
         {
             common = new Common();
-            // Values are RGB integers written straight to Font.Color.RGB. The entry -1 is a
+            // Values are written straight to Font.Color.RGB, which holds red in the low byte and
+            // blue in the high one: "Red" is 255 and "Blue" 16711680. The entry -1 is a
             // sentinel: it never becomes a colour and marks text bold instead. Looking up a style
             // name not in this table throws KeyNotFoundException, which the catch in VetContent
             // turns into the returned error text.
             PPTFonts = new Dictionary<string, int>
             {
                 { "Black", 0 },
-                { "Red", 16711680 },
+                { "Red", 255 },
                 { "None", -1 },
                 { "Purple", 9498256 },
                 { "Green", 32768 },
                 { "Pink", 13353215 },
-                { "Blue", 255 },
-                { "Yellow", 16776960 },
+                { "Blue", 16711680 },
+                { "Yellow", 65535 },
                 { "White", 16777215 },
-                { "Cyan", 65535 }
+                { "Cyan", 16776960 }
             };
         }
 
@@ -373,7 +374,7 @@ namespace MT_Normalizer
                 myPresentation = null;
                 // Releasing the application object and forcing a collection lets the PowerPoint
                 // process exit once its COM references are dropped.
-                Marshal.ReleaseComObject(myApp);
+                if (Marshal.IsComObject(myApp)) Marshal.ReleaseComObject(myApp);
                 myApp = null;
                 System.GC.Collect();
                 System.GC.WaitForPendingFinalizers();
