@@ -83,5 +83,58 @@ namespace MT_Normalizer.Tests
 
             Assert.Equal(new[] { "colour|yellow", "colour|yellow", "555-1234|yellow", "This sentence is far too long for the limit that is set.|bold" }, Marks(file));
         }
+
+        // PowerPoint: a text box on slide 1 (its hit split over two runs), a group of two text boxes on slide 2.
+        static string Box(params string[] runs) =>
+            "<p:sp><p:nvSpPr><p:cNvPr id=\"2\" name=\"t\"/><p:cNvSpPr txBox=\"1\"/><p:nvPr/></p:nvSpPr><p:spPr/><p:txBody><a:bodyPr/>"
+            + string.Concat(runs.Select(p => "<a:p>" + string.Concat(p.Split('|').Select(r => "<a:r><a:rPr lang=\"en-US\"/><a:t>" + r + "</a:t></a:r>")) + "</a:p>")) + "</p:txBody></p:sp>";
+
+        static string WritePptx()
+        {
+            string file = Path.Combine(TestFiles.NewFolder(), "a.pptx");
+            using (PresentationDocument doc = PresentationDocument.Create(file, DocumentFormat.OpenXml.PresentationDocumentType.Presentation))
+            {
+                PresentationPart part = doc.AddPresentationPart();
+                part.Presentation = new DocumentFormat.OpenXml.Presentation.Presentation(new DocumentFormat.OpenXml.Presentation.SlideIdList());
+                foreach (string shapes in new[] { Box("Our co|lour is wrong.", "Call 555-1234 now."),
+                    "<p:grpSp><p:nvGrpSpPr><p:cNvPr id=\"3\" name=\"g\"/><p:cNvGrpSpPr/><p:nvPr/></p:nvGrpSpPr><p:grpSpPr/>"
+                    + Box("A colour here.") + Box("This sentence is far too long for the limit that is set.") + "</p:grpSp>" })
+                {
+                    SlidePart slide = part.AddNewPart<SlidePart>();
+                    slide.FeedData(new MemoryStream(Encoding.UTF8.GetBytes("<p:sld xmlns:p=\"http://schemas.openxmlformats.org/presentationml/2006/main\""
+                        + " xmlns:a=\"http://schemas.openxmlformats.org/drawingml/2006/main\"><p:cSld><p:spTree>" + shapes + "</p:spTree></p:cSld></p:sld>")));
+                    part.Presentation.SlideIdList.AppendChild(new DocumentFormat.OpenXml.Presentation.SlideId { Id = (uint)(256 + part.SlideParts.Count()), RelationshipId = part.GetIdOfPart(slide) });
+                }
+            }
+            return file;
+        }
+
+        [Fact]
+        public void PowerPoint_ReportsHitsBySlideAndMarksThemInTheSavedFile()
+        {
+            string file = WritePptx();
+            VetContentReport.VetContentReportContent.Clear();
+            StatusStrip strip = new StatusStrip();
+            strip.Items.AddRange(Enumerable.Range(0, 4).Select(i => new ToolStripStatusLabel()).ToArray());
+            Dispatcher9 dispatcher = new Dispatcher9
+            {
+                statusstrip = strip, progress = "1/1", classname = "PPT_VetContent",
+                checkpoints = new List<List<string>> { new List<string> { "colour", "Text" }, new List<string> { @"\d{3}-\d{4}", "Regex" } },
+                checkcharacterlimit = true, characterlimit = 40, checkpointstylest = "Red", longsentencestylest = "None", styletype = "Font"
+            };
+
+            Assert.Equal("", dispatcher.Run<string>(file));
+
+            Assert.Equal(new[] {
+                "Slide: 1|Our colour is wrong.\rCall 555-1234 now.|colour;\\d{3}-\\d{4}",
+                "Slide: 2|A colour here.|colour",
+                "Slide: 2|This sentence is far too long for the limit that is set.|Character count greater than: 40.." },
+                VetContentReport.VetContentReportContent.Select(i => i.page + "|" + i.content + "|" + string.Join(";", i.issues)));
+            using (PresentationDocument doc = PresentationDocument.Open(file, false))
+                Assert.Equal(new[] { "colour|FF0000", "555-1234|FF0000", "colour|FF0000", "This sentence is far too long for the limit that is set.|bold" },
+                    doc.PresentationPart.SlideParts.OrderBy(p => doc.PresentationPart.GetIdOfPart(p)).SelectMany(p => p.Slide.Descendants<DocumentFormat.OpenXml.Drawing.Run>())
+                        .Where(r => r.RunProperties.Bold != null || r.RunProperties.HasChildren)
+                        .Select(r => r.InnerText + "|" + (r.RunProperties.GetFirstChild<DocumentFormat.OpenXml.Drawing.SolidFill>()?.RgbColorModelHex.Val.Value ?? "bold")));
+        }
     }
 }
