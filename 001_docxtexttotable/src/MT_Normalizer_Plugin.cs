@@ -347,7 +347,7 @@ namespace docx_text_to_table
         //To kill the current running word prcoess.
         public static void killProcess(string processname)
         {
-            System.Diagnostics.Process[] AllProcesses = System.Diagnostics.Process.GetProcesses();
+            System.Diagnostics.Process[] AllProcesses = System.Diagnostics.Process.GetProcessesByName(processname);
 
             foreach (System.Diagnostics.Process process in AllProcesses)
             {

@@ -983,7 +983,7 @@ namespace MT_Normalizer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void killProcess(string processname)
         {
-            Process[] processes = Process.GetProcesses();
+            Process[] processes = Process.GetProcessesByName(processname);
             foreach (Process process in processes)
             {
                 if (process.ProcessName.Equals(processname))
