@@ -408,7 +408,7 @@ namespace MT_Normalizer
             XmlNode xn = xdoc.SelectSingleNode("/config");
             if (xn != null)
             {
-                rs = xn.InnerText;
+                rs = xn.Attributes["lang"].Value;
             }
             return rs;
         }
@@ -812,7 +812,11 @@ namespace MT_Normalizer
             await Task.Run(() =>
             {
                 WebClient MyWebClient = new WebClient();
-                Byte[] pageData = MyWebClient.DownloadData(PublicElement.Homepageurl + "/NormalizerVersion.xml");//从指定网站下载数据
+                Byte[] pageData;
+                // No answer from the server leaves the result empty: the caller warns that the
+                // latest version could not be determined.
+                try { pageData = MyWebClient.DownloadData(PublicElement.Homepageurl + "/NormalizerVersion.xml"); }//从指定网站下载数据
+                catch (WebException) { return; }
                 string rspString = Encoding.UTF8.GetString(pageData);//如果获取网站页面采用的是UTF-8，则使用这句
                 if (rspString != "")
                 {

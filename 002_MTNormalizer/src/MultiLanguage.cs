@@ -28,7 +28,7 @@ namespace MT_Normalizer
             PublicElement.CurrentLanguage = language;
         }
 
-        private static CultureInfo Culture()
+        internal static CultureInfo Culture()
         {
             switch (PublicElement.CurrentLanguage)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace MT_Normalizer
@@ -8,6 +9,8 @@ namespace MT_Normalizer
         [STAThread]
         private static void Main()
         {
+            // PublicElement reads the saved language from settingfile.ini when first touched.
+            Thread.CurrentThread.CurrentUICulture = MultiLanguage.Culture();
             Application.Run(new ContainerForm());
         }
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Resources;
 using System.Runtime.CompilerServices;
@@ -13,11 +14,16 @@ namespace MT_Normalizer
 		/// </summary>
 		public static readonly string settingfile = Path.GetDirectoryName(Application.ExecutablePath) + "\\settingfile.ini";
 
+		/// <summary>
+		/// The language saved in settingfile, read before the lists below take their texts in it.
+		/// </summary>
+		public static string CurrentLanguage { get; set; } = File.Exists(settingfile) ? Common.getSettingDefaultLanguage(settingfile) : null;
+
 		public static readonly int originalformwidth = 826;
 
 		public static readonly string Functionurl = "http://try.product.example/free-tools.html";
 
-		public static readonly string Homepageurl = "http://try.product.example/mt-normalizer.html";
+		public static readonly string Homepageurl = ConfigurationManager.AppSettings["Homepageurl"] ?? "http://try.product.example/mt-normalizer.html";
 
 		public static string Corporateurl { get; set; } = "http://www.product.example/";
 
@@ -190,8 +196,6 @@ namespace MT_Normalizer
 		public static string Errortext { get; set; }
 
 		public static string UUID { get; set; }
-
-		public static string CurrentLanguage { get; set; }
 
 		/// <summary>
 		/// Texts of the update check: 1 and 2 are captions, 7 and 8 messages.
