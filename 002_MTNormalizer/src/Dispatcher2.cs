@@ -49,16 +49,16 @@ namespace MT_Normalizer {
             string targetpath = parameters[1].ToString();
 
             //Here it checks if the right file type is selected
-            string[] validfileextensions = new string[] { ".doc", ".docx", ".html", ".htm", ".rtf", ".txt", ".xlf" };
+            string[] validfileextensions = new string[] { ".sdlxliff", ".mxliff", ".mqxliff", ".tmx", ".txlf", ".xlsx", ".xlz" };
             // When either file has an unlisted extension, nothing is scored and an empty list is
             // returned.
             if(validfileextensions.Contains(Path.GetExtension(sourcepath).ToLower()) && validfileextensions.Contains(Path.GetExtension(targetpath).ToLower())) {
                 string suffix = Path.GetExtension(sourcepath).Substring(1).ToUpper();
 
-                // The scorer type is found by name: "EditDistance_" plus the upper-cased source
-                // extension, e.g. "report.docx" gives EditDistance_DOCX. Only the source extension
-                // picks it, so a .txt source with a .docx target uses EditDistance_TXT.
-                dynamic result = Assembly.GetExecutingAssembly().CreateInstance(projecttypenamesp + ".EditDistance_" + suffix);
+                // The scorer type is found by name: the upper-cased source extension plus
+                // "_CompareSegment", e.g. "a.sdlxliff" gives SDLXLIFF_CompareSegment. Only the source
+                // extension picks it, so a .tmx source with a .xlz target uses TMX_CompareSegment.
+                dynamic result = Assembly.GetExecutingAssembly().CreateInstance(projecttypenamesp + "." + suffix + "_CompareSegment");
                 ((dynamic)result).statusstrip = statusstrip;
                 ((dynamic)result).progress = progress;
                 ((dynamic)result).compareobjective = compareobjective;
@@ -70,7 +70,7 @@ namespace MT_Normalizer {
                 ((dynamic)result).ignore_punctuation = ignore_punctuation;
                 ((dynamic)result).ignore_arabic_numeral = ignore_arabic_numeral;
 
-                interseg = ((dynamic)result).EditScores(sourcepath, targetpath);
+                interseg = ((dynamic)result).CompareSegment(sourcepath, targetpath);
             }
 
             // Convert.ChangeType only works when T is the list type itself or object; any other T
