@@ -112,20 +112,24 @@ namespace MT_Normalizer
             var namesp = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
             // The first parameter is the input file path. It must be present and non-null.
             var srclang = parameters[0].ToString();
-            string[] match = new string[] { "XML", "OXML", "XLIFF", "SDLXLIFF", "SDLPPX" };
+            string[] match = new string[] { ".txt", ".xml", ".oxml", ".xliff", ".sdlxliff", ".sdlppx" };
             if (match.Contains(Path.GetExtension(srclang).ToLower()))
             {
-                // Substring(1) drops the leading dot of the extension. Anything other than XML is
-                // routed to the one XLIFF parser.
+                // Substring(1) drops the leading dot of the extension. Text and XML go to the
+                // plain-text parser, anything else to the one XLIFF parser.
                 string ext = Path.GetExtension(srclang).Substring(1).ToUpper();
-                if (ext != "XML")
+                if (ext != "XML" && ext != "TXT")
                 {
                     ext = "XLIFF";
                 }
-                // This builds a type name such as "XMLParser" or "XLIFFParser". CreateInstance
-                // returns null if no such type exists, and the dynamic calls below would then
-                // fail.
-                object obj1 = Assembly.GetExecutingAssembly().CreateInstance(namesp + "." + ext + "Parser");
+                else
+                {
+                    ext = "TXT";
+                }
+                // This builds a type name such as "TXT_ExtractText" or "XLIFF_ExtractText".
+                // CreateInstance returns null if no such type exists, and the dynamic calls below
+                // would then fail.
+                object obj1 = Assembly.GetExecutingAssembly().CreateInstance(namesp + "." + ext + "_ExtractText");
                 ((dynamic)obj1).statusstrip = statusstrip;
                 ((dynamic)obj1).progress = progress;
                 ((dynamic)obj1).ruleitems = ruleitems;
@@ -134,8 +138,8 @@ namespace MT_Normalizer
                 ((dynamic)obj1).checkfield = checkfield;
                 ((dynamic)obj1).includecontext = includecontext;
                 // The parser is bound late, so it must expose writable properties with these exact
-                // names and a Run(string) method that returns List<List<string>>.
-                currentList = ((dynamic)obj1).Run(srclang);
+                // names and an ExtractText(string) method that returns List<List<string>>.
+                currentList = ((dynamic)obj1).ExtractText(srclang);
             }
             // When no parser ran, an empty list is returned. Convert.ChangeType hands back a
             // List<List<string>> only when T is exactly that type; any other T throws
