@@ -178,18 +178,18 @@ namespace MT_Normalizer
 			string text3 = parameters[0].ToString();
 			string[] values = new string[1]
 			{
-				".kxml"
+				".sdlxliff"
 			};
 			// Only listed extensions reach a converter; any other file skips the branch and yields
 			// an empty string.
 			if (values.Contains(Path.GetExtension(text3).ToLower()))
 			{
-				// The extension without its dot, upper-cased, forms the class name: "report.kxml"
-				// gives "Commands_KXML_TMX_etc".
+				// The extension without its dot, upper-cased, forms the class name: "report.sdlxliff"
+				// gives "SDLXLIFF_MarkColorInTargetSegment".
 				string arg = Path.GetExtension(text3).Substring(1).ToUpper();
 				// If no such class exists, CreateInstance returns null and the assignments below
 				// throw at run time.
-				dynamic instance = Assembly.GetExecutingAssembly().CreateInstance(text + ".Commands_" + arg + "_TMX_etc");
+				dynamic instance = Assembly.GetExecutingAssembly().CreateInstance(text + "." + arg + "_MarkColorInTargetSegment");
 				instance.statusstrip = statusstrip;
 				instance.progress = progress;
 				instance.accuratemode = accuratemode;
@@ -198,9 +198,9 @@ namespace MT_Normalizer
 				instance.mt_color_code = mt_color_code;
 				instance.mt_color = mt_color;
 				instance.reffile = reffile;
-				// All settings must be copied before Run, since the converter reads them from its
-				// own properties.
-				text2 = instance.Run(text3);
+				// All settings must be copied before MarkColorInTargetSegment, since the converter
+				// reads them from its own properties.
+				text2 = instance.MarkColorInTargetSegment(text3);
 			}
 			// The converter's string result is converted to the caller's type, so T must be a type
 			// the string can convert to.
