@@ -170,9 +170,9 @@ namespace MT_Normalizer
                 ((dynamic)processor).targetlang = targetlang;
                 ((dynamic)processor).filetype = filetype;
                 ((dynamic)processor).threshold = threshold;
-                // Bound at runtime, so the handler needs a Run taking two strings and members with
-                // these exact names, or a binder exception is raised.
-                result = ((dynamic)processor).Run(firstArg, secondArg);
+                // Bound at runtime, so the handler needs an AlignParallelCorpus taking two strings
+                // and members with these exact names, or a binder exception is raised.
+                result = ((dynamic)processor).AlignParallelCorpus(firstArg, secondArg);
             }
             // The result is always a string, so T must be a type Convert.ChangeType can produce
             // from a string.
