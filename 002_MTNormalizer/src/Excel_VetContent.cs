@@ -22,20 +22,20 @@ namespace MT_Normalizer
         public Excel_VetContent()
         {
             common = new Common();
-            // Maps style names (any case) to Excel ColorIndex values. "None" maps to -1, which means bold
-            // instead of a colour. An unknown style name throws KeyNotFoundException, so
-            // VetContent returns the error text.
+            // Maps style names (any case) to ColorIndex values of Excel's default palette (3 is
+            // red, 6 yellow, 2 white). "None" maps to -1, which means bold instead of a colour. An
+            // unknown style name throws KeyNotFoundException, so VetContent returns the error text.
             ExcelFonts = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase) {
                 { "black",1},
                 { "blue",5},
                 { "None",-1},
                 { "green",4},
-                { "magenta",10},
-                { "cyan",7},
-                { "yellow",3 },
-                { "white",8 },
-                { "red",2 },
-                { "dark blue",6 }
+                { "magenta",7},
+                { "cyan",8},
+                { "yellow",6 },
+                { "white",2 },
+                { "red",3 },
+                { "dark blue",11 }
             };
         }
         /// <summary>
@@ -59,7 +59,7 @@ namespace MT_Normalizer
 
                 string sub_file = Path.GetFileName(file);
 
-                oExcel = (Microsoft.Office.Interop.Excel.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid(Constants.EXCEL_CONSTANT)));
+                oExcel = new Microsoft.Office.Interop.Excel.Application();
                 oExcel.Visible = false;
                 oBook = oExcel.Workbooks.Open
                     (file, oMissing, oMissing, oMissing, oMissing,
@@ -178,12 +178,11 @@ namespace MT_Normalizer
                                     }
                                 }
 
-                                // The long-sentence style is looked up even when it is empty, so
-                                // an empty longsentencestylest with this check on throws and
-                                // aborts the file.
+                                // An empty long-sentence style reports long sentences without
+                                // marking them.
                                 if (checkcharacterlimit)
                                 {
-                                    int longsentenceindex = ExcelFonts[longsentencestylest];
+                                    int longsentenceindex = longsentencestylest != "" ? ExcelFonts[longsentencestylest] : -1;
                                     bool islongset = false;
                                     // This splits only at the last whitespace that is followed by
                                     // a final space-free run. A cell therefore yields at most two
@@ -194,6 +193,7 @@ namespace MT_Normalizer
                                         if (set.Length > characterlimit)
                                         {
                                             islongset = true;
+                                            if (longsentencestylest == "") continue;
                                             List<TextPosition> longsetlist = common.getPlainPositionList(_text, set);
                                             foreach (TextPosition _p in longsetlist)
                                             {
@@ -263,7 +263,7 @@ namespace MT_Normalizer
                 // Quit and ReleaseComObject are called so that no hidden Excel process is left
                 // running. GC.Collect then releases the remaining runtime callable wrappers.
                 oExcel.Quit();
-                Marshal.ReleaseComObject(oExcel);
+                if (Marshal.IsComObject(oExcel)) Marshal.ReleaseComObject(oExcel);
                 oExcel = null;
                 GC.Collect();
 
