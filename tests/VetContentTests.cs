@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using Xunit;
+using X = DocumentFormat.OpenXml.Spreadsheet;
 
 namespace MT_Normalizer.Tests
 {
@@ -38,7 +39,7 @@ namespace MT_Normalizer.Tests
             {
                 statusstrip = strip,
                 progress = "1/1",
-                classname = "Word_VetContent",
+                classname = file.EndsWith(".xlsx") ? "Excel_VetContent" : "Word_VetContent",
                 checkpoints = new List<List<string>> { new List<string> { "colour", "Text" }, new List<string> { @"\d{3}-\d{4}", "Regex" } },
                 checkcharacterlimit = true,
                 characterlimit = 40,
@@ -82,6 +83,70 @@ namespace MT_Normalizer.Tests
             Assert.Equal("", Vet(file, "Yellow", "None", "Highlight"));
 
             Assert.Equal(new[] { "colour|yellow", "colour|yellow", "555-1234|yellow", "This sentence is far too long for the limit that is set.|bold" }, Marks(file));
+        }
+
+        const string Main = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
+
+        static void Feed(OpenXmlPart part, string xml) => part.FeedData(new MemoryStream(Encoding.UTF8.GetBytes(xml)));
+
+        // Two sheets: shared strings on the first, column B hidden; an inline string on the second.
+        static string WriteXlsx()
+        {
+            string file = Path.Combine(TestFiles.NewFolder(), "a.xlsx");
+            using (SpreadsheetDocument doc = SpreadsheetDocument.Create(file, DocumentFormat.OpenXml.SpreadsheetDocumentType.Workbook))
+            {
+                WorkbookPart book = doc.AddWorkbookPart();
+                Feed(book.AddNewPart<SharedStringTablePart>(), "<sst xmlns=\"" + Main + "\">" + string.Concat(new[] { "The colour is wrong.", "A colour in a hidden column.",
+                    "Call 555-1234 now.", "This sentence is far too long for the limit that is set." }.Select(t => "<si><t>" + t + "</t></si>")) + "</sst>");
+                string[] sheets = { "<cols><col min=\"2\" max=\"2\" hidden=\"1\"/></cols><sheetData><row r=\"1\"><c r=\"A1\" t=\"s\"><v>0</v></c><c r=\"B1\" t=\"s\"><v>1</v></c>"
+                    + "<c r=\"C1\" t=\"s\"><v>2</v></c></row><row r=\"2\"><c r=\"A2\" t=\"s\"><v>3</v></c></row></sheetData>",
+                    "<sheetData><row r=\"1\"><c r=\"A1\" t=\"inlineStr\"><is><t>A colour here, call 555-1234.</t></is></c></row></sheetData>" };
+                string list = "";
+                for (int i = 0; i < 2; i++)
+                {
+                    WorksheetPart part = book.AddNewPart<WorksheetPart>();
+                    Feed(part, "<worksheet xmlns=\"" + Main + "\">" + sheets[i] + "</worksheet>");
+                    list += "<sheet name=\"" + (i == 0 ? "Texts" : "Notes") + "\" sheetId=\"" + (i + 1) + "\" r:id=\"" + book.GetIdOfPart(part) + "\"/>";
+                }
+                Feed(book, "<workbook xmlns=\"" + Main + "\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"><sheets>" + list + "</sheets></workbook>");
+            }
+            return file;
+        }
+
+        // The marked runs of the saved workbook: cell, text and its indexed colour (10 is red, 12 blue) or bold.
+        static string[] XlsxMarks(string file)
+        {
+            using (SpreadsheetDocument doc = SpreadsheetDocument.Open(file, false))
+                return doc.WorkbookPart.WorksheetParts.SelectMany(p => p.Worksheet.Descendants<X.Cell>()).SelectMany(c => c.Descendants<X.Run>()
+                    .Where(r => r.RunProperties?.GetFirstChild<X.Color>() != null || r.RunProperties?.GetFirstChild<X.Bold>() != null)
+                    .Select(r => c.CellReference + "|" + r.Text.Text + "|" + (r.RunProperties.GetFirstChild<X.Color>()?.Indexed?.ToString() ?? "bold"))).ToArray();
+        }
+
+        static string Report() => string.Join("\n", VetContentReport.VetContentReportContent.Select(i => i.sheet + "!" + i.cell + "|" + i.content + "|" + string.Join(";", i.issues)));
+
+        [Fact]
+        public void Excel_ReportsHitsBySheetAndCellSkipsHiddenColumnsAndColoursTheHits()
+        {
+            string file = WriteXlsx();
+
+            Assert.Equal("", Vet(file, "Red", "Blue", "Font"));
+
+            Assert.Equal("Texts!A1|The colour is wrong.|colour\n"
+                + "Texts!A2|This sentence is far too long for the limit that is set.|Detected sentences with more than 40 words.\n"
+                + "Texts!C1|Call 555-1234 now.|\\d{3}-\\d{4}\n"
+                + "Notes!A1|A colour here, call 555-1234.|colour;\\d{3}-\\d{4}", Report());
+            Assert.Equal(new[] { "A1|colour|10", "C1|555-1234|10", "A2|This sentence is far too long for the limit that is|12", "A1|colour|10", "A1|555-1234|10" }, XlsxMarks(file));
+        }
+
+        [Fact]
+        public void Excel_BoldsForNoneAndReportsLongSentencesUnmarkedWithoutStyle()
+        {
+            string file = WriteXlsx();
+
+            Assert.Equal("", Vet(file, "None", "", "Font"));
+
+            Assert.Contains("Texts!A2|This sentence is far too long for the limit that is set.|Detected sentences with more than 40 words.", Report());
+            Assert.Equal(new[] { "A1|colour|bold", "C1|555-1234|bold", "A1|colour|bold", "A1|555-1234|bold" }, XlsxMarks(file));
         }
     }
 }
