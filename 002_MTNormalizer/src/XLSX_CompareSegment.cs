@@ -37,10 +37,7 @@ namespace MT_Normalizer
 
             Missing missing = Missing.Value;
             Microsoft.Office.Interop.Excel.Application application;
-            // Excel is created through its COM class id, so whichever Excel is registered is
-            // started late-bound.
-            application = (Microsoft.Office.Interop.Excel.Application)Activator.CreateInstance
-            (Marshal.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+            application = new Microsoft.Office.Interop.Excel.Application();
 
             // The instance stays hidden and suppresses dialogs so that opening and closing never
             // blocks on a prompt.
@@ -112,7 +109,7 @@ namespace MT_Normalizer
             // Quit and release must come before GC.Collect. Otherwise the runtime callable wrapper
             // keeps the Excel process alive after the method returns.
             application.Quit();
-            Marshal.ReleaseComObject(application);
+            if (Marshal.IsComObject(application)) Marshal.ReleaseComObject(application);
             application = null;
             GC.Collect();
 
