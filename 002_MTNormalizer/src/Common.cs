@@ -408,7 +408,7 @@ namespace MT_Normalizer
             XmlNode xn = xdoc.SelectSingleNode("/config");
             if (xn != null)
             {
-                rs = xn.InnerText;
+                rs = xn.Attributes["lang"].Value;
             }
             return rs;
         }
@@ -812,7 +812,11 @@ namespace MT_Normalizer
             await Task.Run(() =>
             {
                 WebClient MyWebClient = new WebClient();
-                Byte[] pageData = MyWebClient.DownloadData(PublicElement.Homepageurl + "/NormalizerVersion.xml");//从指定网站下载数据
+                Byte[] pageData;
+                // No answer from the server leaves the result empty: the caller warns that the
+                // latest version could not be determined.
+                try { pageData = MyWebClient.DownloadData(PublicElement.Homepageurl + "/NormalizerVersion.xml"); }//从指定网站下载数据
+                catch (WebException) { return; }
                 string rspString = Encoding.UTF8.GetString(pageData);//如果获取网站页面采用的是UTF-8，则使用这句
                 if (rspString != "")
                 {
@@ -983,7 +987,7 @@ namespace MT_Normalizer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void killProcess(string processname)
         {
-            Process[] processes = Process.GetProcesses();
+            Process[] processes = Process.GetProcessesByName(processname);
             foreach (Process process in processes)
             {
                 if (process.ProcessName.Equals(processname))
@@ -1210,16 +1214,16 @@ namespace MT_Normalizer
         {
             string rs = inputst;
             RegexOptions ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
-            //先判断是否有<span xmlns="http://www.w3.org/1999/xhtml" class="Bold"></span>
-            //如果有则将替换函数放置在阿尔法位置
-            if (VerifyText(rs, @"<span xmlns=""http://www.w3.org/1999/xhtml""(.*?)>(.*?)<\/span>"))
+            //With tags (<span xmlns="http://www.w3.org/1999/xhtml" class="Bold">, <g id="1">, <x id="2"/>),
+            //only the text around them is replaced: each match is a text (group 1) and the tag after it (group 2)
+            if (VerifyText(rs, @"<[^>]+>"))
             {
                 string lastst = "";
                 int lastindex = rs.LastIndexOf('>');
                 lastst = rs.Substring(lastindex + 1, rs.Length - 1 - lastindex);
                 lastst = PesudoTranslateReplaceTextString(lastst, mock);
                 rs = rs.Substring(0, lastindex + 1);
-                Regex reg1 = new Regex(@"(<span xmlns=""http://www.w3.org/1999/xhtml"".*?>)(.*?)(<\/span>)", ro);
+                Regex reg1 = new Regex(@"(.*?)(<[^>]+>)", ro);
                 rs = reg1.Replace(rs, m => PesudoTranslateReplaceTextRegx(m, mock));
                 rs += lastst;
             }
