@@ -18,7 +18,7 @@ namespace MT_Normalizer
     public class SDLTM_SearchTM : Dispatcher10, ISearchTM
     {
         private Common common = new Common();
-        private string segpattern = @"<seg-defs>(.*?)<\/seg-defs>";
+        private string segpattern = @"<Value>(.*?)<\/Value>";
         private RegexOptions ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
         private string filename = "";
 
@@ -62,7 +62,7 @@ namespace MT_Normalizer
                 {
                     while (dr.Read())
                     {
-                        progresscounter++;
+                        progresscounter = dr.GetInt32(0);
                     }
                     dr.Close();
                 }
@@ -78,6 +78,7 @@ namespace MT_Normalizer
                     int current = 0;
 
                     bool found = false;
+                    countsql.CommandText = "SELECT source_segment, target_segment FROM translation_units;";
                     using (SQLiteDataReader dr = countsql.ExecuteReader())
                     {
 
@@ -88,7 +89,7 @@ namespace MT_Normalizer
                             sourcesentence = dr.GetString(0);
                             targetsentence = dr.GetString(1);
 
-                            // A row counts only when both columns hold a seg-defs block, even
+                            // A row counts only when both segments hold a text element (<Value>), even
                             // though one search mode reads just one of them.
                             if ((common.VerifyTextWithOption(sourcesentence, segpattern, ro)) && (common.VerifyTextWithOption(targetsentence, segpattern, ro)))
                             {
@@ -100,9 +101,9 @@ namespace MT_Normalizer
                                     {
                                         for (i = 0; i < mc.Count; i++)
                                         {
-                                            // All seg-defs blocks of the row are lowercased and
+                                            // All text elements of the row are lowercased and
                                             // joined with a space, so a term is not counted across
-                                            // two blocks that were joined without a separator.
+                                            // two elements that were joined without a separator.
                                             result1.Append(common.StripTags(mc[i].Groups[1].Value.ToString()).ToLower() + " ");
                                         }
                                     }
@@ -112,9 +113,8 @@ namespace MT_Normalizer
                                     {
                                         // Occurrences are counted as split pieces minus one, so
                                         // "ab ab" split on "ab" gives 3 pieces and 2 hits. Items
-                                        // are trimmed but not lowercased, so matching depends on
-                                        // the item's own case.
-                                        int occurrences = result1.ToString().Split(new string[] { searchitems[i].Trim()}, StringSplitOptions.None).Length - 1;
+                                        // are lowercased like the text.
+                                        int occurrences = result1.ToString().Split(new string[] { searchitems[i].Trim().ToLower()}, StringSplitOptions.None).Length - 1;
                                         if (occurrences > 0)
                                         {
                                             found = true;
@@ -137,7 +137,7 @@ namespace MT_Normalizer
 
                                     for (i = 0; i < searchitems.Count(); i++)
                                     {
-                                        int occurrences = result1.ToString().Split(new string[] { searchitems[i].Trim()}, StringSplitOptions.None).Length - 1;
+                                        int occurrences = result1.ToString().Split(new string[] { searchitems[i].Trim().ToLower()}, StringSplitOptions.None).Length - 1;
                                         if (occurrences > 0)
                                         {
                                             found = true;
