@@ -261,6 +261,7 @@ namespace MT_Normalizer
             this.Controls.Add(this.textBox1);
             this.Name = "Form1";
             this.Text = "MT Normalize";
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.KeyPreview = true;
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Form1_KeyDown);
             this.statusStrip1.ResumeLayout(false);

@@ -272,6 +272,7 @@ namespace MT_Normalizer
             this.Controls.Add(this.statusStrip1);
             this.Name = "Form11";
             this.Text = "Align Parallel Corpus";
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.KeyPreview = true;
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Form11_KeyDown);
             this.statusStrip1.ResumeLayout(false);

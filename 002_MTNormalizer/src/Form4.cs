@@ -256,6 +256,7 @@ namespace MT_Normalizer
             this.Controls.Add(this.statusStrip1);
             this.Name = "Form4";
             this.Text = "Extract Text";
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.KeyPreview = true;
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Form4_KeyDown);
             this.statusStrip1.ResumeLayout(false);

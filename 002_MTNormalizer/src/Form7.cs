@@ -400,6 +400,7 @@ namespace MT_Normalizer
             this.Controls.Add(this.statusStrip1);
             this.Name = "Form7";
             this.Text = "Machine Translate";
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.KeyPreview = true;
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Form7_KeyDown);
             ((System.ComponentModel.ISupportInitialize)(this.numericUpDown1)).EndInit();

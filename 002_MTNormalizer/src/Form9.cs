@@ -368,6 +368,7 @@ namespace MT_Normalizer
             this.Controls.Add(this.textBox1);
             this.Name = "Form9";
             this.Text = "Vet Content";
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.KeyPreview = true;
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Form9_KeyDown);
             ((System.ComponentModel.ISupportInitialize)(this.numericUpDown1)).EndInit();
