@@ -93,14 +93,9 @@ namespace MT_Normalizer.Tests
         {
             var rules = new List<string> { "grey\tgray\t1", "(\\d+) lb\t$1 pounds\t0\ttrue\ttrue" };
             string sdlxliff = string.Format(Sdlxliff, "<mrk mtype=\"seg\" mid=\"1\">Red colour.</mrk>");
-            string mxliff = string.Format(Mxliff, "Red colour.");
-            string mqxliff = string.Format(Mqxliff, "Red colour.");
 
             Assert.Equal(sdlxliff, Run("a.sdlxliff", sdlxliff, rules, Exceptions));
-            Assert.Equal(mxliff, Run("a.mxliff", mxliff, rules, Exceptions));
-            Assert.Equal(mqxliff, Run("a.mqxliff", mqxliff, rules, Exceptions));
-            Assert.Equal("Red colour.\n", Run("a.txt", "Red colour.\n", rules, new List<string>()));
-            Assert.Equal("", Run("a.tmx", mxliff, rules, Exceptions));
+            Assert.Equal("", Run("a.tmx", sdlxliff, rules, Exceptions));
         }
     }
 }

@@ -139,14 +139,13 @@ namespace MT_Normalizer.Tests
         }
 
         [Fact]
-        public void Excel_BoldsForNoneAndReportsLongSentencesUnmarkedWithoutStyle()
+        public void Excel_BoldsForNone()
         {
             string file = WriteXlsx();
 
-            Assert.Equal("", Vet(file, "None", "", "Font"));
+            Assert.Equal("", Vet(file, "None", "None", "Font"));
 
-            Assert.Contains("Texts!A2|This sentence is far too long for the limit that is set.|Detected sentences with more than 40 words.", Report());
-            Assert.Equal(new[] { "A1|colour|bold", "C1|555-1234|bold", "A1|colour|bold", "A1|555-1234|bold" }, XlsxMarks(file));
+            Assert.Equal(new[] { "A1|colour|bold", "C1|555-1234|bold", "A2|This sentence is far too long for the limit that is|bold", "A1|colour|bold", "A1|555-1234|bold" }, XlsxMarks(file));
         }
 
         // PowerPoint: a text box on slide 1 (its hit split over two runs), a group of two text boxes on slide 2.

@@ -178,11 +178,12 @@ namespace MT_Normalizer
                                     }
                                 }
 
-                                // An empty long-sentence style reports long sentences without
-                                // marking them.
+                                // The long-sentence style is looked up even when it is empty, so
+                                // an empty longsentencestylest with this check on throws and
+                                // aborts the file.
                                 if (checkcharacterlimit)
                                 {
-                                    int longsentenceindex = longsentencestylest != "" ? ExcelFonts[longsentencestylest] : -1;
+                                    int longsentenceindex = ExcelFonts[longsentencestylest];
                                     bool islongset = false;
                                     // This splits only at the last whitespace that is followed by
                                     // a final space-free run. A cell therefore yields at most two

@@ -68,7 +68,7 @@ namespace MT_Normalizer
             // tunum is not reset between files when an instance is reused.
             tunum += 1;
             string oritransunit = m.Value.ToString();    // orignial trans-unit
-            string tuid = m.Groups[1].Value.ToString();     // trans-unit id
+            string tuid = m.Groups[1].Value.ToString();     // trans-unit start tag
             string header = tuid + m.Groups[2].Value.ToString();     // trans-unit header
             string sourceseg = m.Groups[3].Value.ToString();   // restored target segment
             string footer = m.Groups[4].Value.ToString();
