@@ -10,12 +10,7 @@ namespace MT_Normalizer.Tests
     {
         const string Text = "中文と日本語 text\r\n";
 
-        static StatusStrip Strip()
-        {
-            var strip = new StatusStrip();
-            strip.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel() });
-            return strip;
-        }
+        static StatusStrip Strip() => TestFiles.Status_Strip(2);
 
         // As Form12's pv: one Dispatcher12 per file.
         static string Convert(string file, string source, string target, StatusStrip strip = null)

@@ -116,8 +116,7 @@ namespace MT_Normalizer.Tests
         // a custom file holding "color\tcolour\tREP", "(\d+) pcs\t$1 pieces\tREGEX" and "Brand X".
         static string Normalize(string file, bool skiplockedseg, string customfile = "rules.txt", bool addspace = false, string langpair = "")
         {
-            var strip = new StatusStrip();
-            for (int i = 0; i < 4; i++) strip.Items.Add(new ToolStripStatusLabel());
+            var strip = TestFiles.Status_Strip(4);
             var dispatcher = new Dispatcher1
             {
                 statusstrip = strip, progress = "1/1", addspace = addspace, langpair = langpair, customfile = customfile,

@@ -38,9 +38,7 @@ namespace MT_Normalizer.Tests
         {
             string file = Path.Combine(TestFiles.NewFolder(), name);
             File.WriteAllText(file, content);
-            var statusstrip = new StatusStrip();
-            for (int i = 0; i < 4; i++)
-                statusstrip.Items.Add(new ToolStripStatusLabel());
+            var statusstrip = TestFiles.Status_Strip(4);
             var dispatcher = new Dispatcher3
             {
                 statusstrip = statusstrip,

@@ -20,9 +20,7 @@ namespace MT_Normalizer.Tests
             string file = Path.Combine(dir, "a.mxliff"), reffile = Path.Combine(TestFiles.NewFolder(), "a.mxliff");
             File.WriteAllText(file, Mxliff("Hallo", "Fisch &amp; Pommes"));
             File.WriteAllText(reffile, Mxliff("Bonjour <x id=\"1\"/>monde", "Poisson &amp; frites"));
-            var strip = new StatusStrip();
-            strip.Items.Add(new ToolStripStatusLabel());
-            strip.Items.Add(new ToolStripStatusLabel());
+            var strip = TestFiles.Status_Strip(2);
             // As Form8's pv does.
             var dispatcher = new Dispatcher8 { statusstrip = strip, progress = "1/1", reffile = reffile, skiplockedseg = skiplocked, exceptionitems = new List<string>(exceptions) };
             string result = dispatcher.Run<string>(file);

@@ -35,9 +35,7 @@ namespace MT_Normalizer.Tests
         {
             string file = Path.Combine(TestFiles.NewFolder(), "a.sdlxliff");
             File.WriteAllText(file, content);
-            strip = new StatusStrip();
-            strip.Items.Add(new ToolStripStatusLabel());
-            strip.Items.Add(new ToolStripStatusLabel());
+            strip = TestFiles.Status_Strip(2);
             var dispatcher = new Dispatcher6 { statusstrip = strip, progress = "1/1", fullmock = fullmock, mtmock = mtmock, accuratemode = reffile != null, reffile = reffile };
             return dispatcher.Run<string>(file);
         }

@@ -34,12 +34,7 @@ namespace MT_Normalizer.Tests
             return file;
         }
 
-        static StatusStrip Strip()
-        {
-            var strip = new StatusStrip();
-            strip.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
-            return strip;
-        }
+        static StatusStrip Strip() => TestFiles.Status_Strip(3);
 
         // As Form10's pv: one Dispatcher10 per file.
         static string Search(string file, StatusStrip strip, string searchtype, bool checktuamount, params string[] items)

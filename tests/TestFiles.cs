@@ -17,6 +17,14 @@ namespace MT_Normalizer.Tests
             return dir;
         }
 
+        /// <summary>A status strip with as many items as a dispatcher writes; no handle, so no Invoke.</summary>
+        public static System.Windows.Forms.StatusStrip Status_Strip(int items)
+        {
+            var strip = new System.Windows.Forms.StatusStrip();
+            for (int i = 0; i < items; i++) strip.Items.Add(new System.Windows.Forms.ToolStripStatusLabel());
+            return strip;
+        }
+
         /// <summary>What the action writes to the console.</summary>
         public static string Console_Output(Action action)
         {

@@ -33,8 +33,7 @@ namespace MT_Normalizer.Tests
         static string Vet(string file, string hitstyle, string longstyle, string styletype)
         {
             VetContentReport.VetContentReportContent.Clear();
-            StatusStrip strip = new StatusStrip();
-            strip.Items.AddRange(Enumerable.Range(0, 4).Select(i => new ToolStripStatusLabel()).ToArray());
+            StatusStrip strip = TestFiles.Status_Strip(4);
             Dispatcher9 dispatcher = new Dispatcher9
             {
                 statusstrip = strip,
@@ -178,8 +177,7 @@ namespace MT_Normalizer.Tests
         {
             string file = WritePptx();
             VetContentReport.VetContentReportContent.Clear();
-            StatusStrip strip = new StatusStrip();
-            strip.Items.AddRange(Enumerable.Range(0, 4).Select(i => new ToolStripStatusLabel()).ToArray());
+            StatusStrip strip = TestFiles.Status_Strip(4);
             Dispatcher9 dispatcher = new Dispatcher9
             {
                 statusstrip = strip, progress = "1/1", classname = "PPT_VetContent",
