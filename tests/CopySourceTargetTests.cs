@@ -12,7 +12,10 @@ namespace MT_Normalizer.Tests
             + "<seg-source><mrk mtype=\"seg\" mid=\"1\">S1</mrk> <mrk mtype=\"seg\" mid=\"2\">S2</mrk> <mrk mtype=\"seg\" mid=\"3\">S3</mrk></seg-source>"
             + "<target><mrk mtype=\"seg\" mid=\"1\">T1</mrk> <mrk mtype=\"seg\" mid=\"2\">T2</mrk> <mrk mtype=\"seg\" mid=\"3\">T3</mrk></target>"
             + "<sdl:seg-defs><sdl:seg id=\"2\" conf=\"Draft\" locked=\"true\"/><sdl:seg id=\"3\" conf=\"Translated\"/><sdl:seg id=\"1\" conf=\"Draft\"/></sdl:seg-defs></trans-unit>";
-        const string Original = "<xliff><file><body>\n" + Unit + "\n</body></file></xliff>";
+        // Units not translated yet: no target, and an empty target.
+        const string Untranslated = "<trans-unit id=\"7\" translate=\"yes\"><seg-source><mrk mtype=\"seg\" mid=\"7\">N</mrk></seg-source><sdl:seg-defs><sdl:seg id=\"7\"/></sdl:seg-defs></trans-unit>\n"
+            + "<trans-unit id=\"8\" translate=\"yes\"><seg-source><mrk mtype=\"seg\" mid=\"8\">E</mrk></seg-source><target></target><sdl:seg-defs><sdl:seg id=\"8\"/></sdl:seg-defs></trans-unit>\n";
+        const string Original = "<xliff><file><body>\n" + Untranslated + Unit + "\n</body></file></xliff>";
 
         static string Run(string action, bool locked, bool confirmed, out string file)
         {
@@ -32,6 +35,7 @@ namespace MT_Normalizer.Tests
             string result = Run("s2t", false, false, out string file);
 
             Assert.Contains(Segs("seg-source", "S1", "S2", "S3") + Segs("target", "S1", "T2", "T3"), result);
+            Assert.Contains(Untranslated + "<trans-unit id=\"1\"", result);
             Assert.Equal(Original, File.ReadAllText(file + ".bak"));
         }
 

@@ -30,10 +30,10 @@ namespace sdlxliff_copy_source_target {
         /// <summary>
         /// Matches only trans-units marked translate="yes", with an optional size attribute. Group 1
         /// is the content of seg-source, group 2 the content of target and group 3 the rest of the
-        /// unit (the seg-defs). The lazy groups stop each match at the nearest closing tag, so units
-        /// next to each other are not merged.
+        /// unit (the seg-defs). The atomic group keeps the unit's own seg-source, and a unit without a
+        /// target, or with an empty one, does not match, so units next to each other are not merged.
         /// </summary>
-        static string tupattern = @"<trans-unit\s+id=\""\d+\""(?:\s+size=\""\d+\"")?\s+translate=\""yes\"">.*?<seg-source>(.+?)</seg-source>\s*<target>(.+?)</target>(.+?)</trans-unit>";
+        static string tupattern = @"<trans-unit\s+id=\""\d+\""(?:\s+size=\""\d+\"")?\s+translate=\""yes\"">(?>.*?<seg-source>(.+?)</seg-source>)\s*<target>(?!</)(.+?)</target>(.+?)</trans-unit>";
         /// <summary>
         /// Group 1 captures the segment id (mid), and group 0 is the segment from its opening tag up
         /// to its closing tag, which is left out so the replacements keep it.
