@@ -65,7 +65,7 @@ namespace MT_Normalizer.Tests
 <source xml:space=""preserve"">No color yet.</source>
 <target xml:space=""preserve""></target>
 </trans-unit>
-<trans-unit id=""3"" mq:status=""MachineTranslated"" mq:percent=""0"" mq:segmentguid=""4f0e"">
+<trans-unit id=""3"" mq:status=""MachineTranslated"" mq:locked=""locked"" mq:percent=""0"" mq:segmentguid=""4f0e"">
 <source xml:space=""preserve"">A color.</source>
 <target xml:space=""preserve"">{1}</target>
 </trans-unit>
@@ -132,6 +132,7 @@ namespace MT_Normalizer.Tests
         [Theory]
         [InlineData("a.sdlxliff", Sdlxliff)]
         [InlineData("a.mxliff", Mxliff)]
+        [InlineData("a.mqxliff", Mqxliff)]
         public void LockedTargets_AreSkippedOnlyWithSkipLockedSeg(string name, string template)
         {
             string file = NewFile(name, string.Format(template, T1, T2, T3));
@@ -141,7 +142,6 @@ namespace MT_Normalizer.Tests
         }
 
         [Theory]
-        [InlineData("a.mqxliff", Mqxliff)]
         [InlineData("a.tmx", Tmx)]
         public void Targets_TakeRulesUnlessTheyHoldAnException(string name, string template)
         {
@@ -153,10 +153,10 @@ namespace MT_Normalizer.Tests
         [Fact]
         public void WithoutCustomFile_SpacesAndEntitiesBecomeMarks()
         {
-            string file = NewFile("a.tmx", string.Format(Tmx, "a b", "a&#x000B7;b", "c"));
+            string file = NewFile("a.tmx", string.Format(Tmx, "a <g id=\"5\">b c</g>", "a&#x000B7;b", "c"));
 
             string space = @"<df w=""276"" h=""0""/>", dot = @"<df w=""247"" h=""0"" relpos=""bl"" asc=""2"" vm=""d9d9d9"" id=""15"" lightvm=""f4f4f4""/>";
-            Assert.Equal(string.Format(Tmx, "a" + space + "b", "a" + dot + "b", "c"), Normalize(file, false, "", true, "EnJa"));
+            Assert.Equal(string.Format(Tmx, "a" + space + "<g id=\"5\">b" + space + "c</g>", "a" + dot + "b", "c"), Normalize(file, false, "", true, "EnJa"));
         }
 
         [Fact]

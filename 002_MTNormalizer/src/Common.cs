@@ -1694,7 +1694,7 @@ namespace MT_Normalizer
             string rs = inputst;
             if (addspace)
             {
-                rs = Regex.Replace(rs, @" ", @"<df w=""276"" h=""0""/>");
+                rs = Regex.Replace(rs, @" (?![^<>]*>)", @"<df w=""276"" h=""0""/>");
                 rs = Regex.Replace(rs, @"%20", @"<df w=""276"" h=""0""/>");
             }
             //En-Ja

@@ -76,9 +76,9 @@ namespace MT_Normalizer
             // skip segment if it is in containconf
             if (skiplockedseg)
             {
-                // Units whose captured value contains the resource marker are left exactly as
-                // matched.
-                if (tuid.Contains(Resources.MT9))
+                // Units whose start tag holds a lock marker (MT9, or memoQ's own) are left exactly
+                // as matched.
+                if (tuid.Contains(Resources.MT9) || tuid.Contains("mq:locked=\"locked\""))
                     return oritransunit;
             }
             // all processings will skip when seg is empty
