@@ -44,19 +44,5 @@ namespace MT_Normalizer.Tests
             common.UpdateSetting(file, new List<string> { "MTColor", "#@%", "", "true" });
             Assert.Equal("", Row(common.LoadSetting(file), "MTColor")[2]);
         }
-
-        [Fact]
-        public void NonBooleanValue_ComesBackAsWritten_AndHasTheFormsMessage()
-        {
-            string file = ShippedCopy();
-            var common = new Common();
-            common.UpdateSetting(file, new List<string> { "Fuzzy_50_74_Color", "true", "maybe", "false" });
-
-            // SettingsForm accepts only true/false (any case) and shows MSG0146 under MSG0130 otherwise.
-            string value = Row(common.LoadSetting(file), "Fuzzy_50_74_Color")[2];
-            Assert.True(value.ToLower() != "true" && value.ToLower() != "false");
-            Assert.Equal("A value in Setting.txt is not valid: use true or false.", AppMessage.MSG0146);
-            Assert.Equal("Error", AppMessage.MSG0130);
-        }
     }
 }

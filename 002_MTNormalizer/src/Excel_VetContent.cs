@@ -194,7 +194,6 @@ namespace MT_Normalizer
                                         if (set.Length > characterlimit)
                                         {
                                             islongset = true;
-                                            if (longsentencestylest == "") continue;
                                             List<TextPosition> longsetlist = common.getPlainPositionList(_text, set);
                                             foreach (TextPosition _p in longsetlist)
                                             {

@@ -12,7 +12,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -24,13 +23,13 @@ using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace Microsoft.Office.Interop.Word
 {
-    public enum WdAlertLevel { wdAlertsAll = -1, wdAlertsMessageBox = -2, wdAlertsNone = 0 }
+    public enum WdAlertLevel { wdAlertsNone = 0 }
 
-    public enum WdReplace { wdReplaceNone = 0, wdReplaceOne = 1, wdReplaceAll = 2 }
+    public enum WdReplace { wdReplaceAll = 2 }
 
-    public enum WdSaveFormat { wdFormatText = 2, wdFormatUnicodeText = 7 }
+    public enum WdSaveFormat { wdFormatUnicodeText = 7 }
 
-    public enum WdTableFieldSeparator { wdSeparateByParagraphs = 0, wdSeparateByTabs = 1, wdSeparateByCommas = 2, wdSeparateByDefaultListSeparator = 3 }
+    public enum WdTableFieldSeparator { wdSeparateByTabs = 1 }
 
     public enum WdInformation { wdNumberOfPagesInDocument = 4 }
 
@@ -38,11 +37,11 @@ namespace Microsoft.Office.Interop.Word
 
     public enum WdGoToDirection { wdGoToFirst = 1 }
 
-    // Word's colours are blue-green-red numbers: 255 is red.
-    public enum WdColor { wdColorAutomatic = -16777216 }
+    // Word's colours are blue-green-red numbers: 255 is red. Callers cast their numbers.
+    public enum WdColor { }
 
-    public enum WdColorIndex { wdNoHighlight = 0, wdBlack = 1, wdBlue = 2, wdTurquoise = 3, wdBrightGreen = 4, wdPink = 5, wdRed = 6, wdYellow = 7,
-        wdWhite = 8, wdDarkBlue = 9, wdTeal = 10, wdGreen = 11, wdViolet = 12, wdDarkRed = 13, wdDarkYellow = 14, wdGray50 = 15, wdGray25 = 16 }
+    // Highlight numbers, 0 (none) to 16; callers cast their numbers.
+    public enum WdColorIndex { }
 
     public class Application
     {
@@ -128,11 +127,9 @@ namespace Microsoft.Office.Interop.Word
             object SaveAsAOCELetter = null, object Encoding = null, object InsertLineBreaks = null,
             object AllowSubstitutions = null, object LineEnding = null, object AddBiDiMarks = null)
         {
-            int format = Convert.ToInt32(FileFormat);
-            if (format != (int)WdSaveFormat.wdFormatText && format != (int)WdSaveFormat.wdFormatUnicodeText)
+            if (Convert.ToInt32(FileFormat) != (int)WdSaveFormat.wdFormatUnicodeText)
                 throw new NotSupportedException("The Word stand-in saves text files only, not format " + FileFormat);
-            System.Text.Encoding encoding = Encoding is int codePage ? System.Text.Encoding.GetEncoding(codePage)
-                : format == (int)WdSaveFormat.wdFormatUnicodeText ? System.Text.Encoding.Unicode : System.Text.Encoding.Default;
+            System.Text.Encoding encoding = Encoding is int codePage ? System.Text.Encoding.GetEncoding(codePage) : System.Text.Encoding.Unicode;
             File.WriteAllText((string)FileName, string.Concat(Paragraphs.Select(p => TextOf(p) + "\r\n")), encoding);
         }
 
@@ -187,16 +184,13 @@ namespace Microsoft.Office.Interop.Word
 
         public void ConvertToText(ref object Separator, ref object NestedTables)
         {
-            ToText(table, Separator is WdTableFieldSeparator s ? s : WdTableFieldSeparator.wdSeparateByTabs, !(NestedTables is bool b) || b);
+            ToText(table, !(NestedTables is bool b) || b);
         }
 
-        // Each row becomes a paragraph with its cells joined by the separator (a cell's own
-        // paragraphs stay paragraphs); by paragraphs, each cell paragraph becomes one.
-        static void ToText(W.Table table, WdTableFieldSeparator separator, bool nested)
+        // Each row becomes a paragraph with its cells joined by tabs, the separator 001 asks for (a
+        // cell's own paragraphs stay paragraphs).
+        static void ToText(W.Table table, bool nested)
         {
-            string mark = separator == WdTableFieldSeparator.wdSeparateByTabs ? "\t"
-                : separator == WdTableFieldSeparator.wdSeparateByCommas ? ","
-                : separator == WdTableFieldSeparator.wdSeparateByDefaultListSeparator ? CultureInfo.CurrentCulture.TextInfo.ListSeparator : "\n";
             List<string> lines = new List<string>();
             foreach (W.TableRow row in table.Elements<W.TableRow>())
             {
@@ -204,10 +198,10 @@ namespace Microsoft.Office.Interop.Word
                 {
                     if (nested)
                         foreach (W.Table inner in cell.Elements<W.Table>().ToList())
-                            ToText(inner, separator, true);
+                            ToText(inner, true);
                     return string.Join("\n", cell.Descendants<W.Paragraph>().Select(Document.TextOf));
                 }).ToList();
-                lines.AddRange(string.Join(mark, cells).Split('\n'));
+                lines.AddRange(string.Join("\t", cells).Split('\n'));
             }
             foreach (string line in lines)
             {
@@ -508,8 +502,7 @@ namespace Microsoft.Office.Interop.Word
 
         public WdColor Color
         {
-            set => range.Mark(p => p.Color = new W.Color { Val = value == WdColor.wdColorAutomatic ? "auto"
-                : ((int)value & 0xFF).ToString("X2") + ((int)value >> 8 & 0xFF).ToString("X2") + ((int)value >> 16 & 0xFF).ToString("X2") });
+            set => range.Mark(p => p.Color = new W.Color { Val = ((int)value & 0xFF).ToString("X2") + ((int)value >> 8 & 0xFF).ToString("X2") + ((int)value >> 16 & 0xFF).ToString("X2") });
         }
 
         public int Bold
