@@ -62,7 +62,7 @@ namespace sdlxliff_copy_tags
 				{
                     // The lambda captures the loop variable i. Waiting on the task before the loop
                     // advances keeps i at the same value while the task runs.
-                    var task1 = new Task(() => ProcessT(targetfiles[i], copytext));
+                    var task1 = new Task(() => ProcessT(targetfiles[i], !copytext));
                     task1.Start();
                     Task.WaitAll(task1);
                     Console.WriteLine(targetfiles[i]);

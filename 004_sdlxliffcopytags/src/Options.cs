@@ -8,9 +8,9 @@ namespace sdlxliff_copy_tags
         public string folder { get; set; }
 
         /// <summary>
-        /// A bool option; when set, ProcessT copies only the source tags.
+        /// A bool option; when set, ProcessT copies the source texts with the tags, else only the tags.
         /// </summary>
-        [Option('t', "WithText", Required = true, HelpText = "Also copy source texts")]
+        [Option('t', "WithText", Required = false, HelpText = "Also copy source texts")]
         public bool copytext { get; set; }
 
     }
