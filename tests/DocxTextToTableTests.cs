@@ -34,7 +34,7 @@ namespace MT_Normalizer.Tests
         {
             string dir = TestFiles.NewFolder();
             WriteDocx(Path.Combine(dir, "a.docx"), new[] { "Hello", "你好" }, new[] { "<b>Open</b> the file.", "打开文件。" });
-            WriteDocx(Path.Combine(dir, "b.docx"), new[] { "Good morning", "早上好" }, new[] { "No target", "" });
+            WriteDocx(Path.Combine(dir, "b.docx"), new[] { "Good morning", "早上好" }, new[] { "No target", "" }, new[] { "Costs US$5", "花费5美元" });
             File.WriteAllText(Path.Combine(dir, "~$a.docx"), "lock");
 
             string output = RunMain("-d", dir, "-l", "e2c");
@@ -43,19 +43,20 @@ namespace MT_Normalizer.Tests
             Assert.False(File.Exists(Path.Combine(dir, "~$a.docx")));
             string[] source = Lines(Directory.GetFiles(Path.Combine(dir, "SourceResult")).Single());
             string[] target = Lines(Directory.GetFiles(Path.Combine(dir, "TargetResult")).Single());
-            Assert.Equal(new[] { "Good morning|早上好", "Hello|你好", "Open the file.|打开文件。" },
+            Assert.Equal(new[] { "Costs US$5|花费5美元", "Good morning|早上好", "Hello|你好", "Open the file.|打开文件。" },
                 source.Zip(target, (s, t) => s + "|" + t).OrderBy(p => p, System.StringComparer.Ordinal));
         }
 
         [Fact]
-        public void WrongLanguagePair_GivesMessageAndNoResultFiles()
+        public void MissingFolderOrWrongLanguagePair_GivesMessageAndNoResultFiles()
         {
             string dir = TestFiles.NewFolder();
             WriteDocx(Path.Combine(dir, "a.docx"), new[] { "Hello", "你好" });
 
-            string output = RunMain("-d", dir, "-l", "x2y");
+            string output = RunMain("-d", dir, "-l", "x2y") + RunMain("-d", Path.Combine(dir, "missing"), "-l", "e2c");
 
             Assert.Contains("Please enter the language pair, it  can be only e2c or c2e", output);
+            Assert.Contains("Please type-in a valid folder.", output);
             Assert.Empty(Directory.GetFiles(dir, "*.txt", SearchOption.AllDirectories));
         }
     }

@@ -83,7 +83,7 @@ namespace docx_text_to_table
 
             // The match is on the lowercased ending, so ".DOCX" counts too. Word lock files
             // ("~$...") also match and are removed below.
-            targetfiles = Directory.GetFiles(folder).Where(file => allowedExtensions.Any(file.ToLower().EndsWith)).ToArray() ;
+            targetfiles = System.IO.Directory.Exists(folder) ? Directory.GetFiles(folder).Where(file => allowedExtensions.Any(file.ToLower().EndsWith)).ToArray() : new string[0];
 
             if(targetfiles.Length > 0)
             {
@@ -126,11 +126,10 @@ namespace docx_text_to_table
             }
 
             // The list is taken again so that the deleted lock files are no longer included.
-            targetfiles = Directory.GetFiles(folder).Where(file => allowedExtensions.Any(file.ToLower().EndsWith)).ToArray();
+            targetfiles = System.IO.Directory.Exists(folder) ? Directory.GetFiles(folder).Where(file => allowedExtensions.Any(file.ToLower().EndsWith)).ToArray() : new string[0];
 
 
-            // The folder is checked only after the Directory.GetFiles call above. An empty or
-            // missing folder therefore throws there before this message can print.
+            // An empty or missing folder gives no files above and this message here.
             if (folder == "" || !System.IO.Directory.Exists(folder))
             {
                 System.Console.WriteLine("Please type-in a valid folder.");
@@ -144,8 +143,8 @@ namespace docx_text_to_table
                
                 if(targetfiles.Length > 0)
                 {
-                    // Every process named WINWORD is killed, including ones the user opened.
-                    // Unsaved work in them is lost.
+                    // Only WINWORD processes without a window (Word instances left hidden) are
+                    // killed; a Word the user has open keeps its documents.
                     killProcess("WINWORD");
 
                     Task t = new Task(() => {
@@ -181,74 +180,83 @@ namespace docx_text_to_table
                 // defaults.
                 object Nothing = Missing.Value;
 
-                // This starts a new Word instance for each file. It is quit and released at the
-                // end of the loop body.
+                // This starts a new Word instance for each file. It is quit and released in the
+                // finally block at the end of the loop body.
                 Application wordApp = new Application();
 
 
-                wordApp.Visible = false;
-                wordApp.DisplayAlerts = Microsoft.Office.Interop.Word.WdAlertLevel.wdAlertsNone;
-                Documents docs = wordApp.Documents;
-                Document doc = docs.Open(targetfiles[i]);
-                object replace = Microsoft.Office.Interop.Word.WdReplace.wdReplaceAll;
-
-                string stext = "";
-                string ttext = "";
-
-
-                foreach (Table t in doc.Tables)
+                Document doc = null;
+                try
                 {
-                    object TableSeparator = TableFieldSeparator.wdSeparateByTabs;
-                    object NestedTable = true;
-                    // Tables are converted to text before the find and replace and before saving.
-                    // Otherwise table rows would not appear as tab-separated lines in the saved text.
-                    t.ConvertToText(ref TableSeparator, ref NestedTable);
+                    wordApp.Visible = false;
+                    wordApp.DisplayAlerts = Microsoft.Office.Interop.Word.WdAlertLevel.wdAlertsNone;
+                    Documents docs = wordApp.Documents;
+                    doc = docs.Open(targetfiles[i]);
+                    object replace = Microsoft.Office.Interop.Word.WdReplace.wdReplaceAll;
+
+                    string stext = "";
+                    string ttext = "";
+
+
+                    // A converted table leaves Word's live Tables collection, so the tables are listed first.
+                    foreach (Table t in doc.Tables.Cast<Table>().ToList())
+                    {
+                        object TableSeparator = TableFieldSeparator.wdSeparateByTabs;
+                        object NestedTable = true;
+                        // Tables are converted to text before the find and replace and before saving.
+                        // Otherwise table rows would not appear as tab-separated lines in the saved text.
+                        t.ConvertToText(ref TableSeparator, ref NestedTable);
+                    }
+
+
+                    //Source ==Chinese Source --ENglish Target
+                    // Word's wildcards: a character outside the source language's range before a
+                    // paragraph mark (^13); the replacement writes back what was found (\1\2).
+                    if (languagepair == "c2e")
+                    {
+                        stext = "([!\u4e00-\u9fa5])(^13)";
+                        ttext = "\\1\\2";
+                    }
+                    else if (languagepair == "e2c")
+                    {
+                        stext = "([!\u0001-\u007F])(^13)";
+                        ttext = "\\1\\2";
+                    }
+
+                    // If the language pair is anything else, both patterns stay empty and the document
+                    // is closed without a .txt file being saved.
+                    if (stext != "" && ttext != "")
+                    {
+                        wordApp.Selection.Find.ClearFormatting();
+                        wordApp.Selection.Find.MatchWildcards = true;
+
+                        wordApp.Selection.Find.Text = stext;
+                        wordApp.Selection.Find.Replacement.ClearFormatting();
+                        wordApp.Selection.Find.Replacement.Text = ttext;
+
+                        wordApp.Selection.Find.Execute(ref Nothing, ref Nothing, ref Nothing, ref Nothing, ref Nothing,
+                         ref Nothing, ref Nothing, ref Nothing, ref Nothing, ref Nothing, ref replace, ref Nothing, ref Nothing, ref Nothing, ref Nothing);
+
+                        // The output is saved next to the input with ".txt" added, for example
+                        // "a.docx" becomes "a.docx.txt". Those files are picked up by the ".txt" scan
+                        // below. 65001 is the UTF-8 code page.
+                        doc.SaveAs(targetfiles[i] + ".txt", Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatUnicodeText,
+                                      Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing,
+                                       65001, Nothing, Nothing, Nothing, Nothing);
+                    }
                 }
-
-
-                //Source ==Chinese Source --ENglish Target
-                if (languagepair == "c2e")
+                finally
                 {
-                    stext = "[^\\u4e00-\\u9fa5]($)";
-                    ttext = "[^\\u0000-\\u007F]($)";
+                    // Every document is closed and Word is quit even when nothing was saved or a step
+                    // threw, so no instance stays open for each file.
+                    if (doc != null) doc.Close(Nothing, Nothing, Nothing);
+                    wordApp.Quit(Nothing, Nothing, Nothing);
+                    if (Marshal.IsComObject(wordApp)) Marshal.ReleaseComObject(wordApp);
+
+                    doc = null;
+                    wordApp = null;
+                    GC.Collect();
                 }
-                else if (languagepair == "e2c")
-                {
-                    stext = "[^\\u0000-\\u007F]($)";
-                    ttext = "[^\\u0000-\\u007F]($)";
-                }
-
-                // If the language pair is anything else, both patterns stay empty and the document
-                // is closed without a .txt file being saved.
-                if (stext != "" && ttext != "")
-                {
-                    wordApp.Selection.Find.ClearFormatting();
-                    wordApp.Selection.Find.MatchWildcards = true;
-
-                    wordApp.Selection.Find.Text = stext;
-                    wordApp.Selection.Find.Replacement.ClearFormatting();
-                    wordApp.Selection.Find.Replacement.Text = ttext;
-
-                    wordApp.Selection.Find.Execute(ref Nothing, ref Nothing, ref Nothing, ref Nothing, ref Nothing,
-                     ref Nothing, ref Nothing, ref Nothing, ref Nothing, ref Nothing, ref replace, ref Nothing, ref Nothing, ref Nothing, ref Nothing);
-
-                    // The output is saved next to the input with ".txt" added, for example
-                    // "a.docx" becomes "a.docx.txt". Those files are picked up by the ".txt" scan
-                    // below. 65001 is the UTF-8 code page.
-                    doc.SaveAs(targetfiles[i] + ".txt", Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatUnicodeText,
-                                  Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing,
-                                   65001, Nothing, Nothing, Nothing, Nothing);
-                }
-
-                // Every document is closed and Word is quit even when nothing was saved, so no
-                // instance stays open for each file.
-                doc.Close(Nothing, Nothing, Nothing);
-                wordApp.Quit(Nothing, Nothing, Nothing);
-                if (Marshal.IsComObject(wordApp)) Marshal.ReleaseComObject(wordApp);
-
-                doc = null;
-                wordApp = null;
-                GC.Collect();
 
             }
 
@@ -351,7 +359,7 @@ namespace docx_text_to_table
 
             foreach (System.Diagnostics.Process process in AllProcesses)
             {
-                if (process.ProcessName.Equals(processname))
+                if (process.ProcessName.Equals(processname) && process.MainWindowHandle == IntPtr.Zero)
                 {
                     process.Kill();
                 }
