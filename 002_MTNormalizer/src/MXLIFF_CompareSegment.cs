@@ -23,9 +23,9 @@ namespace MT_Normalizer
         RegexOptions ro;
         char[] delimiters;
         /// <summary>
-        /// The report buffer and the three counters are set only in the constructor and never reset
-        /// in CompareSegment, so a second call on the same instance appends to the earlier report
-        /// and keeps counting from the earlier totals.
+        /// The report buffer and the counters are set only in the constructor, so a second call on
+        /// the same instance appends to the earlier report and keeps numbering its rows; only the
+        /// normalize branch restarts tunum, its position into the new file's segments.
         /// </summary>
         StringBuilder sb;
 
@@ -85,7 +85,9 @@ namespace MT_Normalizer
                     sb.Append("\"的結果" + "<hr>");
                 }
 
-                source_pattern = @"<oloc_context[^>]*<source[^>]*>(.*?)</source>";
+                // Group 1 is the whole unit, group 2 its context key and group 3 the source body
+                // that holds the unit text and the seg-source.
+                source_pattern = @"(<oloc_context[^>]*>([^<]*)</oloc_context>\s*<source[^>]*>(.*?)</source>)";
                 tu_pattern = @"<(xliff|mxliff)>(.*?)<oloc_context";
                 // This group is greedy, unlike the other two, so with several seg-source elements
                 // in one match it runs to the last closing tag.
@@ -135,7 +137,7 @@ namespace MT_Normalizer
                         {
                             MatchCollection mc_tu = Regex.Matches(wastetext_target, tu_pattern, ro);
                             MatchCollection mc_seg_source_new = Regex.Matches(wastetext_target, seg_pattern, ro);
-                            string cleartext_tu = common.mqStripTags(mc_tu[0].Groups[1].Value.ToString(), includetag);
+                            string cleartext_tu = common.mqStripTags(mc_tu[0].Groups[2].Value.ToString(), includetag);
                             string cleartext_seg_source_new = common.mqStripTags(mc_seg_source_new[0].Groups[1].Value.ToString(), includetag);
 
                             // Units whose stripped text is empty get no row and do not use up a
@@ -298,6 +300,7 @@ namespace MT_Normalizer
                                             sb.Append("<td>" + WebUtility.HtmlEncode(cleartext_tu) + "</td> ");
                                             sb.Append("<td>" + WebUtility.HtmlEncode(cleartext_seg_source_new) + "</td> ");
                                             sb.Append("<td>" + WebUtility.HtmlEncode(new_seg_mt) + "</td> ");
+                                            sb.Append("<td class=\"highlight-identical\"></td> ");
                                             // Both strings are equal here, so this cell holds the
                                             // distance between two identical texts, whatever
                                             // targetbase is set to.
@@ -348,9 +351,10 @@ namespace MT_Normalizer
                         // searches the full match text.
                         string wastetext_source = m.Groups[0].Value.ToString();
                         MatchCollection mc_seg_source = Regex.Matches(wastetext_source, cleartext_mt_pattern, ro);
+                        // An element without the text tag keeps its position with an empty text.
                         if (mc_seg_source != null)
                         {
-                            string cleartext_seg_source = common.mqStripTags(mc_seg_source[0].Groups[1].Value.ToString(), includetag);
+                            string cleartext_seg_source = mc_seg_source.Count > 0 ? common.mqStripTags(mc_seg_source[0].Groups[2].Value.ToString(), includetag) : "";
                             source_array.Add(cleartext_seg_source);
                         }
                     }
@@ -360,8 +364,12 @@ namespace MT_Normalizer
                 if (cleortext_mt != null)
                 {
                     totalnum = cleortext_mt.Count;
+                    tunum = 0;
                     foreach (Match m in cleortext_mt)
                     {
+                        // Every element is counted, and the count is also the position into
+                        // source_array, so the two files are paired element by element.
+                        tunum++;
                         string wastetext_target = m.Groups[0].Value.ToString();
                         // This reads the element's inner text and shows it in the key column of
                         // the report.
@@ -369,18 +377,14 @@ namespace MT_Normalizer
                         
                         if (common.VerifyText(wastetext_target, cleartext_mt_pattern))
                         {
-                            // Only verified units are counted, and the count is also the position
-                            // into source_array, so the two files must yield their verified units
-                            // in the same order. If the old file has more of them than the new one
-                            // gave, the index runs past the end and the list throws.
-                            tunum++;
                             MatchCollection mc_seg_source = Regex.Matches(wastetext_target, cleartext_mt_pattern, ro);
-                            string cleartext_seg_source_old = common.mqStripTags(mc_seg_source[0].Groups[1].Value.ToString(), includetag);
+                            string cleartext_seg_source_old = common.mqStripTags(mc_seg_source[0].Groups[2].Value.ToString(), includetag);
                             // An empty old segment is skipped but still uses up its position, so
                             // the pairing by index stays in step.
                             if (cleartext_seg_source_old != "")
                             {
-                                string cleartext_seg_source_new = source_array[tunum - 1];
+                                // Past the new file's last element the new text is empty.
+                                string cleartext_seg_source_new = tunum <= source_array.Count ? source_array[tunum - 1] : "";
                                 if (cleartext_seg_source_new != cleartext_seg_source_old)
                                 {
                                     validtunum++;
@@ -394,8 +398,8 @@ namespace MT_Normalizer
                                     sb.Append("</tr>");
                                 }
                             }
-                            // The step comes from all matches, while tunum counts only verified
-                            // ones, so with skipped units the last tenth may never be reported.
+                            // Only verified units report progress, so when a tenth falls on a
+                            // skipped unit that message is not sent.
                             int tu_partsUnit = totalnum / 10;
                             if (tu_partsUnit > 0)
                             {
