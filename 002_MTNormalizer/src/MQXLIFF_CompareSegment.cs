@@ -10,7 +10,8 @@ namespace MT_Normalizer
     /// <summary>
     /// Compares two segment files in one of two modes chosen by compareobjective, appending HTML
     /// rows to sb and reporting progress in tenths. Fields keep their values across calls, so
-    /// counters and the report accumulate if the same instance is reused.
+    /// counters and the report accumulate if the same instance is reused; mode "b" restarts tunum,
+    /// its position into the new file's units.
     /// </summary>
     public class MQXLIFF_CompareSegment : Dispatcher2, ICompareSegment
     {
@@ -174,13 +175,13 @@ namespace MT_Normalizer
                                         validtunum += 1;
                                         if (!calceditdistance)
                                         {
-                                            sb.Append("<tr><td>" + validtunum.ToString() + "<td>" + strcidt + "<td>" + WebUtility.HtmlEncode(strv29) + "<td>" + WebUtility.HtmlEncode(strv30) + "<td>" + WebUtility.HtmlEncode(strx31) + "<td><font color=#0000FF>" + strv31a + "</tr>");
+                                            sb.Append("<tr><td>" + validtunum.ToString() + "<td>" + strcidt + "<td>" + WebUtility.HtmlEncode(strv29) + "<td>" + WebUtility.HtmlEncode(strv30) + "<td>" + WebUtility.HtmlEncode(strx31) + "<td><td><font color=#0000FF>" + strv31a + "</tr>");
                                         }
                                         else if (calceditdistance)
                                         {
                                             // Identical segments get a fixed distance of 0 without
                                             // calling the distance routine.
-                                            sb.Append("<tr><td>" + validtunum.ToString() + "<td>" + strcidt + "<td>" + WebUtility.HtmlEncode(strv29) + "<td>" + WebUtility.HtmlEncode(strv30) + "<td>" + WebUtility.HtmlEncode(strx31) + "<td>0<td><font color=#0000FF>" + strv31a + "</tr>");
+                                            sb.Append("<tr><td>" + validtunum.ToString() + "<td>" + strcidt + "<td>" + WebUtility.HtmlEncode(strv29) + "<td>" + WebUtility.HtmlEncode(strv30) + "<td>" + WebUtility.HtmlEncode(strx31) + "<td><td>0<td><font color=#0000FF>" + strv31a + "</tr>");
                                         }
                                     }
                                 }
@@ -216,12 +217,12 @@ namespace MT_Normalizer
                     foreach (Match m in mc)
                     {
                         // Group 0 is the whole unit, so the source search is confined to this
-                        // unit.
+                        // unit; a unit without a source keeps its position with an empty text.
                         string strv26 = m.Groups[0].Value.ToString();
                         MatchCollection mc2 = Regex.Matches(strv26, patx3, ro);
                         if (mc2 != null)
                         {
-                            string strv31 = common.mqStripTags(mc2[0].Groups[1].Value.ToString(), includetag);
+                            string strv31 = mc2.Count > 0 ? common.mqStripTags(mc2[0].Groups[1].Value.ToString(), includetag) : "";
                             qlist.Add(strv31);
                         }
                     }
@@ -230,25 +231,24 @@ namespace MT_Normalizer
                 if (mc != null)
                 {
                     totalnum = mc.Count;
+                    tunum = 0;
                     foreach (Match m in mc)
                     {
+                        // Every unit is counted, as in mode "a"; the count is also the position
+                        // into qlist.
+                        tunum += 1;
                         string strv26 = m.Groups[0].Value.ToString();
                         string strcid = m.Groups[1].Value.ToString();
                         if (common.VerifyText(strv26, patx3))
                         {
-                            // tunum counts only units that carry a source element here, unlike
-                            // mode "a" where every matched unit is counted, so progress in this
-                            // mode can stop short of 100%.
-                            tunum += 1;
                             MatchCollection mc2 = Regex.Matches(strv26, patx3, ro);
                             string strv31 = common.mqStripTags(mc2[0].Groups[1].Value.ToString(), includetag);
                             if (strv31 != "")
                             {
-                                // Pairs segments by position, not by id: the nth source-bearing
-                                // unit of oldfile is matched to the nth unit of newfile. If
-                                // newfile has fewer units than tunum, this index is out of range
-                                // and throws.
-                                string strv31a = qlist[tunum - 1];
+                                // Pairs segments by position, not by id: the nth unit of oldfile is
+                                // matched to the nth unit of newfile, or to an empty text past
+                                // newfile's last unit.
+                                string strv31a = tunum <= qlist.Count ? qlist[tunum - 1] : "";
                                 if (strv31a != strv31)
                                 {
                                     validtunum += 1;
