@@ -11,7 +11,8 @@ namespace MT_Normalizer
     /// <summary>
     /// Compares two TMX files. It either reports segments whose source text matches but whose
     /// paired values differ, or reports source text that differs at the same position. Counters and
-    /// the report builder are set only in the constructor, so each comparison needs a new instance.
+    /// the report builder are set only in the constructor, so each comparison needs a new instance
+    /// (the positional mode restarts tunum, its index into the new file's segments).
     /// </summary>
     public class TMX_CompareSegment : Dispatcher2 , ICompareSegment
     {
@@ -35,10 +36,10 @@ namespace MT_Normalizer
             this.ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
             this.delimiters = new char[] { ' ', '\r', '\n' };
             this.sb = new StringBuilder();
-            // The pattern captures only the text of each seg inside a tuv. The lazy match stops at
-            // the first closing seg tag, Singleline lets a segment span lines, and IgnoreCase
-            // accepts any tag casing.
-            this.pattern = "<tuv[^>]*>\\s*<seg(?:[^>]*)>(.+?)</seg>\\s*</tuv>";
+            // The pattern captures the seg texts of a unit's first two tuvs: group 1 the source,
+            // group 2 its paired value. Each lazy match stops at the first closing seg tag and may
+            // be empty, Singleline lets a segment span lines, and IgnoreCase accepts any tag casing.
+            this.pattern = "<tuv[^>]*>\\s*<seg(?:[^>]*)>(.*?)</seg>\\s*</tuv>\\s*<tuv[^>]*>\\s*<seg(?:[^>]*)>(.*?)</seg>\\s*</tuv>";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -310,6 +311,7 @@ namespace MT_Normalizer
                 if (mc != null)
                 {
                     this.totalnum = mc.Count;
+                    this.tunum = 0;
                     // Positional comparison runs only when both files have the same number of
                     // segments under 60000. Otherwise the report holds just the header and no
                     // rows.
