@@ -11,8 +11,9 @@ using System.Text.RegularExpressions;
 namespace MT_Normalizer
 {
     /// <summary>
-    /// Counters and the StringBuilder are instance fields that are never reset. Reusing one
-    /// instance appends to earlier output, continues numbering and skews the progress math.
+    /// Counters and the StringBuilder are instance fields. Reusing one instance appends to earlier
+    /// output, continues numbering and skews the progress math; only "tv" restarts tunum, its
+    /// index into the newer file's rows.
     /// </summary>
     public class XLSX_CompareSegment : Dispatcher2, ICompareSegment 
     {
@@ -303,6 +304,7 @@ namespace MT_Normalizer
                 if (segs1.Count > 0 && segs1.Count <= segs2.Count)
                 {
                     totalnum = segs1.Count;
+                    tunum = 0;
 
                     foreach (List<string> seg1 in segs1)
                     {
