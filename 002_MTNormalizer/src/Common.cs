@@ -984,13 +984,14 @@ namespace MT_Normalizer
         }
 
         //结束传入名称的进程
+        // Only processes without a window (instances left hidden) end; ones the user has open stay.
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void killProcess(string processname)
         {
             Process[] processes = Process.GetProcessesByName(processname);
             foreach (Process process in processes)
             {
-                if (process.ProcessName.Equals(processname))
+                if (process.ProcessName.Equals(processname) && process.MainWindowHandle == IntPtr.Zero)
                 {
                     process.Kill();
                 }

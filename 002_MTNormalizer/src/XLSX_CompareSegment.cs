@@ -28,8 +28,8 @@ namespace MT_Normalizer
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<string> CompareSegment(string oldfile, string newfile)
         {
-            // Every running EXCEL process is ended before automation starts, not only ones this
-            // class created. Unsaved work in open Excel windows is lost.
+            // Hidden EXCEL processes (no window) are ended before automation starts; Excel windows
+            // the user has open are left alone.
             common.killProcess("EXCEL");
 
             filename = Path.GetFileName(oldfile);
