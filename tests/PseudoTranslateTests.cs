@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -31,9 +33,9 @@ namespace MT_Normalizer.Tests
         static readonly string Original = File_("Call 911.", Defs, Targets("T1", "T2", "T3"));
 
         // As Form6's pv: one Dispatcher6 per file.
-        static string Run(string content, string fullmock, string mtmock, string reffile, out StatusStrip strip)
+        static string Run(string content, string fullmock, string mtmock, string reffile, out StatusStrip strip, string name = "a.sdlxliff")
         {
-            string file = Path.Combine(TestFiles.NewFolder(), "a.sdlxliff");
+            string file = Path.Combine(TestFiles.NewFolder(), name);
             File.WriteAllText(file, content);
             strip = TestFiles.Status_Strip(2);
             var dispatcher = new Dispatcher6 { statusstrip = strip, progress = "1/1", fullmock = fullmock, mtmock = mtmock, accuratemode = reffile != null, reffile = reffile };
@@ -62,6 +64,20 @@ namespace MT_Normalizer.Tests
 
             // 2's source differs from the reference's, 3 is no match in the reference.
             Assert.Equal(File_("Call 911.", defs, Targets(Mock1, "T2", "T3")), result);
+        }
+
+        [Fact]
+        public void UnderTurkishCulture_LowerAndUpperCaseExtensionsAreTranslated()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("tr-TR");
+            try
+            {
+                string expected = File_("Call 911.", Defs, Targets(Mock1, Mock2, "T3"));
+                Assert.Equal(expected, Run(Original, "x", "m", null, out _));
+                Assert.Equal(expected, Run(Original, "x", "m", null, out _, "B.SDLXLIFF"));
+            }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
         }
 
         [Fact]

@@ -67,13 +67,13 @@ namespace MT_Normalizer
             // leaves ret as the empty string.
             string[] supportType = { ".sdlxliff" };
 
-            if (supportType.Contains(Path.GetExtension(CurrentFile).ToLower()))
+            if (supportType.Contains(Path.GetExtension(CurrentFile).ToLowerInvariant()))
             {
 
                 // The extension ".sdlxliff" becomes "SDLXLIFF", which selects the type
                 // SDLXLIFF_PseudoTranslate in this namespace. Renaming that class breaks the
                 // lookup.
-                string tempfiletype = Path.GetExtension(CurrentFile).Substring(1).ToUpper();
+                string tempfiletype = Path.GetExtension(CurrentFile).Substring(1).ToUpperInvariant();
 
                 var data = Assembly.GetExecutingAssembly().CreateInstance(NameSpace + "." + tempfiletype + "_PseudoTranslate");
 
