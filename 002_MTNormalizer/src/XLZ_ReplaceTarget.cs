@@ -47,9 +47,10 @@ namespace MT_Normalizer
             string dirnametoextract = Path.GetDirectoryName(file) + @"\" + Path.GetFileNameWithoutExtension(file);
             if (Directory.Exists(dirnametoextract))
             {
-                // The warning does not stop processing. ZipFile.ExtractToDirectory then throws if
-                // a file it would write already exists there.
+                // The warning does not stop processing. The old folder is removed, since
+                // ZipFile.ExtractToDirectory throws if a file it would write already exists there.
                 MessageBox.Show(Resources.XLZERR + file, Resources.WARNING, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                Directory.Delete(dirnametoextract, true);
             }
 
             string filenametoreplace = "";
