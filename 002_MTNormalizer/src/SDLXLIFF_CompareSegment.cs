@@ -39,9 +39,9 @@ namespace MT_Normalizer
             delimiters = new char[] { ' ', '\r', '\n' };
 
             sb = new StringBuilder();
-            // Group 1 is the segment mid and group 2 its inner markup. The lazy body stops at the
-            // first closing mrk, so a segment is read only up to its first inner closing mrk.
-            segpattern = "<mrk mtype=\"seg\" mid=\"([0-9]*)\">(.*?)</mrk>";
+            // Group 1 is the segment mid and group 2 its inner markup. An inner mrk (a comment or
+            // term mark) is taken whole, so the body ends at the segment's own closing mrk.
+            segpattern = "<mrk mtype=\"seg\" mid=\"([0-9]*)\">((?:<mrk[^>]*[^/]>.*?</mrk>|.)*?)</mrk>";
 
         }
 
@@ -60,11 +60,10 @@ namespace MT_Normalizer
             oldContent = common.getFileContent(oldfile).Replace("\r\n", "\n");
             newContent = common.getFileContent(newfile).Replace("\r\n", "\n");
 
-            // With Singleline the greedy body can cross lines, so this removes everything from the
-            // first comment opener to the last comment closer in the file, including any units
-            // that lie between separate comments.
-            oldContent = Regex.Replace(oldContent, "<!--(.*)-->", "", ro);
-            newContent = Regex.Replace(newContent, "<!--(.*)-->", "", ro);
+            // With Singleline the lazy body can cross lines, so a comment spread over several lines
+            // is removed, and each comment ends at its own closer.
+            oldContent = Regex.Replace(oldContent, "<!--(.*?)-->", "", ro);
+            newContent = Regex.Replace(newContent, "<!--(.*?)-->", "", ro);
 
             // This removes only bare g elements that have no attributes. Tags such as g with an id
             // stay in place, and the inline-tag check further down depends on them.
@@ -94,11 +93,11 @@ namespace MT_Normalizer
                     sb.Append("の差分検出</p>");  // to detect difference
                 }
 
-                // Group 1 is the unit id. Group 2 runs up to the end of seg-source, group 3 runs
-                // from there to the target start, and group 4 is the target body. The reference
-                // file reads its segments from group 3, while the checked file takes sources from
-                // group 2 and targets from group 3.
-                string newpattern = "<trans-unit id=\"([0-9]*)\">(.*?)</seg-source>(.*?)<target>(.*?)</target>";
+                // Group 1 is the unit id (a GUID in Studio's files). Group 2 runs up to the end of
+                // seg-source, group 3 runs from there to the target start, and group 4 is the
+                // target body. The reference file reads its segments from group 4, while the
+                // checked file takes sources from group 2 and targets from group 4.
+                string newpattern = "<trans-unit id=\"([^\"]*)\">(.*?)</seg-source>(.*?)<target>(.*?)</target>";
                 // Each entry is [mid, stripped text]. The lookup below scans the list in order, so
                 // when a mid appears twice the first entry wins.
                 List<List<string>> resultList = new List<List<string>>();
@@ -107,7 +106,7 @@ namespace MT_Normalizer
                 {
                     foreach (Match newm in newmcunitCollection)
                     {
-                        string newunit = newm.Groups[3].Value.ToString();
+                        string newunit = newm.Groups[4].Value.ToString();
 
                         MatchCollection newmrkCollection = Regex.Matches(newunit, segpattern, ro);
                         if (newmrkCollection != null)
@@ -162,7 +161,7 @@ namespace MT_Normalizer
                         { 
 
                             string src_seg = m.Groups[2].Value.ToString();
-                            string oldunit = m.Groups[3].Value.ToString();
+                            string oldunit = m.Groups[4].Value.ToString();
                             string trg_seg = m.Groups[4].Value.ToString();
 
                             MatchCollection mrkCollection = Regex.Matches(src_seg, segpattern, ro);
@@ -178,7 +177,7 @@ namespace MT_Normalizer
                                     // The mid is placed into the pattern as it is. It comes from
                                     // the digit-only capture in segpattern, so it holds no regex
                                     // metacharacters.
-                                    string unitmatch = "<mrk mtype=\"seg\" mid=\"" + tusrc + "\">(.*?)</mrk>";
+                                    string unitmatch = "<mrk mtype=\"seg\" mid=\"" + tusrc + "\">((?:<mrk[^>]*[^/]>.*?</mrk>|.)*?)</mrk>";
                                     MatchCollection newumrkCollection = Regex.Matches(oldunit, unitmatch, ro);
                                     // The target text stays empty when the unit has no segment
                                     // with the same mid.
