@@ -26,11 +26,25 @@ namespace MT_Normalizer.Tests
 </file>
 </xliff>";
 
+        const string Txlf = @"<?xml version=""1.0"" encoding=""UTF-8""?>
+<xliff version=""1.2"" xmlns=""urn:oasis:names:tc:xliff:document:1.2"" xmlns:gs4tr=""http://www.gs4tr.org/schema/xliff-ext"">
+<file original=""a.docx"" source-language=""en-US"" target-language=""de-DE"" datatype=""x-undefined"">
+<body>
+{0}
+</body>
+</file>
+</xliff>";
+
         static string NewFile(string dir, string name, string content)
         {
             string file = Path.Combine(dir, name);
             File.WriteAllText(file, content);
             return file;
+        }
+
+        static string Unit(string id, string source, string target)
+        {
+            return "<trans-unit id=\"" + id + "\" gs4tr:locked=\"false\">\n<source>" + source + "</source>\n" + (target == null ? "" : "<target>" + target + "</target>\n") + "</trans-unit>";
         }
 
         // As Form2.pv runs a pair of files; the run is bounded, as a message box would stop it.
@@ -57,6 +71,35 @@ namespace MT_Normalizer.Tests
             Assert.Contains("<td>1</td><td>2</td><td>Two &lt;mrk mtype=&quot;term&quot;&gt;green&lt;/mrk&gt; days.</td>"
                 + "<td>Zwei &lt;mrk mtype=&quot;term&quot;&gt;gute&lt;/mrk&gt; Tage.</td>"
                 + "<td>Zwei &lt;mrk mtype=&quot;term&quot;&gt;gute&lt;/mrk&gt; Tage lang.</td>", result[0]);
+        }
+
+        [Fact]
+        public void Txlf_SourceComparison_ReportsChangedSourcesById()
+        {
+            string dir = TestFiles.NewFolder();
+            string oldfile = NewFile(dir, "a.txlf", string.Format(Txlf, Unit("1", "One.", "Eins.") + Unit("2", "Two.", "Zwei.") + Unit("3", "Three.", "Drei.")));
+            string newfile = NewFile(dir, "b.txlf", string.Format(Txlf, Unit("1", "One.", "Eins.") + Unit("2", "Two more.", "Zwei.") + Unit("3", "Three.", "Drei.")));
+
+            string report = Compare(oldfile, newfile, "SOURCE_COMPARISON")[0];
+
+            Assert.Contains("[Segment 1] ¡û<length>2</length>¡û<length>Zwei.</length>¡û<length>Two.</length>¡û<length>Two more.</length>", report);
+            Assert.DoesNotContain("[Segment 2]", report);
+        }
+
+        [Fact]
+        public void Txlf_TargetModification_PairsUnitsById()
+        {
+            string dir = TestFiles.NewFolder();
+            string oldfile = NewFile(dir, "a.txlf", string.Format(Txlf, Unit("1", "One.", "Eins.") + Unit("2", "Two.", "Zwei.") + Unit("3", "Three.", "Drei.") + Unit("4", "Four.", "Vier.")));
+            string newfile = NewFile(dir, "b.txlf", string.Format(Txlf, Unit("1", "One.", "Ein.") + Unit("2", "Two.", null) + Unit("3", "Three.", "Drei.")));
+
+            List<string> result = Compare(oldfile, newfile, "TARGET_MODIFICATION");
+
+            Assert.Equal("4", result[1]);
+            Assert.Contains("[Segment 1] ¡û<length>1</length>¡û<length>Eins.</length>¡û<length>Ein.</length>", result[0]);
+            Assert.Contains("[Segment 2] ¡û<length>2</length>¡û<length>Zwei.</length>¡û<length></length>", result[0]);
+            Assert.Contains("[Segment 3] ¡û<length>4</length>¡û<length>Vier.</length>¡û<length></length>", result[0]);
+            Assert.DoesNotContain("[Segment 4]", result[0]);
         }
     }
 }

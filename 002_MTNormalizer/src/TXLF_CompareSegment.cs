@@ -65,8 +65,9 @@ namespace MT_Normalizer
                 }
 
                 // The lazy ".*?" quantifiers stop each match at the nearest closing tag, so
-                // neighbouring units are not merged into one match.
-                String str1_pattern_tu = "<trans-unit\\s(?:[^>]*?\\sid=\"([^\"]*)\")?.*?>(.*?)</trans-unit>";  //tu stand for trans-unit
+                // neighbouring units are not merged into one match. Group 1 is the id and group 2
+                // the unit body.
+                String str1_pattern_tu = "<trans-unit(?:[^>]*?\\sid=\"([^\"]*)\")?.*?>(.*?)</trans-unit>";  //tu stand for trans-unit
                 String str1_pattern_ta = "<target[^>]*>(.*?)</target>";  //ta stand for target
                 String str1_pattern_sc = "<source[^>]*>(.*?)</source>";  //sc stand for source
 
@@ -82,8 +83,8 @@ namespace MT_Normalizer
                 {
                     foreach (Match m_tu in str2_mc_tu)
                     {
-                        String id = m_tu.Groups[2].Value.ToString();
-                        String tuset = m_tu.Groups[3].Value.ToString();
+                        String id = m_tu.Groups[1].Value.ToString();
+                        String tuset = m_tu.Groups[2].Value.ToString();
                         // Units that lack either a target or a source are never recorded, so an
                         // old unit with the same id finds no partner.
                         if (common.VerifyText(tuset, str1_pattern_ta) && common.VerifyText(tuset, str1_pattern_sc))
@@ -110,8 +111,8 @@ namespace MT_Normalizer
                     foreach (Match m_tu in str1_mc_tu)
                     {
                         tunum++;
-                        string id = m_tu.Groups[2].Value.ToString();
-                        String wholesegment = m_tu.Groups[3].Value.ToString();
+                        string id = m_tu.Groups[1].Value.ToString();
+                        String wholesegment = m_tu.Groups[2].Value.ToString();
                         if (common.VerifyText(wholesegment, str1_pattern_ta) && common.VerifyText(wholesegment, str1_pattern_sc))
                         {
                             MatchCollection str1_mc_ta = Regex.Matches(wholesegment, str1_pattern_ta, ro);
@@ -306,14 +307,15 @@ namespace MT_Normalizer
                 sb.Append("</p><p>New file:");
                 sb.Append(newfile);
                 sb.Append("</p>");
-                // This pattern has no capture group, so the whole unit is Groups[0].
-                String str1_pattern_tu = @"<trans-unit.*?>.*?</trans-unit>";
+                // Group 1 is the id, and the whole unit is Groups[0].
+                String str1_pattern_tu = @"<trans-unit(?:[^>]*?\sid=""([^""]*)"")?.*?>.*?</trans-unit>";
                 String str2_pattern_ta = @"<target[^>]*>(.*?)</target>";
 
                 List<string> targetrecordlist = new List<string>();
+                List<string> targetidlist = new List<string>();
 
-                // The list keeps the document order of the new file, and the old-file pass below
-                // depends on that order for pairing.
+                // The two lists hold the id and the target of each new-file unit that has a
+                // target; the old-file pass below looks its units up there by id.
                 MatchCollection newmatchcollection = Regex.Matches(str2, str1_pattern_tu, ro);
                 if (newmatchcollection != null)
                 {
@@ -321,9 +323,10 @@ namespace MT_Normalizer
                     {
                         String trans = newmatch.Groups[0].Value.ToString();
                         MatchCollection str2_mc_ta = Regex.Matches(trans, str2_pattern_ta, ro);
-                        if (str2_mc_ta != null)
+                        if (str2_mc_ta.Count > 0)
                         {
                             String targetstr = common.mqStripTags(str2_mc_ta[0].Groups[1].Value.ToString(), includetag);
+                            targetidlist.Add(newmatch.Groups[1].Value.ToString());
                             targetrecordlist.Add(targetstr);
                         }
                     }
@@ -337,21 +340,20 @@ namespace MT_Normalizer
                     {
                         string unit = newmatch.Groups[0].Value.ToString();
                         String id = newmatch.Groups[1].Value.ToString();
-                        // tunum advances only for units that contain a target. That keeps it in
-                        // step with targetrecordlist, which also holds only units whose target
-                        // matched.
+                        // tunum advances only for units that contain a target.
                         if (common.VerifyText(unit, str2_pattern_ta))
                         {
                             tunum++;
                  
                             MatchCollection str1_mc_ta = Regex.Matches(unit, str2_pattern_ta, ro);
                             String targetstr = common.mqStripTags(str1_mc_ta[0].Groups[1].Value.ToString(), includetag);
-                            // An empty old target is skipped after tunum has advanced, so the
-                            // pairing for later units stays aligned.
+                            // An empty old target is skipped after tunum has advanced.
                             if (targetstr != "")
                             {
-                                // tunum is 1-based here, hence the -1.
-                                string targetstr2 = targetrecordlist[tunum - 1];
+                                // A unit that the new file lacks, or holds without a target,
+                                // compares against an empty target.
+                                int k = targetidlist.IndexOf(id);
+                                string targetstr2 = k >= 0 ? targetrecordlist[k] : "";
                                 if (targetstr2 != targetstr)
                                 {
                                     validtunum++;
