@@ -592,32 +592,40 @@ namespace MT_Normalizer
             #endregion
             #region 3. メイン処理実行
             // All settings and both file lists must be filled in before this point. pv reads them
-            // only through fields.
-            await ProcessT();
+            // only through fields, so the button stays disabled until the run ends.
+            button1.Enabled = false;
+            bool done = await ProcessT();
+            button1.Enabled = true;
             #endregion
             #region 3.1. 完了メッセージ出力
-            // The message and caption keys are each looked up twice.
-            MessageBox.Show(MultiLanguage.GetString(MultiLanguage.GetString(37594)), MultiLanguage.GetString(MultiLanguage.GetString(37294)), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            // The message and caption keys are each looked up twice. A failed run shows no
+            // completion message.
+            if (done)
+            {
+                MessageBox.Show(MultiLanguage.GetString(MultiLanguage.GetString(37594)), MultiLanguage.GetString(MultiLanguage.GetString(37294)), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
             #endregion
         }
 
         /// <summary>
         /// ProcessT
         /// </summary>
-        private async Task ProcessT()
+        private async Task<bool> ProcessT()
         {
             try
             {
                 // pv runs on a worker thread so the form stays responsive. pv reads fields that
                 // button1_Click set before the await, so they must not change while it runs.
                 await Task.Run(new Action(pv));
+                return true;
             }
             catch (Exception ex)
             {
                 Exception err = ex;
-                // This catch swallows the error after showing it. button1_Click then still shows
-                // its completion message.
+                // This catch shows the error and returns false, so button1_Click shows no
+                // completion message.
                 MessageBox.Show(err.Message);
+                return false;
             }
         }
 
