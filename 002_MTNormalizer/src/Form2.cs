@@ -450,16 +450,16 @@ namespace MT_Normalizer
             // seven suffixes. The target list uses the same filter, so both sides are chosen
             // alike.
             var searchfiles = Directory.EnumerateFiles(sourcefolder, MultiLanguage.GetString(13930), SearchOption.AllDirectories).Where(s => s.EndsWith(MultiLanguage.GetString(14682)) || s.EndsWith(MultiLanguage.GetString(16134)) || s.EndsWith(MultiLanguage.GetString(16192)) || s.EndsWith(MultiLanguage.GetString(19300)) || s.EndsWith(MultiLanguage.GetString(25770)) || s.EndsWith(MultiLanguage.GetString(16152)) || s.EndsWith(MultiLanguage.GetString(25784)));
-            sourcefiles = searchfiles.ToArray();   //ファイル一覧
+            sourcefiles = searchfiles.OrderBy(s => s, StringComparer.Ordinal).ToArray();   //ファイル一覧
             #endregion
             #region 1.9. ターゲットファイル列挙
             searchfiles = Directory.EnumerateFiles(targetfolder, MultiLanguage.GetString(13930), SearchOption.AllDirectories).Where(s => s.EndsWith(MultiLanguage.GetString(14682)) || s.EndsWith(MultiLanguage.GetString(16134)) || s.EndsWith(MultiLanguage.GetString(16192)) || s.EndsWith(MultiLanguage.GetString(19300)) || s.EndsWith(MultiLanguage.GetString(25770)) || s.EndsWith(MultiLanguage.GetString(16152)) || s.EndsWith(MultiLanguage.GetString(25784)));
-            targetfiles = searchfiles.ToArray();   //ファイル一覧
+            targetfiles = searchfiles.OrderBy(s => s, StringComparer.Ordinal).ToArray();   //ファイル一覧
             #endregion
             #region 1.10. ファイル対応確認
             // A run needs at least one file on each side and the same count on both sides. Equal
             // counts plus the match loop below mean every source file has a partner with the same
-            // relative path.
+            // relative path; both lists are sorted, so pv finds each partner at the same index.
             if(sourcefiles.Length == 0 || targetfiles.Length == 0 || sourcefiles.Length!=targetfiles.Length)
             {
                 //ファイル数が0の場合、ソースとターゲットのファイル数が異なる場合終了
