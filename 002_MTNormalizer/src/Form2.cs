@@ -151,10 +151,10 @@ namespace MT_Normalizer
                         // wide label becomes 150.
                         item.Width = (int)(item.Width * Math.Round((double)statusStrip1.Width / (double)originalformwidth,4));
                     }
+                    // The scale is stored only when the widths were multiplied by it, so the
+                    // shrink branch divides by the scale that was applied.
+                    formscale = Math.Round((double)statusStrip1.Width / (double)originalformwidth,4);
                 }
-                // The scale is stored on every growth, even though widths were multiplied only on
-                // the first one. The shrink branch divides by the last stored value.
-                formscale = Math.Round((double)statusStrip1.Width / (double)originalformwidth,4);
             }
             else
             {
