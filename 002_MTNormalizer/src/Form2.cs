@@ -151,10 +151,10 @@ namespace MT_Normalizer
                         // wide label becomes 150.
                         item.Width = (int)(item.Width * Math.Round((double)statusStrip1.Width / (double)originalformwidth,4));
                     }
+                    // The scale is stored only when the widths were multiplied by it, so the
+                    // shrink branch divides by the scale that was applied.
+                    formscale = Math.Round((double)statusStrip1.Width / (double)originalformwidth,4);
                 }
-                // The scale is stored on every growth, even though widths were multiplied only on
-                // the first one. The shrink branch divides by the last stored value.
-                formscale = Math.Round((double)statusStrip1.Width / (double)originalformwidth,4);
             }
             else
             {
@@ -450,16 +450,16 @@ namespace MT_Normalizer
             // seven suffixes. The target list uses the same filter, so both sides are chosen
             // alike.
             var searchfiles = Directory.EnumerateFiles(sourcefolder, MultiLanguage.GetString(13930), SearchOption.AllDirectories).Where(s => s.EndsWith(MultiLanguage.GetString(14682)) || s.EndsWith(MultiLanguage.GetString(16134)) || s.EndsWith(MultiLanguage.GetString(16192)) || s.EndsWith(MultiLanguage.GetString(19300)) || s.EndsWith(MultiLanguage.GetString(25770)) || s.EndsWith(MultiLanguage.GetString(16152)) || s.EndsWith(MultiLanguage.GetString(25784)));
-            sourcefiles = searchfiles.ToArray();   //ファイル一覧
+            sourcefiles = searchfiles.OrderBy(s => s, StringComparer.Ordinal).ToArray();   //ファイル一覧
             #endregion
             #region 1.9. ターゲットファイル列挙
             searchfiles = Directory.EnumerateFiles(targetfolder, MultiLanguage.GetString(13930), SearchOption.AllDirectories).Where(s => s.EndsWith(MultiLanguage.GetString(14682)) || s.EndsWith(MultiLanguage.GetString(16134)) || s.EndsWith(MultiLanguage.GetString(16192)) || s.EndsWith(MultiLanguage.GetString(19300)) || s.EndsWith(MultiLanguage.GetString(25770)) || s.EndsWith(MultiLanguage.GetString(16152)) || s.EndsWith(MultiLanguage.GetString(25784)));
-            targetfiles = searchfiles.ToArray();   //ファイル一覧
+            targetfiles = searchfiles.OrderBy(s => s, StringComparer.Ordinal).ToArray();   //ファイル一覧
             #endregion
             #region 1.10. ファイル対応確認
             // A run needs at least one file on each side and the same count on both sides. Equal
             // counts plus the match loop below mean every source file has a partner with the same
-            // relative path.
+            // relative path; both lists are sorted, so pv finds each partner at the same index.
             if(sourcefiles.Length == 0 || targetfiles.Length == 0 || sourcefiles.Length!=targetfiles.Length)
             {
                 //ファイル数が0の場合、ソースとターゲットのファイル数が異なる場合終了
@@ -592,32 +592,40 @@ namespace MT_Normalizer
             #endregion
             #region 3. メイン処理実行
             // All settings and both file lists must be filled in before this point. pv reads them
-            // only through fields.
-            await ProcessT();
+            // only through fields, so the button stays disabled until the run ends.
+            button1.Enabled = false;
+            bool done = await ProcessT();
+            button1.Enabled = true;
             #endregion
             #region 3.1. 完了メッセージ出力
-            // The message and caption keys are each looked up twice.
-            MessageBox.Show(MultiLanguage.GetString(MultiLanguage.GetString(37594)), MultiLanguage.GetString(MultiLanguage.GetString(37294)), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            // The message and caption keys are each looked up twice. A failed run shows no
+            // completion message.
+            if (done)
+            {
+                MessageBox.Show(MultiLanguage.GetString(MultiLanguage.GetString(37594)), MultiLanguage.GetString(MultiLanguage.GetString(37294)), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
             #endregion
         }
 
         /// <summary>
         /// ProcessT
         /// </summary>
-        private async Task ProcessT()
+        private async Task<bool> ProcessT()
         {
             try
             {
                 // pv runs on a worker thread so the form stays responsive. pv reads fields that
                 // button1_Click set before the await, so they must not change while it runs.
                 await Task.Run(new Action(pv));
+                return true;
             }
             catch (Exception ex)
             {
                 Exception err = ex;
-                // This catch swallows the error after showing it. button1_Click then still shows
-                // its completion message.
+                // This catch shows the error and returns false, so button1_Click shows no
+                // completion message.
                 MessageBox.Show(err.Message);
+                return false;
             }
         }
 
