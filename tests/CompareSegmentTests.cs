@@ -138,8 +138,8 @@ namespace MT_Normalizer.Tests
         [Fact]
         public void Sdlxliff_TargetsDifferingFromTheReferenceAreReported()
         {
-            List<string> result = Compare("a.sdlxliff", string.Format(Sdlxliff, "Ein Tag.", "Zwei <mrk mtype=\"term\">gute</mrk> Tage."),
-                string.Format(Sdlxliff, "Ein Tag.", "Zwei <mrk mtype=\"term\">gute</mrk> Tage lang."), Helper.CERTIFICATE_SDLXLIFF);
+            List<string> result = TestFiles.In_Turkish(() => Compare("a.sdlxliff", string.Format(Sdlxliff, "Ein Tag.", "Zwei <mrk mtype=\"term\">gute</mrk> Tage."),
+                string.Format(Sdlxliff, "Ein Tag.", "Zwei <mrk mtype=\"term\">gute</mrk> Tage lang."), Helper.CERTIFICATE_SDLXLIFF));
 
             Assert.Equal("2", result[1]);
             Assert.DoesNotContain("【警告】", result[0]);

@@ -138,7 +138,7 @@ namespace MT_Normalizer.Tests
             string file = NewFile(name, string.Format(template, T1, T2, T3));
 
             Assert.Equal(string.Format(template, N1, T2, T3), Normalize(file, true));
-            Assert.Equal(string.Format(template, N1, N2, T3), Normalize(file, false));
+            Assert.Equal(string.Format(template, N1, N2, T3), TestFiles.In_Turkish(() => Normalize(file, false)));
         }
 
         [Theory]

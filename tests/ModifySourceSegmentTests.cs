@@ -55,7 +55,7 @@ namespace MT_Normalizer.Tests
         public void Sdlxliff_RewritesSegSourceOnly()
         {
             string segs = "<mrk mtype=\"seg\" mid=\"1\">Red {0}.</mrk> <mrk mtype=\"seg\" mid=\"2\">Weight 10 {1}.</mrk>";
-            string result = Run("a.sdlxliff", string.Format(Sdlxliff, string.Format(segs, "colour", "kg")), Rules, Exceptions);
+            string result = TestFiles.In_Turkish(() => Run("a.sdlxliff", string.Format(Sdlxliff, string.Format(segs, "colour", "kg")), Rules, Exceptions));
 
             Assert.Equal(string.Format(Sdlxliff, string.Format(segs, "color", "kilograms")), result);
         }

@@ -17,21 +17,21 @@ namespace MT_Normalizer.Tests
         static string Run(bool skiplocked, params string[] exceptions)
         {
             string dir = TestFiles.NewFolder();
-            string file = Path.Combine(dir, "a.mxliff"), reffile = Path.Combine(TestFiles.NewFolder(), "a.mxliff");
+            string file = Path.Combine(dir, "a.MXLIFF"), reffile = Path.Combine(TestFiles.NewFolder(), "a.mxliff");
             File.WriteAllText(file, Mxliff("Hallo", "Fisch &amp; Pommes"));
             File.WriteAllText(reffile, Mxliff("Bonjour <x id=\"1\"/>monde", "Poisson &amp; frites"));
             var strip = TestFiles.Status_Strip(2);
             // As Form8's pv does.
             var dispatcher = new Dispatcher8 { statusstrip = strip, progress = "1/1", reffile = reffile, skiplockedseg = skiplocked, exceptionitems = new List<string>(exceptions) };
             string result = dispatcher.Run<string>(file);
-            Assert.Equal("a.mxliff", strip.Items[1].Text);
+            Assert.Equal("a.MXLIFF", strip.Items[1].Text);
             return result;
         }
 
         [Fact]
         public void BothTargetsGetTheReferenceText()
         {
-            Assert.Equal(Mxliff("Hallo&lt;br/&gt;Bonjour <x id=\"1\"/>monde", "Fisch &amp; Pommes&lt;br/&gt;Poisson &amp; frites"), Run(false));
+            Assert.Equal(Mxliff("Hallo&lt;br/&gt;Bonjour <x id=\"1\"/>monde", "Fisch &amp; Pommes&lt;br/&gt;Poisson &amp; frites"), TestFiles.In_Turkish(() => Run(false)));
         }
 
         [Fact]

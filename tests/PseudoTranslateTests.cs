@@ -1,6 +1,4 @@
-using System.Globalization;
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -69,15 +67,9 @@ namespace MT_Normalizer.Tests
         [Fact]
         public void UnderTurkishCulture_LowerAndUpperCaseExtensionsAreTranslated()
         {
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("tr-TR");
-            try
-            {
-                string expected = File_("Call 911.", Defs, Targets(Mock1, Mock2, "T3"));
-                Assert.Equal(expected, Run(Original, "x", "m", null, out _));
-                Assert.Equal(expected, Run(Original, "x", "m", null, out _, "B.SDLXLIFF"));
-            }
-            finally { Thread.CurrentThread.CurrentCulture = culture; }
+            string expected = File_("Call 911.", Defs, Targets(Mock1, Mock2, "T3"));
+            Assert.Equal(expected, TestFiles.In_Turkish(() => Run(Original, "x", "m", null, out _)));
+            Assert.Equal(expected, TestFiles.In_Turkish(() => Run(Original, "x", "m", null, out _, "B.SDLXLIFF")));
         }
 
         [Fact]

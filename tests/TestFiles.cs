@@ -25,6 +25,15 @@ namespace MT_Normalizer.Tests
             return strip;
         }
 
+        /// <summary>What the function gives under the Turkish culture, where "i".ToUpper() is "İ".</summary>
+        public static T In_Turkish<T>(Func<T> function)
+        {
+            var old = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try { return function(); }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = old; }
+        }
+
         /// <summary>What the action writes to the console.</summary>
         public static string Console_Output(Action action)
         {

@@ -48,9 +48,9 @@ namespace MT_Normalizer
             string rtn = "";
             string path = parameters[0].ToString();
             string[] extensions = new string[] { ".sdlxliff", ".mxliff", ".mqxliff", ".tmx", ".xlz" };
-            if (extensions.Contains(Path.GetExtension(path).ToLower()))
+            if (extensions.Contains(Path.GetExtension(path).ToLowerInvariant()))
             {
-                string extension = Path.GetExtension(path).Substring(1).ToUpper();
+                string extension = Path.GetExtension(path).Substring(1).ToUpperInvariant();
                 // The handler type is found by name: ".sdlxliff" resolves to SDLXLIFF_ReplaceTarget
                 // in this namespace. Each listed extension needs a matching class, or CreateInstance
                 // returns null and the next line throws.

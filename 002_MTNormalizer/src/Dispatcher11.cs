@@ -155,11 +155,11 @@ namespace MT_Normalizer
             };
             // The match is case-insensitive on the file type, but only the lowercased value is
             // compared; any other type skips the handler entirely and returns an empty result.
-            if (supportedTypes.Contains(filetype.ToLower()))
+            if (supportedTypes.Contains(filetype.ToLowerInvariant()))
             {
                 // Drops the first character of the file type and uppercases the rest to form part
                 // of the handler class name, so the file type must be at least one character long.
-                string typeName = filetype.Substring(1).ToUpper();
+                string typeName = filetype.Substring(1).ToUpperInvariant();
                 // The handler is found by its full type name in this assembly, built from this
                 // class's namespace; if no class matches, CreateInstance returns null and the
                 // dynamic calls below throw.

@@ -52,8 +52,8 @@ namespace MT_Normalizer {
             string[] validfileextensions = new string[] { ".sdlxliff", ".mxliff", ".mqxliff", ".tmx", ".txlf", ".xlsx", ".xlz" };
             // When either file has an unlisted extension, nothing is scored and an empty list is
             // returned.
-            if(validfileextensions.Contains(Path.GetExtension(sourcepath).ToLower()) && validfileextensions.Contains(Path.GetExtension(targetpath).ToLower())) {
-                string suffix = Path.GetExtension(sourcepath).Substring(1).ToUpper();
+            if(validfileextensions.Contains(Path.GetExtension(sourcepath).ToLowerInvariant()) && validfileextensions.Contains(Path.GetExtension(targetpath).ToLowerInvariant())) {
+                string suffix = Path.GetExtension(sourcepath).Substring(1).ToUpperInvariant();
 
                 // The scorer type is found by name: the upper-cased source extension plus
                 // "_CompareSegment", e.g. "a.sdlxliff" gives SDLXLIFF_CompareSegment. Only the source

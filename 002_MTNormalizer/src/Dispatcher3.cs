@@ -42,9 +42,9 @@ namespace MT_Normalizer
             string v2 = "";
             string filepath = parameters[0].ToString();
             string[] filetypes = {".sdlxliff", ".mxliff", ".mqxliff", ".txt"};
-            if (filetypes.Contains(Path.GetExtension(filepath).ToLower()))
+            if (filetypes.Contains(Path.GetExtension(filepath).ToLowerInvariant()))
             {
-                string str = Path.GetExtension(filepath).Substring(1).ToUpper();
+                string str = Path.GetExtension(filepath).Substring(1).ToUpperInvariant();
                 // The handler type name is built from the extension: ".sdlxliff" becomes
                 // "SDLXLIFF_ModifySourceSegment" in this class's namespace, so each supported
                 // extension needs a class with exactly that name.

@@ -182,11 +182,11 @@ namespace MT_Normalizer
 			};
 			// Only listed extensions reach a converter; any other file skips the branch and yields
 			// an empty string.
-			if (values.Contains(Path.GetExtension(text3).ToLower()))
+			if (values.Contains(Path.GetExtension(text3).ToLowerInvariant()))
 			{
 				// The extension without its dot, upper-cased, forms the class name: "report.sdlxliff"
 				// gives "SDLXLIFF_MarkColorInTargetSegment".
-				string arg = Path.GetExtension(text3).Substring(1).ToUpper();
+				string arg = Path.GetExtension(text3).Substring(1).ToUpperInvariant();
 				// If no such class exists, CreateInstance returns null and the assignments below
 				// throw at run time.
 				dynamic instance = Assembly.GetExecutingAssembly().CreateInstance(text + "." + arg + "_MarkColorInTargetSegment");

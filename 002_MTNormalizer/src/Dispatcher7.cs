@@ -57,12 +57,12 @@ namespace MT_Normalizer
             string[] extensions = new string[4] { GlobalData.GetString(16134), GlobalData.GetString(14682), GlobalData.GetString(16192), GlobalData.GetString(16152) };
             // The comparison lowercases the file's extension, so the supported list must hold
             // lowercase values with the leading dot.
-            if (extensions.Contains(Path.GetExtension(filePath).ToLower()))
+            if (extensions.Contains(Path.GetExtension(filePath).ToLowerInvariant()))
             {
                 // Drops the leading dot and uppercases the rest, so the handler type name embeds
                 // the extension in capitals; a file with no extension never reaches here because
                 // it fails the check above.
-                var fileextname = Path.GetExtension(filePath).Substring(1).ToUpper();
+                var fileextname = Path.GetExtension(filePath).Substring(1).ToUpperInvariant();
                 // The handler type is resolved by name inside this assembly only. If no type
                 // matches, CreateInstance returns null and the GetType call below throws.
                 var instance = Assembly.GetExecutingAssembly().CreateInstance(targetnsp + GlobalData.GetString(11828) + fileextname + GlobalData.GetString(18244));

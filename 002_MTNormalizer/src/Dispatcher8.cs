@@ -70,9 +70,9 @@ namespace MT_Normalizer
 
 
 
-            if (xliffextensions.Contains(Path.GetExtension(file).ToLower()))
+            if (xliffextensions.Contains(Path.GetExtension(file).ToLowerInvariant()))
             {
-                string selectedfiletype = Path.GetExtension(file).Substring(1).ToUpper();
+                string selectedfiletype = Path.GetExtension(file).Substring(1).ToUpperInvariant();
                 // Both extensions are handled by MXLIFF_GenerateDualLanguageTranslation in this namespace.
                 dynamic callclass = Assembly.GetExecutingAssembly().CreateInstance(currentcall + ".MXLIFF_GenerateDualLanguageTranslation");
 
