@@ -144,10 +144,10 @@ namespace MT_Normalizer.Tests
 
             Assert.Equal("", Vet(file, "None", "None", "Font"));
 
-            Assert.Equal(new[] { "A1|colour|bold", "C1|555-1234|bold", "A2|This sentence is far too long for the limit that is|bold", "A1|colour|bold", "A1|555-1234|bold" }, XlsxMarks(file));
+            Assert.Equal(new[] { "A1|colour|bold", "C1|555-1234|bold", "A2|This sentence is far too long for the limit that is set.|bold", "A1|colour|bold", "A1|555-1234|bold" }, XlsxMarks(file));
         }
 
-        // PowerPoint: a text box on slide 1 (its hit split over two runs), a group of two text boxes on slide 2.
+        // PowerPoint: a text box on slide 1 (its hit split over two runs), a group of two text boxes and a picture on slide 2.
         static string Box(params string[] runs) =>
             "<p:sp><p:nvSpPr><p:cNvPr id=\"2\" name=\"t\"/><p:cNvSpPr txBox=\"1\"/><p:nvPr/></p:nvSpPr><p:spPr/><p:txBody><a:bodyPr/>"
             + string.Concat(runs.Select(p => "<a:p>" + string.Concat(p.Split('|').Select(r => "<a:r><a:rPr lang=\"en-US\"/><a:t>" + r + "</a:t></a:r>")) + "</a:p>")) + "</p:txBody></p:sp>";
@@ -161,7 +161,8 @@ namespace MT_Normalizer.Tests
                 part.Presentation = new DocumentFormat.OpenXml.Presentation.Presentation(new DocumentFormat.OpenXml.Presentation.SlideIdList());
                 foreach (string shapes in new[] { Box("Our co|lour is wrong.", "Call 555-1234 now."),
                     "<p:grpSp><p:nvGrpSpPr><p:cNvPr id=\"3\" name=\"g\"/><p:cNvGrpSpPr/><p:nvPr/></p:nvGrpSpPr><p:grpSpPr/>"
-                    + Box("A colour here.") + Box("This sentence is far too long for the limit that is set.") + "</p:grpSp>" })
+                    + Box("A colour here.") + Box("This sentence is far too long for the limit that is set.")
+                    + "<p:pic><p:nvPicPr><p:cNvPr id=\"4\" name=\"p\"/><p:cNvPicPr/><p:nvPr/></p:nvPicPr><p:blipFill/><p:spPr/></p:pic></p:grpSp>" })
                 {
                     SlidePart slide = part.AddNewPart<SlidePart>();
                     slide.FeedData(new MemoryStream(Encoding.UTF8.GetBytes("<p:sld xmlns:p=\"http://schemas.openxmlformats.org/presentationml/2006/main\""

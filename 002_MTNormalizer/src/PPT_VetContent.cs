@@ -81,12 +81,13 @@ namespace MT_Normalizer
                     {
                         counter++;
                         // Grouped shapes hold no text of their own, so their members are checked
-                        // one level down. Groups nested inside a group are not descended into.
+                        // one level down; a member without a text frame (a picture, a line) is
+                        // passed over. Groups nested inside a group are not descended into.
                         if (shape.Type == MSO.MsoShapeType.msoGroup)
                         {
                             foreach (Microsoft.Office.Interop.PowerPoint.Shape gShape in shape.GroupItems)
                             {
-                                if (gShape.TextFrame.HasText == MSO.MsoTriState.msoTrue)
+                                if (gShape.HasTextFrame == MSO.MsoTriState.msoTrue && gShape.TextFrame.HasText == MSO.MsoTriState.msoTrue)
                                 {
                                     string shapeText = gShape.TextFrame.TextRange.Text;
                                     List<string> Issues = new List<string>();
@@ -366,8 +367,6 @@ namespace MT_Normalizer
                     myPresentation.Save();
                 }
 
-                // Close and Quit run only on success. An exception before this point leaves the
-                // presentation open and the application running.
                 myPresentation.Close();
                 myApp.Quit();
 
@@ -383,6 +382,9 @@ namespace MT_Normalizer
             }
             catch (Exception e)
             {
+                // A failed file is closed and PowerPoint quit too, so no process stays behind.
+                if (myPresentation != null) myPresentation.Close();
+                if (myApp != null) myApp.Quit();
                 return e.ToString();
             }
         }
