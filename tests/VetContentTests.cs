@@ -88,7 +88,7 @@ namespace MT_Normalizer.Tests
 
         static void Feed(OpenXmlPart part, string xml) => part.FeedData(new MemoryStream(Encoding.UTF8.GetBytes(xml)));
 
-        // Two sheets: shared strings on the first, column B hidden; an inline string on the second.
+        // Two sheets: shared strings on the first, column B hidden, a cell of short sentences; an inline string on the second.
         static string WriteXlsx()
         {
             string file = Path.Combine(TestFiles.NewFolder(), "a.xlsx");
@@ -96,9 +96,9 @@ namespace MT_Normalizer.Tests
             {
                 WorkbookPart book = doc.AddWorkbookPart();
                 Feed(book.AddNewPart<SharedStringTablePart>(), "<sst xmlns=\"" + Main + "\">" + string.Concat(new[] { "The colour is wrong.", "A colour in a hidden column.",
-                    "Call 555-1234 now.", "This sentence is far too long for the limit that is set." }.Select(t => "<si><t>" + t + "</t></si>")) + "</sst>");
+                    "Call 555-1234 now.", "This sentence is far too long for the limit that is set.", "Short one here. Another short one. A third one." }.Select(t => "<si><t>" + t + "</t></si>")) + "</sst>");
                 string[] sheets = { "<cols><col min=\"2\" max=\"2\" hidden=\"1\"/></cols><sheetData><row r=\"1\"><c r=\"A1\" t=\"s\"><v>0</v></c><c r=\"B1\" t=\"s\"><v>1</v></c>"
-                    + "<c r=\"C1\" t=\"s\"><v>2</v></c></row><row r=\"2\"><c r=\"A2\" t=\"s\"><v>3</v></c></row></sheetData>",
+                    + "<c r=\"C1\" t=\"s\"><v>2</v></c></row><row r=\"2\"><c r=\"A2\" t=\"s\"><v>3</v></c></row><row r=\"3\"><c r=\"A3\" t=\"s\"><v>4</v></c></row></sheetData>",
                     "<sheetData><row r=\"1\"><c r=\"A1\" t=\"inlineStr\"><is><t>A colour here, call 555-1234.</t></is></c></row></sheetData>" };
                 string list = "";
                 for (int i = 0; i < 2; i++)
@@ -134,7 +134,7 @@ namespace MT_Normalizer.Tests
                 + "Texts!A2|This sentence is far too long for the limit that is set.|Detected sentences with more than 40 words.\n"
                 + "Texts!C1|Call 555-1234 now.|\\d{3}-\\d{4}\n"
                 + "Notes!A1|A colour here, call 555-1234.|colour;\\d{3}-\\d{4}", Report());
-            Assert.Equal(new[] { "A1|colour|10", "C1|555-1234|10", "A2|This sentence is far too long for the limit that is|12", "A1|colour|10", "A1|555-1234|10" }, XlsxMarks(file));
+            Assert.Equal(new[] { "A1|colour|10", "C1|555-1234|10", "A2|This sentence is far too long for the limit that is set.|12", "A1|colour|10", "A1|555-1234|10" }, XlsxMarks(file));
         }
 
         [Fact]

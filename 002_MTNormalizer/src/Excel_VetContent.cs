@@ -40,16 +40,16 @@ namespace MT_Normalizer
         }
         /// <summary>
         /// Returns an empty string on success, or the exception text on any failure. On failure,
-        /// Excel is not quit and the workbook is not closed.
+        /// the workbook is closed unsaved and Excel is quit.
         /// </summary>
         public string VetContent(string file)
         {
+            Microsoft.Office.Interop.Excel.Application oExcel = null;
+            Microsoft.Office.Interop.Excel.Workbook oBook = null;
             try
             {
                 object oMissing = System.Reflection.Missing.Value;
 
-                Microsoft.Office.Interop.Excel.Application oExcel;
-                Microsoft.Office.Interop.Excel.Workbook oBook;
                 Microsoft.Office.Interop.Excel.Worksheet oSheet;
 
                 RegexOptions option1 = RegexOptions.Singleline | RegexOptions.IgnoreCase;
@@ -185,10 +185,10 @@ namespace MT_Normalizer
                                 {
                                     int longsentenceindex = ExcelFonts[longsentencestylest];
                                     bool islongset = false;
-                                    // This splits only at the last whitespace that is followed by
-                                    // a final space-free run. A cell therefore yields at most two
-                                    // pieces, and each piece is measured in characters.
-                                    List<string> setList = Regex.Split(_text, @"\s(?=[^ ]+\z)").ToList();
+                                    // The cell is split into sentences after . ! ? and the
+                                    // whitespace that follows them, or after 。！？, and each
+                                    // sentence is measured in characters.
+                                    List<string> setList = Regex.Split(_text, @"(?<=[.!?])\s+|(?<=[。！？])").ToList();
                                     foreach (string set in setList)
                                     {
                                         if (set.Length > characterlimit)
@@ -271,6 +271,8 @@ namespace MT_Normalizer
             }
             catch (Exception ex)
             {
+                if (oBook != null) ((Microsoft.Office.Interop.Excel._Workbook)oBook).Close(false, System.Type.Missing, System.Type.Missing);
+                if (oExcel != null) oExcel.Quit();
                 return ex.ToString();
             }
         }
