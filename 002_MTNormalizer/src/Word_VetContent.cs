@@ -66,16 +66,15 @@ namespace MT_Normalizer
 
         /// <summary>
         /// Returns "" on success. On any failure it returns the exception text instead of throwing,
-        /// so callers must check the string. The close, quit and release steps at the end are
-        /// reached only on the success path.
+        /// so callers must check the string. On a failure the document is closed unsaved and Word
+        /// is quit.
         /// </summary>
         public string VetContent(string file)
         {
+            Microsoft.Office.Interop.Word.Application wordApplication = null;
+            Microsoft.Office.Interop.Word.Document document = null;
             try
             {
-                Microsoft.Office.Interop.Word.Application wordApplication;
-                Microsoft.Office.Interop.Word.Document document;
-
                 int total_page, n;
                 string message = "";
                 string filename = Path.GetFileName(file);
@@ -581,6 +580,8 @@ namespace MT_Normalizer
             }
             catch (Exception ex1)
             {
+                if (document != null) document.Close(false);
+                if (wordApplication != null) wordApplication.Quit();
                 return ex1.ToString();
             }
         }
