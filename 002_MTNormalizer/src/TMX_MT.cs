@@ -27,13 +27,18 @@ namespace MT_Normalizer
 		{
 			List<List<string>> finaltranslationlist = new List<List<string>>();
 			
-			// Language codes are looked up only for the IMTENGINE engine. For any other engine
-			// they stay empty, and the method returns early below.
+			// Language codes are looked up only for the IMTENGINE engine. Any other engine takes
+			// the language names (culture codes such as "en-US") as they are.
 			if(mtengine==IMTENGINE)
 			{
 				// The dictionary indexer throws if the language name is not a key.
 				sourcelangcode = PublicElement.Baidu_MT_Languages[sourcelangname];
 				targetlangcode = PublicElement.Baidu_MT_Languages[targetlangname];
+			}
+			else
+			{
+				sourcelangcode = sourcelangname;
+				targetlangcode = targetlangname;
 			}
 			
 			List<List<string>> translationlist = new List<List<string>>();
@@ -66,9 +71,9 @@ namespace MT_Normalizer
 					
 					if(robj!="")
 					{
-						// When skiplockedseg is "2", segments that already have a target are left
-						// out.
-						if(skiplockedseg=="2" && rtrg!="") continue;
+						// When skiplockedseg is "partial", segments that already have a target are
+						// left out.
+						if(skiplockedseg=="partial" && rtrg!="") continue;
 						
 						// tunum is a field and is never reset here, so numbering continues across
 						// files handled by the same instance.
@@ -183,7 +188,8 @@ namespace MT_Normalizer
 			targetlangcode = "";
 			
 			ro = RegexOptions.Singleline | RegexOptions.IgnoreCase;
-			pattern = @"\<tu\b[^\>]*?\>(.*?)\</tu>";
+			// Group 1 is the first variant's seg (the source), group 2 the second variant's (the target).
+			pattern = @"\<tu\b[^\>]*?\>(?:(?!\</tu>).)*?\<seg\>(.*?)\</seg\>(?:(?:(?!\</tu>).)*?\<seg\>(.*?)\</seg\>)?(?:(?!\</tu>).)*?\</tu>";
 		}
 	}
 }
