@@ -49,6 +49,11 @@ namespace MT_Normalizer
                 sourcelangcode = PublicElement.Baidu_MT_Languages[sourcelangname];
                 targetlangcode = PublicElement.Baidu_MT_Languages[targetlangname];
             }
+            else
+            {
+                sourcelangcode = sourcelangname;
+                targetlangcode = targetlangname;
+            }
 
             List<List<string>> segmentlist = new List<List<string>>();
                 
@@ -61,8 +66,8 @@ namespace MT_Normalizer
             string list = common.getFileContent(file);
 
             // An unreadable or empty file, or a language pair with no engine code, returns an
-            // empty string, which callers get as "nothing changed". Codes are only filled for the
-            // "baidu" engine, so any other engine always ends here.
+            // empty string, which callers get as "nothing changed". Codes are looked up for the
+            // "baidu" engine; any other engine takes the language names as they are.
             if (list == "" || sourcelangcode == "" || targetlangcode == "") return tuv;
 
             Regex r = new Regex(pattern, ro);
@@ -304,7 +309,7 @@ namespace MT_Normalizer
                 }
                 else
                 {
-                    string ps = "<sdl:seg \\s*id=\"" + segid + "\" \\s*conf=\"(?:\\w*?|)\" \\s*origin=\"(?:\\w*?)\" \\s*locked=\"true\"[^>]*?>";
+                    string ps = "(<sdl:seg \\s*id=\"" + segid + "\" \\s*conf=\"(?:\\w*?|)\" \\s*origin=\"(?:\\w*?)\" \\s*locked=\"true\"[^>]*?>)(.*?)(</sdl:seg>)";
 
                     Regex r2 = new Regex(ps, ro);
                     source = r2.Replace(source,
@@ -316,11 +321,10 @@ namespace MT_Normalizer
 
                 if (insertflag && addmtmarker)
                 {
-                    // The segment's own marker and its contents are removed first. The bare
-                    // opening marker is then relabelled as machine-inserted, so the second replace
-                    // cannot match a marker the first one deleted.
-                    target = Regex.Replace(target, "<mrk mtype=\"seg\" mid=\"" + segid + "\">((?!</mrk>).)*?</mrk>", "");
+                    // The segment's marker is relabelled as machine-inserted first, so the removal
+                    // after it no longer deletes the marker and its contents.
                     target = Regex.Replace(target, "<mrk mtype=\"seg\" mid=\"" + segid + "\">", "<mrk mtype=\"x-mt-inserted\">");
+                    target = Regex.Replace(target, "<mrk mtype=\"seg\" mid=\"" + segid + "\">((?!</mrk>).)*?</mrk>", "");
                 }
             }
 
