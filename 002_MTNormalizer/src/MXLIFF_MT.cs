@@ -46,6 +46,11 @@ namespace MT_Normalizer
                 sourcelangcode = PublicElement.Baidu_MT_Languages[sourcelangname];
                 targetlangcode = PublicElement.Baidu_MT_Languages[targetlangname];
             }
+            else
+            {
+                sourcelangcode = sourcelangname;
+                targetlangcode = targetlangname;
+            }
 
             List<List<string>> segmentlist = new List<List<string>>();
 
@@ -57,7 +62,7 @@ namespace MT_Normalizer
             string list = common.getFileContent(file);
 
             // Nothing is done if the file is empty or the language pair has no engine code. Codes
-            // are set only for the "baidu" engine.
+            // are looked up for the "baidu" engine; any other engine takes the language names.
             if (list == "" || sourcelangcode == "" || targetlangcode == "") return tuv;
 
             Regex r = new Regex(pattern, ro);
@@ -185,12 +190,11 @@ namespace MT_Normalizer
                         }
     
                     }
-                    // tuv is reused to hold the TMX text. Without write-back, the method returns
-                    // that TMX text and not a document.
-                    tuv = common.createTMX(translationlist, sourcelangname, targetlangname);
-                    if (tuv != "")
+                    // The TMX text is kept apart from tuv, so without write-back nothing is returned.
+                    string tmx = common.createTMX(translationlist, sourcelangname, targetlangname);
+                    if (tmx != "")
                     {
-                        common.createFile(tmxfile, tuv);
+                        common.createFile(tmxfile, tmx);
                     }
                 }
 
@@ -205,8 +209,9 @@ namespace MT_Normalizer
                         {
                             tunum = tunum + 1;
                             // Locates the trans-unit by id. Only units with xml:space="preserve"
-                            // are matched, so other units are not written back.
-                            string pt = "<trans-unit \\s*id=\"" + translationlist[i][0] + "\"[^>]*? xml:space=\"preserve\"[^>]*?>(.*?)</trans-unit>";
+                            // are matched, so other units are not written back. Groups: the unit up
+                            // to its target, the target's start tag, its text, the rest of the unit.
+                            string pt = "(<trans-unit \\s*id=\"" + translationlist[i][0] + "\"[^>]*? xml:space=\"preserve\"[^>]*?>(?:(?!</trans-unit>).)*?)(<target\\b[^>]*>)((?:(?!</trans-unit>).)*?)(</target>.*?</trans-unit>)";
                             r = new Regex(pt, ro);
                             MatchCollection rmc = Regex.Matches(tuv, pt, ro);
                             if (rmc.Count > 0)
@@ -261,11 +266,11 @@ namespace MT_Normalizer
             {
                 if (addmtmarker)
                 {
-                    // Removes the complete mrk element for this id, then relabels its remaining
-                    // opening tag as machine-inserted. The marker is only added when the target
-                    // actually changes.
-                    source1 = Regex.Replace(source1, "<mrk mtype=\"seg\" mid=\"" + segid + "\">((?!</mrk>).)*?</mrk>", "");
+                    // Relabels the mrk for this id as machine-inserted first, so the removal after
+                    // it no longer deletes the marker and its contents. The marker is only added
+                    // when the target actually changes.
                     source1 = Regex.Replace(source1, "<mrk mtype=\"seg\" mid=\"" + segid + "\">", "<mrk mtype=\"x-mt-inserted\">");
+                    source1 = Regex.Replace(source1, "<mrk mtype=\"seg\" mid=\"" + segid + "\">((?!</mrk>).)*?</mrk>", "");
                 }
                 newtranstext = source1 + m.Groups[2].Value.ToString() + newtarget + state;
             }
