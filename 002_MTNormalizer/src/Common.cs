@@ -260,11 +260,12 @@ namespace MT_Normalizer
             List<List<string>> rl = new List<List<string>>();
             RegexOptions ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
             string transunitpattern = @"<trans-unit(.*?)</trans-unit>";
-            string datepattern = @"<source xml:lang=(.*?)>(.*?)<\/source>(?:.*?)\s*<target(.*?)>(.*?)<\/target>(?:.*?)\s*<\/trans-unit>";
+            //each unit's start tag attributes and content: group 1 the unit id, group 2 the source text, group 3 the target text
+            string datepattern = @"^[^>]*?\sid=""(.*?)""(?:.*?)<source(?:.*?)>(.*?)<\/source>(?:.*?)\s*<target(?:.*?)>(.*?)<\/target>";
             string[] replacels = { "<g>", "</g>", "<bx/>" };
             //同时读取源文和目标文，分别提取各自segid，然后将顺序用原先目标文的对应
             //提取目标文内容
-            for (int i = 0; i < srcfiles.Length; i++)
+            for (int i = 0; i < srcfiles.Length && i < tgtfiles.Length; i++)
             {
                 List<List<string>> l1 = new List<List<string>>();
                 List<List<string>> l2 = new List<List<string>>();
@@ -282,7 +283,7 @@ namespace MT_Normalizer
                         {
                             for (int j = 0; j < mn1.Count; j++)
                             {
-                                string transid = mn1[j].Groups[2].Value.ToString();
+                                string transid = mn1[j].Groups[1].Value.ToString();
                                 string translatedvalue = StripTags(mn1[j].Groups[3].Value.ToString()).Trim();
                                 if (trimUnusefulCharacters(translatedvalue) != "")
                                 {
@@ -311,8 +312,8 @@ namespace MT_Normalizer
                         {
                             for (int j = 0; j < mn1.Count; j++)
                             {
-                                string transid = mn1[j].Groups[2].Value.ToString();
-                                string sourcevalue = StripTags(mn1[j].Groups[3].Value.ToString()).Trim();
+                                string transid = mn1[j].Groups[1].Value.ToString();
+                                string sourcevalue = StripTags(mn1[j].Groups[2].Value.ToString()).Trim();
                                 if (trimUnusefulCharacters(sourcevalue) != "")
                                 {
                                     sourcevalue = removePlainTexts(sourcevalue, replacels);
