@@ -360,7 +360,7 @@ namespace MT_Normalizer
             List<List<string>> rl = new List<List<string>>();
             RegexOptions ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
             MatchCollection m = Regex.Matches(output, pattern, ro);
-            if (m != null)
+            if (m.Count > 0)
             {
                 output = m[0].Groups[1].Value.ToString().Trim();
                 if (output != "")

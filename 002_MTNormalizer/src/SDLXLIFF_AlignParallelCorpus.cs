@@ -173,7 +173,7 @@ namespace MT_Normalizer
                             // parsed. Otherwise no TMX is built.
                             if (results.Contains("Found before") && results.Contains("Found after"))
                             {
-                                List<List<string>> result4 = common.parseAlignOutput(results, "Alignment results:");
+                                List<List<string>> result4 = common.parseAlignOutput(results, "Alignment results:(.*)");
                                 string combinetargetsentences = "";
                                 if (result4.Count > 0)
                                 {
