@@ -1438,6 +1438,7 @@ namespace MT_Normalizer
                         byte[] bw = { 0xEF, 0xBB, 0xBF };
                         sw.BaseStream.Write(bw, 0, bw.Length);
                         sw.BaseStream.Write(bbef, 0, bbef.Length);
+                        sw.Close();
                     }
                 }
             }
