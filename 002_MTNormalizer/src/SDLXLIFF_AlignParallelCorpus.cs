@@ -252,7 +252,7 @@ namespace MT_Normalizer
                             }
                         }
                         // The files are written only when both sides have the same count, so that
-                        // line i still pairs with line i. Trim removes the trailing newline.
+                        // line i still pairs with line i. The last line's newline is left out.
                         if (source1.Count > 0 && target1.Count > 0 && source1.Count == target1.Count)
                         {
                             StringBuilder output3 = new StringBuilder();
@@ -263,8 +263,8 @@ namespace MT_Normalizer
                                 output3.Append(source1[i] + Environment.NewLine);
                                 output4.Append(target1[i] + Environment.NewLine);
                             }
-                            common.createFile(source_missingsegments, output3.ToString().Trim());
-                            common.createFile(target_missingsegments, output4.ToString().Trim());
+                            common.createFile(source_missingsegments, output3.ToString(0, output3.Length - Environment.NewLine.Length));
+                            common.createFile(target_missingsegments, output4.ToString(0, output4.Length - Environment.NewLine.Length));
                         }
 
                     }
