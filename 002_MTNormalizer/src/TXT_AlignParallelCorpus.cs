@@ -22,8 +22,7 @@ namespace MT_Normalizer
         public string AlignParallelCorpus(string sourcefolder, string targetfolder)
         {
             string result = "";
-            // The two file lists are paired by index. Throws if the target folder holds fewer
-            // matching files than the source folder.
+            // The two file lists are paired by index; files beyond the shorter list are left out.
             IEnumerable<string> files = Directory.EnumerateFiles(sourcefolder, generalfiletyp, SearchOption.AllDirectories).Where(s => s.EndsWith(filetype));
             sourcefiles = files.ToArray();
             files = Directory.EnumerateFiles(targetfolder, generalfiletyp, SearchOption.AllDirectories).Where(s => s.EndsWith(filetype));
@@ -32,7 +31,7 @@ namespace MT_Normalizer
             List<string> sourcesentence = new List<string>();
             List<string> targetsentence = new List<string>();
 
-            for (int i = 0; i < sourcefiles.Length; i++)
+            for (int i = 0; i < sourcefiles.Length && i < targetfiles.Length; i++)
             {
                 string statusinfo = (i + 1) + " / " + sourcefiles.Length;
 
