@@ -45,7 +45,7 @@ namespace MT_Normalizer
             // Only direct text children (including CDATA) are joined; text inside child elements
             // is skipped, so <a>x<b>y</b>z</a> gives "xz". Returns "" when there is no text.
             return xe.Nodes().OfType<XText>().Aggregate(new StringBuilder(),
-                (s, c) => s.Append(c),
+                (s, c) => s.Append(c.Value),
                 s => s.ToString());
         }
     }
