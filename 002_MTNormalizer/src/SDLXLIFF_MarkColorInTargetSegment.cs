@@ -61,6 +61,9 @@ namespace MT_Normalizer
             // All edits go to this copy; the field keeps the file as read, and non-accurate mode
             // checks match origins against that unmodified text.
             string tmp_content = content;
+            // Tag ids are worked out anew for each file.
+            full_match_tagid = "";
+            mt_tagid = "";
 
             Regex r = new Regex(pattern, ro);
 
@@ -311,9 +314,8 @@ namespace MT_Normalizer
                     }
                     else
                     {
-                        // Max throws on an empty list, so a file with no existing style ids fails
-                        // here when the style has to be created.
-                        tagid = (int_font_styles.Max() + 1).ToString();
+                        // A file with no existing style ids gets style id 1.
+                        tagid = (int_font_styles.DefaultIfEmpty(0).Max() + 1).ToString();
                     }
 
                     new_font_style = StringResources.Get(27574) + tagid + StringResources.Get(27604) + color + StringResources.Get(27436);
@@ -365,7 +367,7 @@ namespace MT_Normalizer
                     }
                     else
                     {
-                        tagid = (int_font_styles.Max() + 1).ToString();
+                        tagid = (int_font_styles.DefaultIfEmpty(0).Max() + 1).ToString();
                     }
 
                     new_font_style = StringResources.Get(27574) + tagid + StringResources.Get(29976) + color + StringResources.Get(27436);
@@ -410,7 +412,7 @@ namespace MT_Normalizer
                     }
                     else
                     {
-                        tagid = (int_font_styles.Max() + 1).ToString();
+                        tagid = (int_font_styles.DefaultIfEmpty(0).Max() + 1).ToString();
                     }
 
                     new_font_style = StringResources.Get(27574) + tagid + StringResources.Get(31512) + color + StringResources.Get(27436);
