@@ -490,7 +490,7 @@ namespace MT_Normalizer
                 AboutForm app = new AboutForm();
                 app.TopLevel = false;
                 app.MdiParent = this;
-                app.StartPosition = FormStartPosition.CenterScreen;
+                app.StartPosition = FormStartPosition.Manual;
                 app.Location = new Point((this.ClientSize.Width - app.Width) / 2, (this.ClientSize.Height - app.Height) / 3);
                 app.Show();
                 app.BringToFront();
