@@ -39,6 +39,8 @@ namespace MT_Normalizer.Tests
                 "<root>\n" + MxliffUnit("k2", "Good", "Gut") + MxliffUnit("k1", "Hello world", "Hallo, Welt") + "</root>", "compareresult");
 
             Assert.Contains("<tr><td>1</td> <td>k1</td> <td>Hello world</td> <td>Hallo Welt</td> <td>Hallo, Welt</td> ", answer[0]);
+            // The difference cell marks the insertion with one df mark, no encoded marker text.
+            Assert.Contains("<td>Hallo,<df h=\"0\" asc=\"2\" st=\"891\" w=\"0\" vm=\"cc0000\"  id=\"1422\" lightvm=\"facccc\" va=\"-800\"/> Welt</td>", answer[0]);
             Assert.DoesNotContain("k2", answer[0]);
             Assert.Equal("2", answer[1]);
         }

@@ -1840,8 +1840,8 @@ finalstr = finalstr.Replace(@"<x_df w=""1"" h=""800"" va=""1"" vm=""cc0000"" id=
 finalstr = System.Net.WebUtility.HtmlEncode(finalstr);
 finalstr = finalstr.Replace(@"&lt;x_df ", @"<x_df ");
 finalstr = finalstr.Replace(@"&lt;/df&gt;&lt;/x_df&gt;", @"</df></x_df>");
-finalstr = finalstr.Replace(@"&lt;x_df w=&quot;1&quot; h=&quot;800&quot; va=&quot;-800&quot; vm=&quot;cc0000&quot; id=&quot;1422&quot; lightvm=&quot;facccc&quot;/&gt;", @"<df h=""0"" asc=""2"" st=""891"" w=""0"" vm=""cc0000""  id=""1422"" lightvm=""facccc"" va=""-800""/>");
-finalstr = finalstr.Replace(@"&lt;x_df w=&quot;1&quot; h=&quot;800&quot; va=&quot;1&quot; vm=&quot;cc0000&quot; id=&quot;1422&quot; lightvm=&quot;facccc&quot;/&gt;", "");
+finalstr = finalstr.Replace(@"<x_df w=&quot;1&quot; h=&quot;800&quot; va=&quot;-800&quot; vm=&quot;cc0000&quot; id=&quot;1422&quot; lightvm=&quot;facccc&quot;/&gt;", @"<df h=""0"" asc=""2"" st=""891"" w=""0"" vm=""cc0000""  id=""1422"" lightvm=""facccc"" va=""-800""/>");
+finalstr = finalstr.Replace(@"<x_df w=&quot;1&quot; h=&quot;800&quot; va=&quot;1&quot; vm=&quot;cc0000&quot; id=&quot;1422&quot; lightvm=&quot;facccc&quot;/&gt;", "");
 return finalstr;
 
         }
