@@ -113,11 +113,11 @@ namespace MT_Normalizer
             // The first parameter is the input file path. It must be present and non-null.
             var srclang = parameters[0].ToString();
             string[] match = new string[] { ".txt", ".xml", ".oxml", ".xliff", ".sdlxliff", ".sdlppx" };
-            if (match.Contains(Path.GetExtension(srclang).ToLower()))
+            if (match.Contains(Path.GetExtension(srclang).ToLowerInvariant()))
             {
                 // Substring(1) drops the leading dot of the extension. Text and XML go to the
                 // plain-text parser, anything else to the one XLIFF parser.
-                string ext = Path.GetExtension(srclang).Substring(1).ToUpper();
+                string ext = Path.GetExtension(srclang).Substring(1).ToUpperInvariant();
                 if (ext != "XML" && ext != "TXT")
                 {
                     ext = "XLIFF";
