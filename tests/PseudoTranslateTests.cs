@@ -48,6 +48,10 @@ namespace MT_Normalizer.Tests
             Assert.Equal(File_("Call 911.", Defs, Targets(Mock1, Mock2, "T3")), result);
             Assert.Equal("1/1", strip.Items[0].Text);
             Assert.Equal("a.sdlxliff", strip.Items[1].Text);
+            // A comment mark inside a segment is kept whole, in the source and in the target.
+            string comment = "<mrk mtype=\"x-sdl-comment\" sdl:cid=\"c1\">911</mrk>";
+            Assert.Equal(File_("Call " + comment + ".", Defs, Targets(Mock1, "Mmmmm" + comment + "m", "T3")),
+                Run(File_("Call " + comment + ".", Defs, Targets("T1", "T2 " + comment, "T3")), "x", "m", null, out _));
         }
 
         [Fact]

@@ -128,7 +128,7 @@ namespace MT_Normalizer
                 string mocked = SubReplaceText(s);
                 if (mocked != s.Value)
                 {
-                    Regex targetre = new Regex("<mrk mtype=\"seg\" mid=\"" + s.Groups[2].Value + "\"(?:\\s*/>|>.*?</mrk>)", ro);
+                    Regex targetre = new Regex("<mrk mtype=\"seg\" mid=\"" + s.Groups[2].Value + "\"(?:\\s*/>|>(?:<mrk[^>]*[^/]>.*?</mrk>|.)*?</mrk>)", ro);
                     ret_segment_content = targetre.Replace(ret_segment_content, x => mocked, 1);
                 }
             }
@@ -266,8 +266,9 @@ namespace MT_Normalizer
             // Group 1 is the seg-source, group 2 the rest of the unit (target and seg-defs).
             pattern = "(<seg-source>.*?</seg-source>)(\r?\n?.*?</trans-unit>)";
 
-            // Group 1 is the opening tag, group 2 the numeric mid, and group 3 the segment text.
-            segpattern = "(<mrk mtype=\"seg\" mid=\"(\\d+)\">)(.*?)</mrk>";
+            // Group 1 is the opening tag, group 2 the numeric mid, and group 3 the segment text (an inner
+            // mark, such as a comment, is taken whole).
+            segpattern = "(<mrk mtype=\"seg\" mid=\"(\\d+)\">)((?:<mrk[^>]*[^/]>.*?</mrk>|.)*?)</mrk>";
 
 
             this.ref_target_list = new List<List<String>>();
