@@ -42,11 +42,11 @@ namespace MT_Normalizer
             string source_missingsegments = appfolder + Resource1.sourcemissing;
             string target_missingsegments = appfolder + Resource1.targetmissing;
 
-            //search all files
+            //search all files (sorted, as they are paired by index)
             IEnumerable<string> files = Directory.EnumerateFiles(sourcefolder, generalfiletyp, SearchOption.AllDirectories).Where(s => s.EndsWith(filetype));
-            sourcefiles = files.ToArray();
+            sourcefiles = files.OrderBy(s => s, System.StringComparer.Ordinal).ToArray();
             files = Directory.EnumerateFiles(targetfolder, generalfiletyp, SearchOption.AllDirectories).Where(s => s.EndsWith(filetype));
-            targetfiles = files.ToArray();
+            targetfiles = files.OrderBy(s => s, System.StringComparer.Ordinal).ToArray();
 
             //remove excisting files
             List<string> l = new List<string>();

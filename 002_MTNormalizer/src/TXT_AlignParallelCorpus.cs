@@ -22,11 +22,11 @@ namespace MT_Normalizer
         public string AlignParallelCorpus(string sourcefolder, string targetfolder)
         {
             string result = "";
-            // The two file lists are paired by index; files beyond the shorter list are left out.
+            // The two file lists, sorted, are paired by index; files beyond the shorter list are left out.
             IEnumerable<string> files = Directory.EnumerateFiles(sourcefolder, generalfiletyp, SearchOption.AllDirectories).Where(s => s.EndsWith(filetype));
-            sourcefiles = files.ToArray();
+            sourcefiles = files.OrderBy(s => s, System.StringComparer.Ordinal).ToArray();
             files = Directory.EnumerateFiles(targetfolder, generalfiletyp, SearchOption.AllDirectories).Where(s => s.EndsWith(filetype));
-            targetfiles = files.ToArray();
+            targetfiles = files.OrderBy(s => s, System.StringComparer.Ordinal).ToArray();
 
             List<string> sourcesentence = new List<string>();
             List<string> targetsentence = new List<string>();
