@@ -44,7 +44,7 @@ namespace docx_text_to_table
         static void Main(string[] args)
         {
 
-            var result = CommandLine.Parser.Default.ParseArguments<Options>(args)
+            CommandLine.Parser.Default.ParseArguments<Options>(args)
              .MapResult(
                opts => Run(opts),
                errs => HandleParseError(errs));
@@ -54,8 +54,6 @@ namespace docx_text_to_table
 
         static int Run(Options option)
         {
-            int result = 0;
-
             folder = option.folder;
             languagepair = option.languagepair;
 
@@ -71,7 +69,7 @@ namespace docx_text_to_table
             targetfile = targetresultfolder + "\\" + formatedDate + ".txt";
                         
             extracText_DOCX(folder, languagepair);
-            return result;
+            return 0;
         }
 
         public static void extracText_DOCX(String folder, String languagepair)
@@ -370,13 +368,9 @@ namespace docx_text_to_table
         //To remove the tags from the text.
         public static String stripTags(String inputst)
         {
-            var final = inputst;
-
             // Anything from "<" to the next ">" is removed. A lone "<" with no closing ">" is
             // kept.
-            final = Regex.Replace(final, @"<[^>]*>", String.Empty);
-
-            return final;
+            return Regex.Replace(inputst, @"<[^>]*>", String.Empty);
         }
 
         //To get All the lines -sentences each lines from the file.
@@ -440,9 +434,8 @@ namespace docx_text_to_table
         //If valid force folder parameters.
         static int HandleParseError(IEnumerable<Error> errs)
         {
-            int result = 1;
             System.Console.WriteLine("Please pass the<directory> and <languagepair> to the application");
-            return result;
+            return 1;
         }
 
     }
