@@ -55,13 +55,13 @@ namespace sdlxliff_copy_source_target {
 
 
         /// <summary>
-        /// The parser's MapResult returns Run's error count or HandleParseError's 1. That value is
-        /// kept in result and is not passed back as the exit code.
+        /// The parser's MapResult returns Run's 0 or HandleParseError's 1. That value is not
+        /// passed back as the exit code.
         /// </summary>
         static void Main(string[] args)
         {
 
-            var result = Parser.Default.ParseArguments<Options>(args)
+            Parser.Default.ParseArguments<Options>(args)
                     .MapResult(
                     (Options opts) => Run(opts),
                     errs => HandleParseError(errs));
@@ -70,8 +70,6 @@ namespace sdlxliff_copy_source_target {
 
         static int Run(Options option)
         {
-            int errors = 0;
-
             folder = option.folder;
             action = option.action;
             locked = option.locked;
@@ -82,7 +80,7 @@ namespace sdlxliff_copy_source_target {
 
 
 
-            return errors;
+            return 0;
         }
 
 
@@ -149,7 +147,7 @@ namespace sdlxliff_copy_source_target {
 
 
             Regex tures = new Regex(tupattern, ro);
-            outcontent = tures.Replace(outcontent, new MatchEvaluator(ReplaceText));
+            outcontent = tures.Replace(outcontent, ReplaceText);
             // An empty result is never written, so the file is not truncated to zero length.
             if (outcontent != "") { createFile(sdlxliff, outcontent); }            
             
@@ -368,11 +366,9 @@ namespace sdlxliff_copy_source_target {
 
         public static string stripTags(String inputst)
         {
-            string ret = inputst;
             // "(.|\n)" is used so that tags spanning line breaks are also removed, since "." alone
             // does not match "\n".
-            ret = Regex.Replace(ret, "<(.|\n)*?>", string.Empty);
-            return ret;
+            return Regex.Replace(inputst, "<(.|\n)*?>", string.Empty);
         }
 
 
@@ -381,11 +377,9 @@ namespace sdlxliff_copy_source_target {
 
         private static int HandleParseError(IEnumerable<Error> errs)
         {
-            int errors = 1;
-
             Console.WriteLine("Error in Parser.Default.ParseArguments<Main.Options>");
 
-            return errors;
+            return 1;
         }
 
         //end class
