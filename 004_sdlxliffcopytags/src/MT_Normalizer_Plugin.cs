@@ -34,17 +34,15 @@ namespace sdlxliff_copy_tags
         /// </summary>
         static void Main(string[] args)
         {
-            var result = Parser.Default.ParseArguments<Options>(args)
+            Parser.Default.ParseArguments<Options>(args)
               .MapResult(opts => Run(opts), errs => HandleParseError(errs));
         }
 		
 		static int Run(Options option)
         {
-			int retVal = 0;
-			
 			copyTags_SDLXLIFF(option.folder, option.copytext);
 			
-			return retVal;
+			return 0;
         }
 
 		public static void copyTags_SDLXLIFF(string folder, bool copytext)
@@ -62,9 +60,9 @@ namespace sdlxliff_copy_tags
 				{
                     // The lambda captures the loop variable i. Waiting on the task before the loop
                     // advances keeps i at the same value while the task runs.
-                    var task1 = new Task(() => ProcessT(targetfiles[i], !copytext));
-                    task1.Start();
-                    Task.WaitAll(task1);
+                    var task = new Task(() => ProcessT(targetfiles[i], !copytext));
+                    task.Start();
+                    Task.WaitAll(task);
                     Console.WriteLine(targetfiles[i]);
 				}			
 			}
@@ -111,20 +109,20 @@ namespace sdlxliff_copy_tags
 							// Segments without them are never copied into targets.
 							if (source.Contains(Strings.LiteralTable.KX0HrYNeb(168)) && source.Contains(Strings.LiteralTable.KX0HrYNeb(174)))
 							{
-								List<string> sourceSegmenti = new List<string>();
-								sourceSegmenti.Add(segid);
+								List<string> sourcesegment = new List<string>();
+								sourcesegment.Add(segid);
 								// When the flag is true, only the matched tags are stored and the
 								// source words are dropped. When it is false, the whole source
 								// text is stored.
 								if (onlycopytag)
 								{
-									sourceSegmenti.Add(stripText(source));
+									sourcesegment.Add(stripText(source));
 								}
 								else
 								{
-									sourceSegmenti.Add(source);
+									sourcesegment.Add(source);
 								}				
-								sourcelist.Add(sourceSegmenti);
+								sourcelist.Add(sourcesegment);
 							}
 							
 						}
@@ -269,10 +267,7 @@ namespace sdlxliff_copy_tags
 		
         public static string stripTags(string inputst)
         {
-            string strippedText = inputst;
-            strippedText = Regex.Replace(strippedText, Strings.LiteralTable.KX0HrYNeb(378), string.Empty);
-
-            return strippedText;
+            return Regex.Replace(inputst, Strings.LiteralTable.KX0HrYNeb(378), string.Empty);
         }
         
         /// <summary>
@@ -281,11 +276,10 @@ namespace sdlxliff_copy_tags
         /// </summary>
         public static string stripText(string inputst)
         {
-            string strippedText = Strings.LiteralTable.KX0HrYNeb(378);
+            string tagpattern = Strings.LiteralTable.KX0HrYNeb(378);
 			StringBuilder sb = new StringBuilder();
-            string currentSegment = inputst;
 
-            MatchCollection tags = Regex.Matches(currentSegment, strippedText, ro);
+            MatchCollection tags = Regex.Matches(inputst, tagpattern, ro);
             if (tags != null)
             {
                 for (int i = 0; i < tags.Count; i++)
@@ -323,11 +317,9 @@ namespace sdlxliff_copy_tags
 		/// </summary>
 		private static int HandleParseError(IEnumerable<Error> errs)
 		{
-			int retVal = 1;
-			
 			Console.WriteLine(Strings.LiteralTable.KX0HrYNeb(392));
 			
-			return retVal;
+			return 1;
 		}
     }
 }
