@@ -34,9 +34,8 @@ namespace sdlxliff_repetition_locker
 
         static int Run(Options option)
         {
-            int k = 0;
             lock_Repetition_SDLXLIFF(option.folder);
-            return k;
+            return 0;
         }
 
         public  static void lock_Repetition_SDLXLIFF(string folder)
@@ -101,24 +100,24 @@ namespace sdlxliff_repetition_locker
                             {
                                 for (int i = 0; i < mcsrc.Count; i++)
                                 {
-                                    string srctext = mcsrc[i].Groups[2].Value.ToString();
-                                    string trglang = mcsrc[i].Groups[3].Value.ToString();
+                                    string segid = mcsrc[i].Groups[2].Value.ToString();
+                                    string segcontent = mcsrc[i].Groups[3].Value.ToString();
 
                                     // A segment counts as untranslated when the text after
                                     // seg-source has no mid="N" for its number. A segment without
                                     // a mid yields mid="" and is checked the same way.
-                                    if (!(VerifyText(tartu, "mid=\"" + srctext + "\""))) {
+                                    if (!(VerifyText(tartu, "mid=\"" + segid + "\""))) {
 
                                         // Entry layout is [0] mid, [1] segment content, [2] lock
                                         // state, [3] file path. Later steps index these positions
                                         // directly.
-                                        var sourcelists = new List<string>();
-                                        sourcelists.Add(srctext);
-                                        sourcelists.Add(trglang);
-                                        sourcelists.Add("unlocked");
-                                        sourcelists.Add(file);
+                                        var entry = new List<string>();
+                                        entry.Add(segid);
+                                        entry.Add(segcontent);
+                                        entry.Add("unlocked");
+                                        entry.Add(file);
 
-                                        sourcelist.Add(sourcelists);
+                                        sourcelist.Add(entry);
 
                                     }
 
@@ -224,23 +223,20 @@ namespace sdlxliff_repetition_locker
         }
         public static string stripTags(string inputst)
         {
-            string outputst = inputst;
-            outputst = System.Text.RegularExpressions.Regex.Replace(outputst, "<(.|\\n)*?>", string.Empty);
-            return outputst;
+            return System.Text.RegularExpressions.Regex.Replace(inputst, "<(.|\\n)*?>", string.Empty);
         }
         public static string stripText(string inputst)
         {
 
             String pattern = @"<(.|\n)*?>";
             StringBuilder tagstring = new StringBuilder();
-            string inputsttmp = inputst;
-            MatchCollection tgtmc = Regex.Matches(inputsttmp, pattern, ro);
+            MatchCollection tgtmc = Regex.Matches(inputst, pattern, ro);
             if (tgtmc != null)
             {
                 for (int tgt = 0; tgt < tgtmc.Count; tgt++)
                 {
-                    string tgtpt1 = tgtmc[tgt].Groups[0].Value.ToString();
-                    tagstring.Append(tgtpt1);
+                    string tag = tgtmc[tgt].Groups[0].Value.ToString();
+                    tagstring.Append(tag);
                 }
 
             }
@@ -265,9 +261,8 @@ namespace sdlxliff_repetition_locker
 
         private static int HandleParseError(IEnumerable<Error> errs)
         {
-            int k = 1;
             Console.WriteLine("Option -d folder path is required");
-            return k;
+            return 1;
         }
 
     }
