@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -26,7 +25,6 @@ namespace MT_Normalizer
         private StringBuilder sb;
         private string pattern;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public TMX_CompareSegment()
         {
             this.common = new Common();
@@ -42,13 +40,12 @@ namespace MT_Normalizer
             this.pattern = "<tuv[^>]*>\\s*<seg(?:[^>]*)>(.*?)</seg>\\s*</tuv>\\s*<tuv[^>]*>\\s*<seg(?:[^>]*)>(.*?)</seg>\\s*</tuv>";
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<string> CompareSegment(string oldfile, string newfile)
         {
             // filename is only the file name without its directory. It is used in status messages.
             this.filename = Path.GetFileName(oldfile);
-            string input = this.common.getFileContent(oldfile);
-            string input2 = this.common.getFileContent(newfile);
+            string oldcontent = this.common.getFileContent(oldfile);
+            string newcontent = this.common.getFileContent(newfile);
             // Any objective other than the two handled values produces an empty report and a count
             // of 0.
             if (this.compareobjective == "compare_with_other_file")
@@ -71,9 +68,8 @@ namespace MT_Normalizer
                     this.sb.Append(newfile);
                     this.sb.Append("▲□□");
                 }
-                List<List<string>> newsegments;
-                newsegments = new List<List<string>>();
-                MatchCollection mc = Regex.Matches(input2, this.pattern, this.ro);
+                List<List<string>> newsegments = new List<List<string>>();
+                MatchCollection mc = Regex.Matches(newcontent, this.pattern, this.ro);
                 if (mc != null)
                 {
                     // Files with more than 60000 matches are not indexed. The lookup list then
@@ -82,19 +78,19 @@ namespace MT_Normalizer
                     {
                         foreach (Match mm in mc)
                         {
-                            string text = this.common.mqStripTags(mm.Groups[1].Value.ToString(), this.includetag);
-                            string text2 = this.common.mqStripTags(mm.Groups[2].Value.ToString(), this.includetag);
-                            if (text != "")
+                            string source = this.common.mqStripTags(mm.Groups[1].Value.ToString(), this.includetag);
+                            string target = this.common.mqStripTags(mm.Groups[2].Value.ToString(), this.includetag);
+                            if (source != "")
                             {
                                 List<string> list = new List<string>();
-                                list.Add(text);
-                                list.Add(text2);
+                                list.Add(source);
+                                list.Add(target);
                                 newsegments.Add(list);
                             }
                         }
                     }
                 }
-                mc = Regex.Matches(input, this.pattern, this.ro);
+                mc = Regex.Matches(oldcontent, this.pattern, this.ro);
                 if (mc != null)
                 {
                     this.totalnum = mc.Count;
@@ -103,32 +99,32 @@ namespace MT_Normalizer
                         foreach (Match m in mc)
                         {
                             this.tunum++;
-                            string text = this.common.mqStripTags(m.Groups[1].Value.ToString(), this.includetag);
-                            string text2 = this.common.mqStripTags(m.Groups[2].Value.ToString(), this.includetag);
-                            if (text != "")
+                            string source = this.common.mqStripTags(m.Groups[1].Value.ToString(), this.includetag);
+                            string target = this.common.mqStripTags(m.Groups[2].Value.ToString(), this.includetag);
+                            if (source != "")
                             {
-                                string text3 = "";
-                                bool flag = false;
+                                string newtarget = "";
+                                bool found = false;
                                 // This is a linear scan, and the first entry with equal text wins.
                                 // When the new file holds duplicate sources, only the earliest one
                                 // is ever compared.
                                 for (int i = 0; i < newsegments.Count; i++)
                                 {
-                                    if (text == newsegments[i][0])
+                                    if (source == newsegments[i][0])
                                     {
-                                        text3 = newsegments[i][1];
-                                        flag = true;
+                                        newtarget = newsegments[i][1];
+                                        found = true;
                                         break;
                                     }
                                 }
                                 // Old segments with no matching source in the new file are skipped
                                 // without a row. They still advance tunum, so row numbers keep
                                 // pointing at positions in the old file.
-                                if (!flag)
+                                if (!found)
                                 {
                                     continue;
                                 }
-                                if (text3 != text2)
+                                if (newtarget != target)
                                 {
                                     this.validtunum++;
                                     if (!this.calceditdistance)
@@ -138,16 +134,16 @@ namespace MT_Normalizer
                                         this.sb.Append("\t");
                                         this.sb.Append(this.tunum);
                                         this.sb.Append("\t");
-                                        this.sb.Append(WebUtility.HtmlEncode(text));
+                                        this.sb.Append(WebUtility.HtmlEncode(source));
                                         this.sb.Append("\t");
-                                        this.sb.Append(WebUtility.HtmlEncode(text2));
+                                        this.sb.Append(WebUtility.HtmlEncode(target));
                                         this.sb.Append("\t");
-                                        this.sb.Append(WebUtility.HtmlEncode(text3));
+                                        this.sb.Append(WebUtility.HtmlEncode(newtarget));
                                         this.sb.Append("\t");
                                         // The strings above are HTML-encoded before they go into
                                         // the report. The highlighted diff from
                                         // encapsulateNewString is appended as returned.
-                                        this.sb.Append(this.common.encapsulateNewString(text3, text2));
+                                        this.sb.Append(this.common.encapsulateNewString(newtarget, target));
                                         this.sb.Append("\t");
                                         this.sb.Append("〓■■\r\n");
                                     }
@@ -157,8 +153,8 @@ namespace MT_Normalizer
                                         // string match on targetbase.
                                         if (this.targetbase == "<basetarget>")
                                         {
-                                            string text4 = text2;
-                                            string text5 = text3;
+                                            string filteredtarget = target;
+                                            string filterednewtarget = newtarget;
                                             // The filters run in order and affect only the edit
                                             // distance. The displayed texts are left as they are.
                                             // The punctuation filter also removes spaces and any
@@ -166,33 +162,33 @@ namespace MT_Normalizer
                                             // mark.
                                             if (this.ignore_english_letter == "yes")
                                             {
-                                                text4 = Regex.Replace(text4, "[a-zA-Z]", "");
-                                                text5 = Regex.Replace(text5, "[a-zA-Z]", "");
+                                                filteredtarget = Regex.Replace(filteredtarget, "[a-zA-Z]", "");
+                                                filterednewtarget = Regex.Replace(filterednewtarget, "[a-zA-Z]", "");
                                             }
                                             if (this.ignore_punctuation == "yes")
                                             {
-                                                text4 = Regex.Replace(text4, "[^\\p{L}\\p{N}\\p{M}]", "");
-                                                text5 = Regex.Replace(text5, "[^\\p{L}\\p{N}\\p{M}]", "");
+                                                filteredtarget = Regex.Replace(filteredtarget, "[^\\p{L}\\p{N}\\p{M}]", "");
+                                                filterednewtarget = Regex.Replace(filterednewtarget, "[^\\p{L}\\p{N}\\p{M}]", "");
                                             }
                                             if (this.ignore_arabic_numeral == "yes")
                                             {
-                                                text4 = Regex.Replace(text4, "[0-9]", "");
-                                                text5 = Regex.Replace(text5, "[0-9]", "");
+                                                filteredtarget = Regex.Replace(filteredtarget, "[0-9]", "");
+                                                filterednewtarget = Regex.Replace(filterednewtarget, "[0-9]", "");
                                             }
                                             this.sb.Append("〓");
                                             this.sb.Append(this.validtunum.ToString());
                                             this.sb.Append("\t");
                                             this.sb.Append(this.tunum);
                                             this.sb.Append("\t");
-                                            this.sb.Append(WebUtility.HtmlEncode(text));
+                                            this.sb.Append(WebUtility.HtmlEncode(source));
                                             this.sb.Append("\t");
-                                            this.sb.Append(WebUtility.HtmlEncode(text2));
+                                            this.sb.Append(WebUtility.HtmlEncode(target));
                                             this.sb.Append("\t");
-                                            this.sb.Append(WebUtility.HtmlEncode(text3));
+                                            this.sb.Append(WebUtility.HtmlEncode(newtarget));
                                             this.sb.Append("\t");
-                                            this.sb.Append(this.common.encapsulateNewString(text3, text2));
+                                            this.sb.Append(this.common.encapsulateNewString(newtarget, target));
                                             this.sb.Append("\t");
-                                            this.sb.Append(LevenshteinDistance.ComputeCharacter(text4, text5));
+                                            this.sb.Append(LevenshteinDistance.ComputeCharacter(filteredtarget, filterednewtarget));
                                             this.sb.Append("\t");
                                             this.sb.Append("〓■■\r\n");
                                         }
@@ -201,22 +197,22 @@ namespace MT_Normalizer
                                             // Words are split only on space, CR and LF. Tabs and
                                             // other whitespace stay inside a word, and runs of
                                             // delimiters produce no empty words.
-                                            string[] sourcewordarray = text2.Split(this.delimiters, StringSplitOptions.RemoveEmptyEntries);
-                                            string[] targetwordarray = text3.Split(this.delimiters, StringSplitOptions.RemoveEmptyEntries);
+                                            string[] targetwords = target.Split(this.delimiters, StringSplitOptions.RemoveEmptyEntries);
+                                            string[] newtargetwords = newtarget.Split(this.delimiters, StringSplitOptions.RemoveEmptyEntries);
                                             this.sb.Append("〓");
                                             this.sb.Append(this.validtunum.ToString());
                                             this.sb.Append("\t");
                                             this.sb.Append(this.tunum);
                                             this.sb.Append("\t");
-                                            this.sb.Append(WebUtility.HtmlEncode(text));
+                                            this.sb.Append(WebUtility.HtmlEncode(source));
                                             this.sb.Append("\t");
-                                            this.sb.Append(WebUtility.HtmlEncode(text2));
+                                            this.sb.Append(WebUtility.HtmlEncode(target));
                                             this.sb.Append("\t");
-                                            this.sb.Append(WebUtility.HtmlEncode(text3));
+                                            this.sb.Append(WebUtility.HtmlEncode(newtarget));
                                             this.sb.Append("\t");
-                                            this.sb.Append(this.common.encapsulateNewString(text3, text2));
+                                            this.sb.Append(this.common.encapsulateNewString(newtarget, target));
                                             this.sb.Append("\t");
-                                            this.sb.Append(LevenshteinDistance.ComputeWord(sourcewordarray, targetwordarray));
+                                            this.sb.Append(LevenshteinDistance.ComputeWord(targetwords, newtargetwords));
                                             this.sb.Append("\t");
                                             this.sb.Append("〓■■\r\n");
                                         }
@@ -232,11 +228,11 @@ namespace MT_Normalizer
                                         this.sb.Append("\t");
                                         this.sb.Append(this.tunum);
                                         this.sb.Append("\t");
-                                        this.sb.Append(WebUtility.HtmlEncode(text));
+                                        this.sb.Append(WebUtility.HtmlEncode(source));
                                         this.sb.Append("\t");
-                                        this.sb.Append(WebUtility.HtmlEncode(text2));
+                                        this.sb.Append(WebUtility.HtmlEncode(target));
                                         this.sb.Append("\t");
-                                        this.sb.Append(WebUtility.HtmlEncode(text3));
+                                        this.sb.Append(WebUtility.HtmlEncode(newtarget));
                                         this.sb.Append("\t");
                                         // Rows for identical pairs carry no highlighted diff
                                         // column, and they end with a different marker from rows
@@ -250,11 +246,11 @@ namespace MT_Normalizer
                                         this.sb.Append("\t");
                                         this.sb.Append(this.tunum);
                                         this.sb.Append("\t");
-                                        this.sb.Append(WebUtility.HtmlEncode(text));
+                                        this.sb.Append(WebUtility.HtmlEncode(source));
                                         this.sb.Append("\t");
-                                        this.sb.Append(WebUtility.HtmlEncode(text2));
+                                        this.sb.Append(WebUtility.HtmlEncode(target));
                                         this.sb.Append("\t");
-                                        this.sb.Append(WebUtility.HtmlEncode(text3));
+                                        this.sb.Append(WebUtility.HtmlEncode(newtarget));
                                         this.sb.Append("\t");
                                         // Identical pairs get a fixed distance of 0 without
                                         // calling the distance routine.
@@ -263,19 +259,19 @@ namespace MT_Normalizer
                                 }
                             }
                             // Progress is reported every tenth of the total. For example, with 250
-                            // segments num is 25, so tunum 50 reports "20% finished". Below 10
-                            // segments num is 0, and only the final message is sent. This guard
+                            // segments step is 25, so tunum 50 reports "20% finished". Below 10
+                            // segments step is 0, and only the final message is sent. This guard
                             // also prevents a modulo by zero.
-                            int num = this.totalnum / 10;
-                            if (num > 0)
+                            int step = this.totalnum / 10;
+                            if (step > 0)
                             {
-                                if (this.tunum % num == 0)
+                                if (this.tunum % step == 0)
                                 {
-                                    // Because num is totalnum / 10 rounded down, tunum / num can
+                                    // Because step is totalnum / 10 rounded down, tunum / step can
                                     // reach 10 but never 11. So the message never goes past "100%
                                     // finished".
-                                    int num2 = this.tunum / num;
-                                    base.SetStatusMessage(num2.ToString() + "0% finished", this.tunum.ToString(), this.filename, this.progress);
+                                    int tenths = this.tunum / step;
+                                    base.SetStatusMessage(tenths.ToString() + "0% finished", this.tunum.ToString(), this.filename, this.progress);
                                 }
                             }
                         }
@@ -291,23 +287,23 @@ namespace MT_Normalizer
                 this.sb.Append(newfile);
                 this.sb.Append("▲□□");
                 List<string> newsourcesegments = new List<string>();
-                int totalnum2 = 0;
-                MatchCollection mc = Regex.Matches(input2, this.pattern, this.ro);
+                int newtotalnum = 0;
+                MatchCollection mc = Regex.Matches(newcontent, this.pattern, this.ro);
                 if (mc != null)
                 {
                     foreach (Match mm in mc)
                     {
                         // The count is read inside the loop. At 60000 or more matches, nothing is
                         // collected.
-                        totalnum2 = mc.Count;
-                        if (totalnum2 < 60000)
+                        newtotalnum = mc.Count;
+                        if (newtotalnum < 60000)
                         {
-                            string text = this.common.mqStripTags(mm.Groups[1].Value.ToString(), this.includetag);
-                            newsourcesegments.Add(text);
+                            string source = this.common.mqStripTags(mm.Groups[1].Value.ToString(), this.includetag);
+                            newsourcesegments.Add(source);
                         }
                     }
                 }
-                mc = Regex.Matches(input, this.pattern, this.ro);
+                mc = Regex.Matches(oldcontent, this.pattern, this.ro);
                 if (mc != null)
                 {
                     this.totalnum = mc.Count;
@@ -315,20 +311,20 @@ namespace MT_Normalizer
                     // Positional comparison runs only when both files have the same number of
                     // segments under 60000. Otherwise the report holds just the header and no
                     // rows.
-                    if (this.totalnum < 60000 && this.totalnum == totalnum2)
+                    if (this.totalnum < 60000 && this.totalnum == newtotalnum)
                     {
                         foreach (Match m in mc)
                         {
                             this.tunum++;
-                            string text = this.common.mqStripTags(m.Groups[1].Value.ToString(), this.includetag);
+                            string source = this.common.mqStripTags(m.Groups[1].Value.ToString(), this.includetag);
                             // Old segments whose stripped source is empty are skipped. tunum has
                             // already advanced, so the positional pairing stays aligned.
-                            if (text != "")
+                            if (source != "")
                             {
                                 // This pairs segments by position, not by text. The equal-count
                                 // check above keeps tunum - 1 in range.
-                                string ss = newsourcesegments[this.tunum - 1];
-                                if (ss != text)
+                                string newsource = newsourcesegments[this.tunum - 1];
+                                if (newsource != source)
                                 {
                                     this.validtunum++;
                                     this.sb.Append("〓");
@@ -336,22 +332,22 @@ namespace MT_Normalizer
                                     this.sb.Append("\t");
                                     this.sb.Append(this.tunum);
                                     this.sb.Append("\t");
-                                    this.sb.Append(WebUtility.HtmlEncode(text));
+                                    this.sb.Append(WebUtility.HtmlEncode(source));
                                     this.sb.Append("\t");
-                                    this.sb.Append(WebUtility.HtmlEncode(ss));
+                                    this.sb.Append(WebUtility.HtmlEncode(newsource));
                                     this.sb.Append("\t");
-                                    this.sb.Append(this.common.encapsulateNewString(ss, text));
+                                    this.sb.Append(this.common.encapsulateNewString(newsource, source));
                                     this.sb.Append("〓■■\r\n");
                                 }
                             }
                             // The same tenth-based progress rule applies as in the other mode.
-                            int num3 = this.totalnum / 10;
-                            if (num3 > 0)
+                            int step = this.totalnum / 10;
+                            if (step > 0)
                             {
-                                if (this.tunum % num3 == 0)
+                                if (this.tunum % step == 0)
                                 {
-                                    int num4 = this.tunum / num3;
-                                    base.SetStatusMessage(num4.ToString() + "0% finished", this.tunum.ToString(), this.filename, this.progress);
+                                    int tenths = this.tunum / step;
+                                    base.SetStatusMessage(tenths.ToString() + "0% finished", this.tunum.ToString(), this.filename, this.progress);
                                 }
                             }
                         }
@@ -361,12 +357,12 @@ namespace MT_Normalizer
             // The final message reports totalnum. This is 0 when the old file has no matching
             // segments or an unknown objective was given.
             base.SetStatusMessage("finished", this.totalnum.ToString(), this.filename, this.progress);
-            List<string> list2 = new List<string>();
+            List<string> result = new List<string>();
             // The result is a two-item list. The report text is at index 0 and the segment count
             // of the old file, as a string, is at index 1.
-            list2.Add(this.sb.ToString());
-            list2.Add(this.totalnum.ToString());
-            return list2;
+            result.Add(this.sb.ToString());
+            result.Add(this.totalnum.ToString());
+            return result;
         }
     }
 }
