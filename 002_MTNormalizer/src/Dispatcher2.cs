@@ -58,19 +58,19 @@ namespace MT_Normalizer {
                 // The scorer type is found by name: the upper-cased source extension plus
                 // "_CompareSegment", e.g. "a.sdlxliff" gives SDLXLIFF_CompareSegment. Only the source
                 // extension picks it, so a .tmx source with a .xlz target uses TMX_CompareSegment.
-                dynamic result = Assembly.GetExecutingAssembly().CreateInstance(projecttypenamesp + "." + suffix + "_CompareSegment");
-                ((dynamic)result).statusstrip = statusstrip;
-                ((dynamic)result).progress = progress;
-                ((dynamic)result).compareobjective = compareobjective;
-                ((dynamic)result).calceditdistance = calceditdistance;
-                ((dynamic)result).targetbase = targetbase;
-                ((dynamic)result).includeidenticalseg = includeidenticalseg;
-                ((dynamic)result).includetag = includetag;
-                ((dynamic)result).ignore_english_letter = ignore_english_letter;
-                ((dynamic)result).ignore_punctuation = ignore_punctuation;
-                ((dynamic)result).ignore_arabic_numeral = ignore_arabic_numeral;
+                dynamic handler = Assembly.GetExecutingAssembly().CreateInstance(projecttypenamesp + "." + suffix + "_CompareSegment");
+                handler.statusstrip = statusstrip;
+                handler.progress = progress;
+                handler.compareobjective = compareobjective;
+                handler.calceditdistance = calceditdistance;
+                handler.targetbase = targetbase;
+                handler.includeidenticalseg = includeidenticalseg;
+                handler.includetag = includetag;
+                handler.ignore_english_letter = ignore_english_letter;
+                handler.ignore_punctuation = ignore_punctuation;
+                handler.ignore_arabic_numeral = ignore_arabic_numeral;
 
-                interseg = ((dynamic)result).CompareSegment(sourcepath, targetpath);
+                interseg = handler.CompareSegment(sourcepath, targetpath);
             }
 
             // Convert.ChangeType only works when T is the list type itself or object; any other T
