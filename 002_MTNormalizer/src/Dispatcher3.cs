@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Diagnostics;
 using System.Windows.Forms;
 using System.Reflection;
 using System.IO;
@@ -39,32 +38,32 @@ namespace MT_Normalizer
         public override T Run<T>(params object[] parameters)
         {
             string typennamespace = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
-            string v2 = "";
+            string result = "";
             string filepath = parameters[0].ToString();
             string[] filetypes = {".sdlxliff", ".mxliff", ".mqxliff", ".txt"};
             if (filetypes.Contains(Path.GetExtension(filepath).ToLowerInvariant()))
             {
-                string str = Path.GetExtension(filepath).Substring(1).ToUpperInvariant();
+                string suffix = Path.GetExtension(filepath).Substring(1).ToUpperInvariant();
                 // The handler type name is built from the extension: ".sdlxliff" becomes
                 // "SDLXLIFF_ModifySourceSegment" in this class's namespace, so each supported
                 // extension needs a class with exactly that name.
-                object dispatcher = Assembly.GetExecutingAssembly().CreateInstance(typennamespace + "." + str + "_ModifySourceSegment");
+                object handler = Assembly.GetExecutingAssembly().CreateInstance(typennamespace + "." + suffix + "_ModifySourceSegment");
 
                 // Settings are copied by property name, so every handler must expose public
                 // settable properties with these exact names.
-                dispatcher.GetType().GetProperty("statusstrip").SetValue(dispatcher, statusstrip);
-                dispatcher.GetType().GetProperty("addspace").SetValue(dispatcher, addspace);
-                dispatcher.GetType().GetProperty("customfile").SetValue(dispatcher, customfile);
-                dispatcher.GetType().GetProperty("progress").SetValue(dispatcher, progress);
-                dispatcher.GetType().GetProperty("exceptionitems").SetValue(dispatcher, exceptionitems);
-                dispatcher.GetType().GetProperty("replaceitems").SetValue(dispatcher, replaceitems);
+                handler.GetType().GetProperty("statusstrip").SetValue(handler, statusstrip);
+                handler.GetType().GetProperty("addspace").SetValue(handler, addspace);
+                handler.GetType().GetProperty("customfile").SetValue(handler, customfile);
+                handler.GetType().GetProperty("progress").SetValue(handler, progress);
+                handler.GetType().GetProperty("exceptionitems").SetValue(handler, exceptionitems);
+                handler.GetType().GetProperty("replaceitems").SetValue(handler, replaceitems);
                 // ModifySourceSegment is bound at run time through dynamic.
-                v2 = ((dynamic)dispatcher).ModifySourceSegment(filepath);
+                result = ((dynamic)handler).ModifySourceSegment(filepath);
             }
            
             // An unsupported extension skips the handler and returns an empty string converted to
             // T.
-            return (T)Convert.ChangeType(v2, typeof(T));
+            return (T)Convert.ChangeType(result, typeof(T));
         }
     }
 }
