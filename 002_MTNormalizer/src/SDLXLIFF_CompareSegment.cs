@@ -4,7 +4,6 @@ using System.Text;
 using System.Net;
 using System.IO;
 using System.Text.RegularExpressions;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
@@ -47,7 +46,6 @@ namespace MT_Normalizer
 
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<string> CompareSegment(string oldfile, string newfile)
         {
             filename = Path.GetFileName(oldfile);

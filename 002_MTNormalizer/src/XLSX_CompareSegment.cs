@@ -25,7 +25,6 @@ namespace MT_Normalizer
         private char[] delimiters;
         private StringBuilder sb;
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<string> CompareSegment(string oldfile, string newfile)
         {
             // Hidden EXCEL processes (no window) are ended before automation starts; Excel windows

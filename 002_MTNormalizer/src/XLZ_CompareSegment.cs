@@ -28,7 +28,6 @@ namespace MT_Normalizer
 		StringBuilder sb;
 		List<String> resultls;
 
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public XLZ_CompareSegment()
 		{
 			common = new Common();
@@ -48,7 +47,6 @@ namespace MT_Normalizer
 		/// resultls and the counters are fields, so a second call on the same instance adds to the
 		/// earlier results.
 		/// </summary>
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<String> CompareSegment(String oldfile, String newfile)
 		{
 			this.filename = Path.GetFileName(oldfile);
