@@ -41,8 +41,8 @@ namespace MT_Normalizer
         public List<string> CompareSegment(String oldfile, String newfile)  //return comparison result as string and total number of translation units.
         {
             filename = System.IO.Path.GetFileName(oldfile);
-            String str1 = common.getFileContent(oldfile);
-            String str2 = common.getFileContent(newfile);
+            String oldcontent = common.getFileContent(oldfile);
+            String newcontent = common.getFileContent(newfile);
             if (compareobjective == "SOURCE_COMPARISON")
             {
                 if (!calceditdistance)
@@ -78,7 +78,7 @@ namespace MT_Normalizer
 
                 // The new file is read completely before the old file, because every old unit
                 // looks up its partner here by id.
-                MatchCollection str2_mc_tu = Regex.Matches(str2, str1_pattern_tu, ro);
+                MatchCollection str2_mc_tu = Regex.Matches(newcontent, str1_pattern_tu, ro);
                 if (str2_mc_tu != null)
                 {
                     foreach (Match m_tu in str2_mc_tu)
@@ -104,7 +104,7 @@ namespace MT_Normalizer
 
                 // totalnum counts every old trans-unit, including those skipped later for lacking
                 // a source or target, so progress is measured against all units.
-                MatchCollection str1_mc_tu = Regex.Matches(str1, str1_pattern_tu, ro);
+                MatchCollection str1_mc_tu = Regex.Matches(oldcontent, str1_pattern_tu, ro);
                 if (str1_mc_tu != null)
                 {
                     totalnum = str1_mc_tu.Count;
@@ -316,7 +316,7 @@ namespace MT_Normalizer
 
                 // The two lists hold the id and the target of each new-file unit that has a
                 // target; the old-file pass below looks its units up there by id.
-                MatchCollection newmatchcollection = Regex.Matches(str2, str1_pattern_tu, ro);
+                MatchCollection newmatchcollection = Regex.Matches(newcontent, str1_pattern_tu, ro);
                 if (newmatchcollection != null)
                 {
                     foreach (Match newmatch in newmatchcollection)
@@ -332,7 +332,7 @@ namespace MT_Normalizer
                     }
                 }
 
-                newmatchcollection = Regex.Matches(str1, str1_pattern_tu, ro);
+                newmatchcollection = Regex.Matches(oldcontent, str1_pattern_tu, ro);
                 if (newmatchcollection != null)
                 {
                     totalnum = newmatchcollection.Count;
@@ -390,10 +390,10 @@ namespace MT_Normalizer
             // This final status is sent in every mode, even when nothing matched, and reports the
             // total unit count.
             SetStatusMessage("File has been handled.", totalnum.ToString(), filename, progress);
-            List<string> li2 = new List<string>();
-            li2.Add(sb.ToString());
-            li2.Add(totalnum.ToString());
-            return li2;
+            List<string> result = new List<string>();
+            result.Add(sb.ToString());
+            result.Add(totalnum.ToString());
+            return result;
         }
     }
 }
