@@ -262,29 +262,29 @@ sb.Append("<td>" + WebUtility.HtmlEncode(tucontent) + "</td>");
                                                 // writes no row.
                                                 if (this.targetbase == "character")
                                                 {
-                                                    string tmpstr1 = tudst;
-                                                    string tmpstr2 = newcontent;
+                                                    string filteredtarget = tudst;
+                                                    string filteredreference = newcontent;
 
                                                     // The options are strings compared with "ON". They
                                                     // filter only the character-based distance, and the
                                                     // displayed texts stay unfiltered.
                                                     if (this.ignore_english_letter == "ON")
                                                     {
-                                                        tmpstr1 = Regex.Replace(tmpstr1, "[a-zA-Z]", "");
-                                                        tmpstr2 = Regex.Replace(tmpstr2, "[a-zA-Z]", "");
+                                                        filteredtarget = Regex.Replace(filteredtarget, "[a-zA-Z]", "");
+                                                        filteredreference = Regex.Replace(filteredreference, "[a-zA-Z]", "");
                                                     }
                                                     if (this.ignore_punctuation == "ON")
                                                     {
                                                         // This removes Unicode punctuation, symbols, the
                                                         // combining kana voicing marks U+3099 and U+309A,
                                                         // and ASCII spaces.
-                                                        tmpstr1 = Regex.Replace(tmpstr1, "[\\p{P}\\p{S}\\u3099\\u309A ]", "");
-                                                        tmpstr2 = Regex.Replace(tmpstr2, "[\\p{P}\\p{S}\\u3099\\u309A ]", "");
+                                                        filteredtarget = Regex.Replace(filteredtarget, "[\\p{P}\\p{S}\\u3099\\u309A ]", "");
+                                                        filteredreference = Regex.Replace(filteredreference, "[\\p{P}\\p{S}\\u3099\\u309A ]", "");
                                                     }
                                                     if (this.ignore_arabic_numeral == "ON")
                                                     {
-                                                        tmpstr1 = Regex.Replace(tmpstr1, "[0-9]", "");
-                                                        tmpstr2 = Regex.Replace(tmpstr2, "[0-9]", "");
+                                                        filteredtarget = Regex.Replace(filteredtarget, "[0-9]", "");
+                                                        filteredreference = Regex.Replace(filteredreference, "[0-9]", "");
                                                     }
 
 
@@ -298,7 +298,7 @@ sb.Append("<td>" + WebUtility.HtmlEncode(tucontent) + "</td>");
                                                     sb.Append("<td>" + WebUtility.HtmlEncode(tudst) + "</td>");
                                                     sb.Append("<td>" + WebUtility.HtmlEncode(newcontent) + "</td>");
                                                     sb.Append("<td>" + common.encapsulateNewString(newcontent, tudst) + "</td>");
-                                                    sb.Append("<td>" + LevenshteinDistance.ComputeCharacter(tmpstr1, tmpstr2) + "</td>");
+                                                    sb.Append("<td>" + LevenshteinDistance.ComputeCharacter(filteredtarget, filteredreference) + "</td>");
                                                     sb.Append("<td>" + chkspan + "</td>");
                                                     sb.Append("</tr>");
                                                 }
@@ -308,8 +308,8 @@ sb.Append("<td>" + WebUtility.HtmlEncode(tucontent) + "</td>");
                                                     // or LF (CR as well). A string with no delimiters
                                                     // counts as one word, so unspaced text is treated as
                                                     // a single token.
-                                                    string[] strArray1 = tudst.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
-                                                    string[] strArray2 = newcontent.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
+                                                    string[] targetwords = tudst.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
+                                                    string[] referencewords = newcontent.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
 
                                                     sb.Append("<tr>");
                                                     sb.Append("<td>" + validtunum.ToString() + "</td>");
@@ -320,7 +320,7 @@ sb.Append("<td>" + WebUtility.HtmlEncode(tucontent) + "</td>");
                                                     sb.Append("<td>" + WebUtility.HtmlEncode(tudst) + "</td>");
                                                     sb.Append("<td>" + WebUtility.HtmlEncode(newcontent) + "</td>");
                                                     sb.Append("<td>" + common.encapsulateNewString(newcontent, tudst) + "</td>");
-                                                    sb.Append("<td>" + LevenshteinDistance.ComputeWord(strArray1, strArray2) + "</td>");
+                                                    sb.Append("<td>" + LevenshteinDistance.ComputeWord(targetwords, referencewords) + "</td>");
                                                     sb.Append("<td>" + chkspan + "</td>");
                                                     sb.Append("</tr>");
                                                 }
