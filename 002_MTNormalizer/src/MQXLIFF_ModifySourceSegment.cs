@@ -75,7 +75,7 @@ namespace MT_Normalizer
                       
                         // Half the rule count. With 10 rules, progress goes out at k = 0 and k =
                         // 5. A value of 0, from fewer than 2 rules, skips the modulo.
-                        int tempint = replaceitems.Count / 2;
+                        int halfcount = replaceitems.Count / 2;
                         for (int k = 0; k < replaceitems.Count; ++k)
                         {
                             char[] ch = { '\t' };
@@ -103,9 +103,9 @@ namespace MT_Normalizer
                             // Reports progress only on every 10th element.
                             if (tunum % 10 == 0)
                             {
-                                if (tempint > 0)
+                                if (halfcount > 0)
                                 {
-                                    if ((k % tempint == 0) && (k != replaceitems.Count - 1))
+                                    if ((k % halfcount == 0) && (k != replaceitems.Count - 1))
                                     {
                                         SetStatusMessage("1", tunum.ToString(),filename, progress);
                                     }

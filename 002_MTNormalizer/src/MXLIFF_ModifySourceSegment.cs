@@ -76,7 +76,7 @@ namespace MT_Normalizer
                     {
                         // With 10 rules this is 5, so mid-loop progress goes out at k = 0 and k =
                         // 5. A value of 0 skips the modulo below.
-                        int tempint = replaceitems.Count / 2;
+                        int halfcount = replaceitems.Count / 2;
                         for (int k = 0; k < replaceitems.Count; ++k)
                         {
                             char[] ch = { '\t' };
@@ -104,9 +104,9 @@ namespace MT_Normalizer
                             // Progress updates happen only on every 10th source element.
                             if (tunum % 10 == 0)
                             {
-                                if (tempint > 0)
+                                if (halfcount > 0)
                                 {
-                                    if ((k % tempint == 0) && (k != replaceitems.Count - 1))
+                                    if ((k % halfcount == 0) && (k != replaceitems.Count - 1))
                                     {
                                         SetStatusMessage("1", tunum.ToString(),filename, progress);
                                     }

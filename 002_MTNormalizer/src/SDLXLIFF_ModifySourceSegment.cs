@@ -107,7 +107,7 @@ namespace MT_Normalizer
                     // Half the rule count, used to space the mid-loop progress messages. With 10
                     // rules it is 5, so messages go out at k = 0 and k = 5. With fewer than 2
                     // rules it is 0, and the check below avoids a modulo by zero.
-                    int tempint = replaceitems.Count / 2;
+                    int halfcount = replaceitems.Count / 2;
                     for (int k = 0; k < replaceitems.Count; ++k)
                     {
                         // A rule is tab-separated: the search text, the replacement, then a mode.
@@ -138,9 +138,9 @@ namespace MT_Normalizer
                         // large files.
                         if (tunum % 10 == 0)
                         {
-                            if (tempint > 0)
+                            if (halfcount > 0)
                             {
-                                if ((k % tempint == 0) && (k != replaceitems.Count - 1))
+                                if ((k % halfcount == 0) && (k != replaceitems.Count - 1))
                                 {
                                     SetStatusMessage("1", tunum.ToString(),filename, progress);
                                 }
