@@ -621,10 +621,9 @@ namespace MT_Normalizer
             }
             catch (Exception ex)
             {
-                Exception err = ex;
                 // This catch shows the error and returns false, so button1_Click shows no
                 // completion message.
-                MessageBox.Show(err.Message);
+                MessageBox.Show(ex.Message);
                 return false;
             }
         }
@@ -634,7 +633,6 @@ namespace MT_Normalizer
             string resultHead = MultiLanguage.GetString(19568);
             string resultFoot = MultiLanguage.GetString(20570);
             string resultBody = "";
-            string result = "";
             progress = "";
             for (int i = 0; i < sourcefiles.Length; i++)
             {
@@ -652,10 +650,9 @@ namespace MT_Normalizer
                 dispathcher.ignore_english_letter = ignore_english_letter;
                 dispathcher.ignore_punctuation = ignore_punctuation;
                 dispathcher.ignore_arabic_numeral = ignore_arabic_numeral;
-                List<string> answer = new List<string>();
                 // A new dispatcher is built for each pair and given a copy of the current
                 // settings. The result holds the report fragment and a count.
-                answer = dispathcher.Run<List<string>>(new string[] { sourcefiles[i], targetfiles[i] });
+                List<string> answer = dispathcher.Run<List<string>>(new string[] { sourcefiles[i], targetfiles[i] });
                 // This runs only when both files of the pair have this extension. Next to each
                 // file, a folder named after the file without its extension is removed
                 // recursively. It happens after Run, so the dispatcher has finished with that
@@ -710,7 +707,7 @@ namespace MT_Normalizer
             // The footer is built from tusum and senhitsusum. tusum is reset in button1_Click
             // before each run.
             string resultFoot1 = MultiLanguage.GetString(20864) + tusum.ToString() + MultiLanguage.GetString(21116) + senhitsusum.ToString() + MultiLanguage.GetString(21172);
-            result = resultHead + resultFoot1 + resultBody + resultFoot;
+            string result = resultHead + resultFoot1 + resultBody + resultFoot;
             common.createFile(report,result);
         }
 
