@@ -21,12 +21,10 @@ namespace MT_Normalizer
         }
         public string ModifySourceSegment(string file)
         {
-            string filecontent = "";
             string filename = Path.GetFileName(file);
-            string txt = common.getFileContent(file);
+            string filecontent = common.getFileContent(file);
           
             
-            filecontent = txt;
             char[] ch = { '\t' };
             List<List<string>> midifyExceptionitems = new List<List<string>>();
             // Keeps only exception rules whose second and third fields are integers, trimmed to
