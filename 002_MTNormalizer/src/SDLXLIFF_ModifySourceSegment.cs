@@ -37,9 +37,7 @@ namespace MT_Normalizer
         public string ModifySourceSegment(string file)
         {
             filename = Path.GetFileName(file);
-            string filecontent = common.getFileContent(file);
-           
-            string txt = filecontent;
+            string txt = common.getFileContent(file);
            
             Regex reg = new Regex(sourcepattern, ro);
 
@@ -91,13 +89,11 @@ namespace MT_Normalizer
             string txt = m.Value.ToString();
 
             string txt_front = m.Groups[1].Value.ToString();
-            string txt_foremost = m.Groups[2].Value.ToString();
+            string txt_inner = m.Groups[2].Value.ToString();
             string txt_rear = m.Groups[3].Value.ToString();
 
-            bool exceptionFlag = false;
-
-            exceptionFlag = common.hasExceptionalItem(txt_foremost, exceptionitems);
-            string processResult = txt_foremost;
+            bool exceptionFlag = common.hasExceptionalItem(txt_inner, exceptionitems);
+            string processResult = txt_inner;
             if (!exceptionFlag)
             {
 
