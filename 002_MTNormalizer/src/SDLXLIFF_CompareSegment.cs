@@ -50,13 +50,10 @@ namespace MT_Normalizer
         {
             filename = Path.GetFileName(oldfile);
 
-            string oldContent;
-            string newContent;
-
             // CRLF is turned into LF in both files so line endings alone never make segments
             // differ, and so the word split below never has to deal with a leftover CR.
-            oldContent = common.getFileContent(oldfile).Replace("\r\n", "\n");
-            newContent = common.getFileContent(newfile).Replace("\r\n", "\n");
+            string oldContent = common.getFileContent(oldfile).Replace("\r\n", "\n");
+            string newContent = common.getFileContent(newfile).Replace("\r\n", "\n");
 
             // With Singleline the lazy body can cross lines, so a comment spread over several lines
             // is removed, and each comment ends at its own closer.
