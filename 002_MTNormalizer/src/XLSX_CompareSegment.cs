@@ -36,8 +36,7 @@ namespace MT_Normalizer
             List<List<string>> segs2 = new List<List<string>>();
 
             Missing missing = Missing.Value;
-            Microsoft.Office.Interop.Excel.Application application;
-            application = new Microsoft.Office.Interop.Excel.Application();
+            Microsoft.Office.Interop.Excel.Application application = new Microsoft.Office.Interop.Excel.Application();
 
             // The instance stays hidden and suppresses dialogs so that opening and closing never
             // blocks on a prompt.
@@ -162,7 +161,7 @@ namespace MT_Normalizer
                                 break;
                             }
                         }
-                        string memo2 = "";
+                        string memo = "";
 
                         // Only the third column is compared. A change confined to the source text
                         // is not reported.
@@ -179,7 +178,7 @@ namespace MT_Normalizer
                                 sb.Append("<td>" + WebUtility.HtmlEncode(tgt1) + "</td>");
                                 sb.Append("<td>" + WebUtility.HtmlEncode(tgt2) + "</td>");
                                 sb.Append("<td>" + common.encapsulateNewString(tgt2, tgt1) + "</td>");
-                                sb.Append("<td>" + memo2 + "</td>");
+                                sb.Append("<td>" + memo + "</td>");
                                 sb.Append("</tr>");
                             }
                             else if (calceditdistance)
@@ -221,7 +220,7 @@ namespace MT_Normalizer
                                     sb.Append("<td>" + WebUtility.HtmlEncode(tgt2) + "</td>");
                                     sb.Append("<td>" + common.encapsulateNewString(tgt2, tgt1) + "</td>");
                                     sb.Append("<td>" + LevenshteinDistance.ComputeCharacter(target1, target2) + "</td>");
-                                    sb.Append("<td>" + memo2 + "</td>");
+                                    sb.Append("<td>" + memo + "</td>");
                                     sb.Append("</tr>");
                                 }
                                 else if (targetbase == "음절")
@@ -240,7 +239,7 @@ namespace MT_Normalizer
                                     sb.Append("<td>" + WebUtility.HtmlEncode(tgt2) + "</td>");
                                     sb.Append("<td>" + common.encapsulateNewString(tgt2, tgt1) + "</td>");
                                     sb.Append("<td>" + LevenshteinDistance.ComputeWord(target1, target2) + "</td>");
-                                    sb.Append("<td>" + memo2 + "</td>");
+                                    sb.Append("<td>" + memo + "</td>");
                                     sb.Append("</tr>");
                                 }
                             }
@@ -261,7 +260,7 @@ namespace MT_Normalizer
                                     sb.Append("<td>" + WebUtility.HtmlEncode(tgt2) + "</td>");
                                     // Identical rows span the highlight and distance columns with
                                     // the memo cell, so the column count matches the header width.
-                                    sb.Append("<td colspan='2'>" + memo2 + "</td>");
+                                    sb.Append("<td colspan='2'>" + memo + "</td>");
                                     sb.Append("</tr>");
                                 }
                                 else if (calceditdistance)
@@ -272,7 +271,7 @@ namespace MT_Normalizer
                                     sb.Append("<td>" + WebUtility.HtmlEncode(src) + "</td>");
                                     sb.Append("<td>" + WebUtility.HtmlEncode(tgt1) + "</td>");
                                     sb.Append("<td>" + WebUtility.HtmlEncode(tgt2) + "</td>");
-                                    sb.Append("<td colspan='2'>" + memo2 + "</td>");
+                                    sb.Append("<td colspan='2'>" + memo + "</td>");
                                     sb.Append("</tr>");
                                 }
                             }
@@ -354,10 +353,10 @@ namespace MT_Normalizer
 
             // The result is returned as two items: the HTML row markup first, then the segment
             // total as text.
-            List<string> files = new List<string>();
-            files.Add(sb.ToString());
-            files.Add(totalnum.ToString());
-            return files;
+            List<string> result = new List<string>();
+            result.Add(sb.ToString());
+            result.Add(totalnum.ToString());
+            return result;
         }
 
         public XLSX_CompareSegment()
