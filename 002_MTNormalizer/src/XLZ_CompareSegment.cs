@@ -225,7 +225,6 @@ namespace MT_Normalizer
 										foreach (Match m3 in mc_old)
 										{
 											tunum++;
-											String tu_num = m3.Groups[1].Value.ToString();
 											String tu_id = m3.Groups[2].Value.ToString();
 											String text = m3.Groups[3].Value.ToString();
 
@@ -429,7 +428,6 @@ namespace MT_Normalizer
 										foreach (Match m3 in mc_old)
 										{
 											tunum++;
-											String tu_num = m3.Groups[0].Value.ToString();
 											String tu_id = m3.Groups[1].Value.ToString();
 											String val = common.mqStripTags(m3.Groups[2].Value.ToString(), includetag);
 
