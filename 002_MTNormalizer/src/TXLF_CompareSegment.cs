@@ -316,30 +316,30 @@ namespace MT_Normalizer
 
                 // The two lists hold the id and the target of each new-file unit that has a
                 // target; the old-file pass below looks its units up there by id.
-                MatchCollection newmatchcollection = Regex.Matches(newcontent, str1_pattern_tu, ro);
-                if (newmatchcollection != null)
+                MatchCollection unitmatches = Regex.Matches(newcontent, str1_pattern_tu, ro);
+                if (unitmatches != null)
                 {
-                    foreach (Match newmatch in newmatchcollection)
+                    foreach (Match unitmatch in unitmatches)
                     {
-                        String trans = newmatch.Groups[0].Value.ToString();
+                        String trans = unitmatch.Groups[0].Value.ToString();
                         MatchCollection str2_mc_ta = Regex.Matches(trans, str2_pattern_ta, ro);
                         if (str2_mc_ta.Count > 0)
                         {
                             String targetstr = common.mqStripTags(str2_mc_ta[0].Groups[1].Value.ToString(), includetag);
-                            targetidlist.Add(newmatch.Groups[1].Value.ToString());
+                            targetidlist.Add(unitmatch.Groups[1].Value.ToString());
                             targetrecordlist.Add(targetstr);
                         }
                     }
                 }
 
-                newmatchcollection = Regex.Matches(oldcontent, str1_pattern_tu, ro);
-                if (newmatchcollection != null)
+                unitmatches = Regex.Matches(oldcontent, str1_pattern_tu, ro);
+                if (unitmatches != null)
                 {
-                    totalnum = newmatchcollection.Count;
-                    foreach (Match newmatch in newmatchcollection)
+                    totalnum = unitmatches.Count;
+                    foreach (Match unitmatch in unitmatches)
                     {
-                        string unit = newmatch.Groups[0].Value.ToString();
-                        String id = newmatch.Groups[1].Value.ToString();
+                        string unit = unitmatch.Groups[0].Value.ToString();
+                        String id = unitmatch.Groups[1].Value.ToString();
                         // tunum advances only for units that contain a target.
                         if (common.VerifyText(unit, str2_pattern_ta))
                         {
@@ -353,8 +353,8 @@ namespace MT_Normalizer
                                 // A unit that the new file lacks, or holds without a target,
                                 // compares against an empty target.
                                 int k = targetidlist.IndexOf(id);
-                                string targetstr2 = k >= 0 ? targetrecordlist[k] : "";
-                                if (targetstr2 != targetstr)
+                                string newtargetstr = k >= 0 ? targetrecordlist[k] : "";
+                                if (newtargetstr != targetstr)
                                 {
                                     validtunum++;
                                     sb.Append("<p>[Segment ");
@@ -364,9 +364,9 @@ namespace MT_Normalizer
                                     sb.Append("</length>¡û<length>");
                                     sb.Append(WebUtility.HtmlEncode(targetstr));
                                     sb.Append("</length>¡û<length>");
-                                    sb.Append(WebUtility.HtmlEncode(targetstr2));
+                                    sb.Append(WebUtility.HtmlEncode(newtargetstr));
                                     sb.Append("</length>¡û<length>");
-                                    sb.Append(common.encapsulateNewString(targetstr2, targetstr));
+                                    sb.Append(common.encapsulateNewString(newtargetstr, targetstr));
                                     sb.Append("</length></p>");
                                 }
                             }
