@@ -659,15 +659,15 @@ namespace MT_Normalizer
                 // folder.
                 if (Path.GetExtension(sourcefiles[i]) == MultiLanguage.GetString(16152) && Path.GetExtension(targetfiles[i]) == MultiLanguage.GetString(16152))
                 {
-                    string efolder = Path.GetDirectoryName(sourcefiles[i]) +MultiLanguage.GetString(1634) + Path.GetFileNameWithoutExtension(sourcefiles[i]);
-                    string ttxfolder = Path.GetDirectoryName(targetfiles[i]) + MultiLanguage.GetString(1634) + Path.GetFileNameWithoutExtension(targetfiles[i]);
-                    if (Directory.Exists(efolder))
+                    string sourceextractfolder = Path.GetDirectoryName(sourcefiles[i]) +MultiLanguage.GetString(1634) + Path.GetFileNameWithoutExtension(sourcefiles[i]);
+                    string targetextractfolder = Path.GetDirectoryName(targetfiles[i]) + MultiLanguage.GetString(1634) + Path.GetFileNameWithoutExtension(targetfiles[i]);
+                    if (Directory.Exists(sourceextractfolder))
                     {
-                        Directory.Delete(efolder, true);
+                        Directory.Delete(sourceextractfolder, true);
                     }
-                    if (Directory.Exists(ttxfolder))
+                    if (Directory.Exists(targetextractfolder))
                     {
-                        Directory.Delete(ttxfolder, true);
+                        Directory.Delete(targetextractfolder, true);
                     }
                 }
                 // Only a two-item answer is added to the report. Any other shape skips the pair
