@@ -342,10 +342,10 @@ namespace MT_Normalizer
                 // Segments from the new file in document order; the old file's units are matched
                 // to them by position, not by key.
                 var source_array = new List<string>();
-                MatchCollection cleortext_mt = Regex.Matches(new_content, mtsource_pattern, ro);
-                if (cleortext_mt != null)
+                MatchCollection mc_mtsource = Regex.Matches(new_content, mtsource_pattern, ro);
+                if (mc_mtsource != null)
                 {
-                    foreach (Match m in cleortext_mt)
+                    foreach (Match m in mc_mtsource)
                     {
                         // Group 0 is the whole element including its tags, so the inner pattern
                         // searches the full match text.
@@ -360,12 +360,12 @@ namespace MT_Normalizer
                     }
                 }
 
-                cleortext_mt = Regex.Matches(old_content, mtsource_pattern, ro);
-                if (cleortext_mt != null)
+                mc_mtsource = Regex.Matches(old_content, mtsource_pattern, ro);
+                if (mc_mtsource != null)
                 {
-                    totalnum = cleortext_mt.Count;
+                    totalnum = mc_mtsource.Count;
                     tunum = 0;
-                    foreach (Match m in cleortext_mt)
+                    foreach (Match m in mc_mtsource)
                     {
                         // Every element is counted, and the count is also the position into
                         // source_array, so the two files are paired element by element.
