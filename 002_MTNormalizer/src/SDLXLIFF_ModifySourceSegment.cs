@@ -37,9 +37,7 @@ namespace MT_Normalizer
         public string ModifySourceSegment(string file)
         {
             filename = Path.GetFileName(file);
-            string filecontent = common.getFileContent(file);
-           
-            string txt = filecontent;
+            string txt = common.getFileContent(file);
            
             Regex reg = new Regex(sourcepattern, ro);
 
@@ -91,13 +89,11 @@ namespace MT_Normalizer
             string txt = m.Value.ToString();
 
             string txt_front = m.Groups[1].Value.ToString();
-            string txt_foremost = m.Groups[2].Value.ToString();
+            string txt_inner = m.Groups[2].Value.ToString();
             string txt_rear = m.Groups[3].Value.ToString();
 
-            bool exceptionFlag = false;
-
-            exceptionFlag = common.hasExceptionalItem(txt_foremost, exceptionitems);
-            string processResult = txt_foremost;
+            bool exceptionFlag = common.hasExceptionalItem(txt_inner, exceptionitems);
+            string processResult = txt_inner;
             if (!exceptionFlag)
             {
 
@@ -107,7 +103,7 @@ namespace MT_Normalizer
                     // Half the rule count, used to space the mid-loop progress messages. With 10
                     // rules it is 5, so messages go out at k = 0 and k = 5. With fewer than 2
                     // rules it is 0, and the check below avoids a modulo by zero.
-                    int tempint = replaceitems.Count / 2;
+                    int halfcount = replaceitems.Count / 2;
                     for (int k = 0; k < replaceitems.Count; ++k)
                     {
                         // A rule is tab-separated: the search text, the replacement, then a mode.
@@ -138,9 +134,9 @@ namespace MT_Normalizer
                         // large files.
                         if (tunum % 10 == 0)
                         {
-                            if (tempint > 0)
+                            if (halfcount > 0)
                             {
-                                if ((k % tempint == 0) && (k != replaceitems.Count - 1))
+                                if ((k % halfcount == 0) && (k != replaceitems.Count - 1))
                                 {
                                     SetStatusMessage("1", tunum.ToString(),filename, progress);
                                 }

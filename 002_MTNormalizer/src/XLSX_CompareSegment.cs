@@ -25,7 +25,6 @@ namespace MT_Normalizer
         private char[] delimiters;
         private StringBuilder sb;
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<string> CompareSegment(string oldfile, string newfile)
         {
             // Hidden EXCEL processes (no window) are ended before automation starts; Excel windows
@@ -37,8 +36,7 @@ namespace MT_Normalizer
             List<List<string>> segs2 = new List<List<string>>();
 
             Missing missing = Missing.Value;
-            Microsoft.Office.Interop.Excel.Application application;
-            application = new Microsoft.Office.Interop.Excel.Application();
+            Microsoft.Office.Interop.Excel.Application application = new Microsoft.Office.Interop.Excel.Application();
 
             // The instance stays hidden and suppresses dialogs so that opening and closing never
             // blocks on a prompt.
@@ -163,7 +161,7 @@ namespace MT_Normalizer
                                 break;
                             }
                         }
-                        string memo2 = "";
+                        string memo = "";
 
                         // Only the third column is compared. A change confined to the source text
                         // is not reported.
@@ -180,7 +178,7 @@ namespace MT_Normalizer
                                 sb.Append("<td>" + WebUtility.HtmlEncode(tgt1) + "</td>");
                                 sb.Append("<td>" + WebUtility.HtmlEncode(tgt2) + "</td>");
                                 sb.Append("<td>" + common.encapsulateNewString(tgt2, tgt1) + "</td>");
-                                sb.Append("<td>" + memo2 + "</td>");
+                                sb.Append("<td>" + memo + "</td>");
                                 sb.Append("</tr>");
                             }
                             else if (calceditdistance)
@@ -222,7 +220,7 @@ namespace MT_Normalizer
                                     sb.Append("<td>" + WebUtility.HtmlEncode(tgt2) + "</td>");
                                     sb.Append("<td>" + common.encapsulateNewString(tgt2, tgt1) + "</td>");
                                     sb.Append("<td>" + LevenshteinDistance.ComputeCharacter(target1, target2) + "</td>");
-                                    sb.Append("<td>" + memo2 + "</td>");
+                                    sb.Append("<td>" + memo + "</td>");
                                     sb.Append("</tr>");
                                 }
                                 else if (targetbase == "음절")
@@ -241,7 +239,7 @@ namespace MT_Normalizer
                                     sb.Append("<td>" + WebUtility.HtmlEncode(tgt2) + "</td>");
                                     sb.Append("<td>" + common.encapsulateNewString(tgt2, tgt1) + "</td>");
                                     sb.Append("<td>" + LevenshteinDistance.ComputeWord(target1, target2) + "</td>");
-                                    sb.Append("<td>" + memo2 + "</td>");
+                                    sb.Append("<td>" + memo + "</td>");
                                     sb.Append("</tr>");
                                 }
                             }
@@ -262,7 +260,7 @@ namespace MT_Normalizer
                                     sb.Append("<td>" + WebUtility.HtmlEncode(tgt2) + "</td>");
                                     // Identical rows span the highlight and distance columns with
                                     // the memo cell, so the column count matches the header width.
-                                    sb.Append("<td colspan='2'>" + memo2 + "</td>");
+                                    sb.Append("<td colspan='2'>" + memo + "</td>");
                                     sb.Append("</tr>");
                                 }
                                 else if (calceditdistance)
@@ -273,7 +271,7 @@ namespace MT_Normalizer
                                     sb.Append("<td>" + WebUtility.HtmlEncode(src) + "</td>");
                                     sb.Append("<td>" + WebUtility.HtmlEncode(tgt1) + "</td>");
                                     sb.Append("<td>" + WebUtility.HtmlEncode(tgt2) + "</td>");
-                                    sb.Append("<td colspan='2'>" + memo2 + "</td>");
+                                    sb.Append("<td colspan='2'>" + memo + "</td>");
                                     sb.Append("</tr>");
                                 }
                             }
@@ -355,10 +353,10 @@ namespace MT_Normalizer
 
             // The result is returned as two items: the HTML row markup first, then the segment
             // total as text.
-            List<string> files = new List<string>();
-            files.Add(sb.ToString());
-            files.Add(totalnum.ToString());
-            return files;
+            List<string> result = new List<string>();
+            result.Add(sb.ToString());
+            result.Add(totalnum.ToString());
+            return result;
         }
 
         public XLSX_CompareSegment()

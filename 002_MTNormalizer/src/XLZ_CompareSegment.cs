@@ -28,7 +28,6 @@ namespace MT_Normalizer
 		StringBuilder sb;
 		List<String> resultls;
 
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public XLZ_CompareSegment()
 		{
 			common = new Common();
@@ -48,7 +47,6 @@ namespace MT_Normalizer
 		/// resultls and the counters are fields, so a second call on the same instance adds to the
 		/// earlier results.
 		/// </summary>
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public List<String> CompareSegment(String oldfile, String newfile)
 		{
 			this.filename = Path.GetFileName(oldfile);
@@ -227,7 +225,6 @@ namespace MT_Normalizer
 										foreach (Match m3 in mc_old)
 										{
 											tunum++;
-											String tu_num = m3.Groups[1].Value.ToString();
 											String tu_id = m3.Groups[2].Value.ToString();
 											String text = m3.Groups[3].Value.ToString();
 
@@ -431,7 +428,6 @@ namespace MT_Normalizer
 										foreach (Match m3 in mc_old)
 										{
 											tunum++;
-											String tu_num = m3.Groups[0].Value.ToString();
 											String tu_id = m3.Groups[1].Value.ToString();
 											String val = common.mqStripTags(m3.Groups[2].Value.ToString(), includetag);
 
