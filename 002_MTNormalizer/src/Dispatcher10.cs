@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace MT_Normalizer
@@ -17,29 +15,22 @@ namespace MT_Normalizer
     {
         public delegate void SetStatus(string item0text, string item1text, string item2text);
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private StatusStrip _statusstrip;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _progress;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private List<string> _searchitems;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _searchtype;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool _checktuamount;
 
         public StatusStrip statusstrip
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _statusstrip;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _statusstrip = value;
@@ -48,12 +39,10 @@ namespace MT_Normalizer
 
         public string progress
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _progress;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _progress = value;
@@ -62,12 +51,10 @@ namespace MT_Normalizer
 
         public List<string> searchitems
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _searchitems;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _searchitems = value;
@@ -76,12 +63,10 @@ namespace MT_Normalizer
 
         public string searchtype
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _searchtype;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _searchtype = value;
@@ -90,19 +75,16 @@ namespace MT_Normalizer
 
         public bool checktuamount
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _checktuamount;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _checktuamount = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetStatusMessage(string item0text, string item1text, string item2text)
         {
             // Status updates can come from a worker thread, so they are marshalled onto the UI
@@ -122,7 +104,6 @@ namespace MT_Normalizer
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override T Run<T>(params object[] parameters)
         {
             // The worker type is looked up by name in this same namespace.
