@@ -1,30 +1,22 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
     public class Dispatcher11 : DispatcherBase
     {
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private StatusStrip _statusstrip;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _appfolder;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _sourcelang;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _targetlang;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _filetype;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _threshold;
 
         public delegate void SetStatus(string item0text);
@@ -42,12 +34,10 @@ namespace MT_Normalizer
 
         public StatusStrip statusstrip
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _statusstrip;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _statusstrip = value;
@@ -56,12 +46,10 @@ namespace MT_Normalizer
 
         public string appfolder
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _appfolder;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _appfolder = value;
@@ -70,12 +58,10 @@ namespace MT_Normalizer
 
         public string sourcelang
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _sourcelang;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _sourcelang = value;
@@ -84,12 +70,10 @@ namespace MT_Normalizer
 
         public string targetlang
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _targetlang;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _targetlang = value;
@@ -98,12 +82,10 @@ namespace MT_Normalizer
 
         public string filetype
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _filetype;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _filetype = value;
@@ -112,19 +94,16 @@ namespace MT_Normalizer
 
         public string threshold
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _threshold;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _threshold = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetStatusMessage(string item0text)
         {
             // Calls from a worker thread are marshalled to the UI thread; only the first status
@@ -140,7 +119,6 @@ namespace MT_Normalizer
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override T Run<T>(params object[] parameters)
         {
             string currentNamespace = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
@@ -179,7 +157,6 @@ namespace MT_Normalizer
             return (T)Convert.ChangeType(result, typeof(T));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Dispatcher11()
         {
         }
