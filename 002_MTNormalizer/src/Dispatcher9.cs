@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
@@ -29,7 +28,6 @@ namespace MT_Normalizer
 
 		public string styletype { get; set; }
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetStatusMessage(string item0text, string item1text, string item2text, string item3text)
 		{
 			// The strip's items are WinForms controls, so they may only be touched on the thread
@@ -55,7 +53,6 @@ namespace MT_Normalizer
 			statusstrip.Items[3].Text = item3text;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override T Run<T>(params object[] parameters)
 		{
 			string @namespace = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
@@ -102,7 +99,6 @@ namespace MT_Normalizer
 	{
 		public static List<VetContentReportItem> VetContentReportContent { get; set; }
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		static VetContentReport()
 		{
 			// One list is shared process-wide, so findings from every run accumulate here until
