@@ -8,7 +8,6 @@ using System.Text.RegularExpressions;
 using MSO = Microsoft.Office.Core;
 using SONL = System.Reflection.Missing;
 using System.Runtime.InteropServices;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
@@ -22,7 +21,6 @@ namespace MT_Normalizer
         private Common common;
         private Dictionary<string, int> PPTFonts;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public PPT_VetContent()
         {
             common = new Common();
@@ -50,7 +48,6 @@ namespace MT_Normalizer
         /// Returns an empty string on success and the exception text on any failure, so callers
         /// must treat a non-empty result as an error message rather than a value.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string VetContent(string file)
         {
             object oMissing = SONL.Value;
