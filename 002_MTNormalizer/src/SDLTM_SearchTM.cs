@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Data.SQLite;
 using System.Globalization;
@@ -22,7 +21,6 @@ namespace MT_Normalizer
         private RegexOptions ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
         private string filename = "";
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string SearchTM(string file)
         {
             int progresscounter;
