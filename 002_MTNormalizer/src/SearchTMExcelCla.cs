@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.IO;
 using Microsoft.Office.Interop.Excel;
 using Excel = Microsoft.Office.Interop.Excel;
 using System.Windows.Forms;
-using System.Diagnostics;
 
 namespace MT_Normalizer
 {
@@ -17,19 +15,15 @@ namespace MT_Normalizer
         private Excel.Workbook wb;
         private Excel.Worksheet sheet1;
         private Excel.Worksheet sheet2;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _file;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private List<List<string>> _resultls;
 
         public string file
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _file;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _file = value;
@@ -38,19 +32,16 @@ namespace MT_Normalizer
 
         public List<List<string>> resultls
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _resultls;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _resultls = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CreateExcelFile()
         {
             // Processes are ended before the new instance starts, so a leftover hidden instance
@@ -137,7 +128,6 @@ namespace MT_Normalizer
             exClose();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void exClose()
         {
             // The workbook is closed with changes saved, then the application quits. The COM
@@ -150,7 +140,6 @@ namespace MT_Normalizer
             GC.Collect();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public SearchTMExcelCla()
         {
             this.miss = Type.Missing;
