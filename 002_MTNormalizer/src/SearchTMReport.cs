@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
@@ -9,7 +7,6 @@ namespace MT_Normalizer
     /// </summary>
     public static class SearchTMReport
     {
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private static List<SearchTMReportItem> _content = new List<SearchTMReportItem>();
 
         /// <summary>
@@ -17,12 +14,10 @@ namespace MT_Normalizer
         /// </summary>
         public static List<SearchTMReportItem> SearchTMReportContent
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _content;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _content = value;
