@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
@@ -9,23 +7,18 @@ namespace MT_Normalizer
     /// </summary>
     public class SearchTMReportItem
     {
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _file;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private List<string> _searchitems;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private List<int> _occurrences;
 
         public string file
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _file;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _file = value;
@@ -34,12 +27,10 @@ namespace MT_Normalizer
 
         public List<string> searchitems
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _searchitems;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _searchitems = value;
@@ -51,12 +42,10 @@ namespace MT_Normalizer
         /// </summary>
         public List<int> occurrences
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _occurrences;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _occurrences = value;
