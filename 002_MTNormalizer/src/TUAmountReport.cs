@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
@@ -9,7 +7,6 @@ namespace MT_Normalizer
     /// </summary>
     public static class TUAmountReport
     {
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private static List<TUAmountReportItem> _content = new List<TUAmountReportItem>();
 
         /// <summary>
@@ -17,12 +14,10 @@ namespace MT_Normalizer
         /// </summary>
         public static List<TUAmountReportItem> TUAmountReportContent
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _content;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _content = value;
