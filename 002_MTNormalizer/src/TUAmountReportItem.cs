@@ -1,5 +1,3 @@
-using System.Diagnostics;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
@@ -8,26 +6,20 @@ namespace MT_Normalizer
     /// </summary>
     public class TUAmountReportItem
     {
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _file;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _sourcelanguage;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _targetlanguage;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _tuamount;
 
         public string file
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _file;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _file = value;
@@ -36,12 +28,10 @@ namespace MT_Normalizer
 
         public string sourcelanguage
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _sourcelanguage;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _sourcelanguage = value;
@@ -50,12 +40,10 @@ namespace MT_Normalizer
 
         public string targetlanguage
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _targetlanguage;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _targetlanguage = value;
@@ -67,12 +55,10 @@ namespace MT_Normalizer
         /// </summary>
         public string tuamount
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _tuamount;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _tuamount = value;
