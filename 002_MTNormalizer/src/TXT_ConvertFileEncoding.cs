@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Text;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using MT_Normalizer;
 
@@ -12,7 +10,6 @@ namespace MT_Normalizer
 {
 	public class TXT_ConvertFileEncoding : Dispatcher12, IConvertFileEncoding
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string ConvertFileEncoding(string file)
 		{
 			try
@@ -84,28 +81,22 @@ namespace MT_Normalizer
 	}
 	public class Dispatcher12 : DispatcherBase
 	{
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private StatusStrip _statusstrip;
 
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private string _progress;
 
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private string _sourceencoding;
 
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private string _targetencoding;
 
 		public delegate void SetStatus(string item0text, string item1text);
 
 		public StatusStrip statusstrip
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _statusstrip;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_statusstrip = value;
@@ -114,12 +105,10 @@ namespace MT_Normalizer
 
 		public string progress
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _progress;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_progress = value;
@@ -128,12 +117,10 @@ namespace MT_Normalizer
 
 		public string sourceencoding
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _sourceencoding;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_sourceencoding = value;
@@ -142,19 +129,16 @@ namespace MT_Normalizer
 
 		public string targetencoding
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _targetencoding;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_targetencoding = value;
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetStatusMessage(string item0text, string item1text)
 		{
 			// Calls from a worker thread are marshalled to the UI thread, and Invoke blocks until
@@ -173,7 +157,6 @@ namespace MT_Normalizer
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override T Run<T>(params object[] parameters)
 		{
 			string fullName = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
