@@ -14,41 +14,37 @@ namespace MT_Normalizer
 		{
 			try
 			{
-				string file2 = Path.GetFileName(file);
-				System.Text.Encoding encoding = null;
-				System.Text.Encoding encoding2 = null;
-				bool flag = (sourceencoding == "(DEFAULT)");
+				string filename = Path.GetFileName(file);
+				System.Text.Encoding fromencoding = null;
+				System.Text.Encoding toencoding = null;
 				checked
 				{
-					if (flag)
+					if (sourceencoding == "(DEFAULT)")
 					{
 						// This overwrites the property itself, so later calls on the same object
 						// see "UTF-8" rather than "(DEFAULT)".
 						sourceencoding = "UTF-8";
 					}
-					encoding = Encoding.GetEncoding(sourceencoding);
-					bool flag2 = (targetencoding != "(DEFAULT)");
-					if (flag2)
+					fromencoding = Encoding.GetEncoding(sourceencoding);
+					if (targetencoding != "(DEFAULT)")
 					{
-						encoding2 = Encoding.GetEncoding(targetencoding);
+						toencoding = Encoding.GetEncoding(targetencoding);
 					}
 					string text = "";
 					// The StreamReader still detects a byte order mark, which takes precedence
 					// over the chosen source encoding.
-					using (StreamReader streamReader = new StreamReader(file, encoding))
+					using (StreamReader streamReader = new StreamReader(file, fromencoding))
 					{
 						text = streamReader.ReadToEnd();
 						streamReader.Close();
 					}
 					// An empty file is left untouched, but the status bar is still updated.
-					bool flag3 = text != "";
-					if (flag3)
+					if (text != "")
 					{
 						// From here until the write finishes, the file content exists only in
 						// text.
 						File.Delete(file);
-						bool flag4 = (targetencoding == "(DEFAULT)");
-						if (flag4)
+						if (targetencoding == "(DEFAULT)")
 						{
 							// Without an explicit encoding, StreamWriter writes UTF-8 with no byte
 							// order mark.
@@ -60,14 +56,14 @@ namespace MT_Normalizer
 						}
 						else
 						{
-							using (StreamWriter streamWriter2 = new StreamWriter(file, false, encoding2))
+							using (StreamWriter streamWriter = new StreamWriter(file, false, toencoding))
 							{
-								streamWriter2.Write(text);
-								streamWriter2.Close();
+								streamWriter.Write(text);
+								streamWriter.Close();
 							}
 						}
 					}
-					base.SetStatusMessage(progress, file2);
+					base.SetStatusMessage(progress, filename);
 				}
 			}
 			catch (Exception ex)
@@ -143,8 +139,7 @@ namespace MT_Normalizer
 		{
 			// Calls from a worker thread are marshalled to the UI thread, and Invoke blocks until
 			// the update is done.
-			bool invokeRequired = statusstrip.InvokeRequired;
-			if (invokeRequired)
+			if (statusstrip.InvokeRequired)
 			{
 				SetStatus method = SetStatusMessage;
 				statusstrip.Invoke(method, new object[2] { item0text, item1text });
@@ -159,16 +154,15 @@ namespace MT_Normalizer
 
 		public override T Run<T>(params object[] parameters)
 		{
-			string fullName = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
-			string result = "";
-			string text = parameters[0].ToString();
+			string ns = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
+			string file = parameters[0].ToString();
 			// The handler of this job is TXT_ConvertFileEncoding in this namespace.
-			dynamic obj = Assembly.GetExecutingAssembly().CreateInstance(fullName + ".TXT_ConvertFileEncoding");
-			obj.statusstrip = statusstrip;
-			obj.progress = progress;
-			obj.sourceencoding = sourceencoding;
-			obj.targetencoding = targetencoding;
-			result = obj.ConvertFileEncoding(text);
+			dynamic handler = Assembly.GetExecutingAssembly().CreateInstance(ns + ".TXT_ConvertFileEncoding");
+			handler.statusstrip = statusstrip;
+			handler.progress = progress;
+			handler.sourceencoding = sourceencoding;
+			handler.targetencoding = targetencoding;
+			string result = handler.ConvertFileEncoding(file);
 			// The result is always a string, so T must be a type that Convert.ChangeType can
 			// produce from a string.
 			return (T)Convert.ChangeType(result, typeof(T));
