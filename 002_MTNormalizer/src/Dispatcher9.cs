@@ -56,21 +56,20 @@ namespace MT_Normalizer
 		public override T Run<T>(params object[] parameters)
 		{
 			string @namespace = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
-			string res = "";
-			string arg = parameters[0].ToString();
+			string file = parameters[0].ToString();
 			// The routine is found by name at run time, so classname must match a public type in
 			// this namespace with a parameterless constructor and a VetContent(string) method; a
-			// wrong name leaves obj null and the next line throws.
-			dynamic obj = Assembly.GetExecutingAssembly().CreateInstance(@namespace + "." + classname);
-			obj.statusstrip = statusstrip;
-			obj.progress = progress;
-			obj.checkcharacterlimit = checkcharacterlimit;
-			obj.characterlimit = characterlimit;
-			obj.checkpoints = checkpoints;
-			obj.checkpointstylest = checkpointstylest;
-			obj.longsentencestylest = longsentencestylest;
-			obj.styletype = styletype;
-			res = obj.VetContent(arg);
+			// wrong name leaves handler null and the next line throws.
+			dynamic handler = Assembly.GetExecutingAssembly().CreateInstance(@namespace + "." + classname);
+			handler.statusstrip = statusstrip;
+			handler.progress = progress;
+			handler.checkcharacterlimit = checkcharacterlimit;
+			handler.characterlimit = characterlimit;
+			handler.checkpoints = checkpoints;
+			handler.checkpointstylest = checkpointstylest;
+			handler.longsentencestylest = longsentencestylest;
+			handler.styletype = styletype;
+			string res = handler.VetContent(file);
 			// ChangeType only succeeds where T is string or a type the returned text converts to,
 			// such as "42" for int.
 			return (T)Convert.ChangeType(res, typeof(T));
