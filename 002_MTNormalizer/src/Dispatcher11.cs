@@ -124,8 +124,8 @@ namespace MT_Normalizer
             string currentNamespace = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
             string result = "";
             // At least two parameters are required, and neither may be null.
-            string firstArg = parameters[0].ToString();
-            string secondArg = parameters[1].ToString();
+            string sourcefolder = parameters[0].ToString();
+            string targetfolder = parameters[1].ToString();
             string[] supportedTypes = new string[2]
             {
                 vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(14682),
@@ -141,16 +141,16 @@ namespace MT_Normalizer
                 // The handler is found by its full type name in this assembly, built from this
                 // class's namespace; if no class matches, CreateInstance returns null and the
                 // dynamic calls below throw.
-                object processor = Assembly.GetExecutingAssembly().CreateInstance(currentNamespace + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(11828) + typeName + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(14716));
-                ((dynamic)processor).statusstrip = statusstrip;
-                ((dynamic)processor).appfolder = appfolder;
-                ((dynamic)processor).sourcelang = sourcelang;
-                ((dynamic)processor).targetlang = targetlang;
-                ((dynamic)processor).filetype = filetype;
-                ((dynamic)processor).threshold = threshold;
+                dynamic processor = Assembly.GetExecutingAssembly().CreateInstance(currentNamespace + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(11828) + typeName + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(14716));
+                processor.statusstrip = statusstrip;
+                processor.appfolder = appfolder;
+                processor.sourcelang = sourcelang;
+                processor.targetlang = targetlang;
+                processor.filetype = filetype;
+                processor.threshold = threshold;
                 // Bound at runtime, so the handler needs an AlignParallelCorpus taking two strings
                 // and members with these exact names, or a binder exception is raised.
-                result = ((dynamic)processor).AlignParallelCorpus(firstArg, secondArg);
+                result = processor.AlignParallelCorpus(sourcefolder, targetfolder);
             }
             // The result is always a string, so T must be a type Convert.ChangeType can produce
             // from a string.
