@@ -59,7 +59,7 @@ namespace MT_Normalizer
             this.sheet1.Name = vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(12092);
             this.sheet2 = this.wb.Worksheets.Add(Type.Missing, this.sheet1, Type.Missing, Type.Missing);
             this.sheet2.Name = vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(12104);
-            int num = 0;
+            int sheetrow = 0;
             for (int i = 0; i < this.resultls.Count; i++)
             {
                 // Only entries whose third element differs from this value are written, so each
@@ -67,11 +67,10 @@ namespace MT_Normalizer
                 // with no gaps: if entries 0 and 2 qualify, they land on sheet rows 1 and 2.
                 if (this.resultls[i][2] != vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(12124))
                 {
-                    int num2 = num + 1;
-                    num = num2;
-                    this.sheet1.Cells[num, 1] = this.resultls[i][0];
-                    this.sheet1.Cells[num, 2] = this.resultls[i][1];
-                    this.sheet1.Cells[num, 3] = this.resultls[i][2];
+                    sheetrow++;
+                    this.sheet1.Cells[sheetrow, 1] = this.resultls[i][0];
+                    this.sheet1.Cells[sheetrow, 2] = this.resultls[i][1];
+                    this.sheet1.Cells[sheetrow, 3] = this.resultls[i][2];
                 }
             }
             // The last used cell bounds the pivot source, so with 40 written rows and 3 columns
