@@ -25,9 +25,9 @@ namespace MT_Normalizer
         {
             int progresscounter;
             List<int> occurrencelist;
-            string sourcesentence, targetsentence, result;
+            string sourcesentence, targetsentence, sql;
             int i;
-            StringBuilder result1;
+            StringBuilder segmenttext;
             MatchCollection mc;
             string[] progressstatus;
             
@@ -52,9 +52,9 @@ namespace MT_Normalizer
 
                 var countsql = sqlconnection.CreateCommand();
 
-                result = "SELECT count(*) FROM translation_units;";
+                sql = "SELECT count(*) FROM translation_units;";
 
-                countsql.CommandText = result;
+                countsql.CommandText = sql;
 
                 using (SQLiteDataReader dr = countsql.ExecuteReader())
                 {
@@ -94,7 +94,7 @@ namespace MT_Normalizer
                                 if (searchtype == "Source Language")
                                 {
                                     mc = Regex.Matches(sourcesentence, segpattern, ro);
-                                    result1 = new StringBuilder();
+                                    segmenttext = new StringBuilder();
                                     if (mc != null)
                                     {
                                         for (i = 0; i < mc.Count; i++)
@@ -102,7 +102,7 @@ namespace MT_Normalizer
                                             // All text elements of the row are lowercased and
                                             // joined with a space, so a term is not counted across
                                             // two elements that were joined without a separator.
-                                            result1.Append(common.StripTags(mc[i].Groups[1].Value.ToString()).ToLower() + " ");
+                                            segmenttext.Append(common.StripTags(mc[i].Groups[1].Value.ToString()).ToLower() + " ");
                                         }
                                     }
 
@@ -112,7 +112,7 @@ namespace MT_Normalizer
                                         // Occurrences are counted as split pieces minus one, so
                                         // "ab ab" split on "ab" gives 3 pieces and 2 hits. Items
                                         // are lowercased like the text.
-                                        int occurrences = result1.ToString().Split(new string[] { searchitems[i].Trim().ToLower()}, StringSplitOptions.None).Length - 1;
+                                        int occurrences = segmenttext.ToString().Split(new string[] { searchitems[i].Trim().ToLower()}, StringSplitOptions.None).Length - 1;
                                         if (occurrences > 0)
                                         {
                                             found = true;
@@ -123,19 +123,19 @@ namespace MT_Normalizer
                                 else if (searchtype == "Target Language")
                                 {
                                     mc = Regex.Matches(targetsentence, segpattern, ro);
-                                    result1 = new StringBuilder();
+                                    segmenttext = new StringBuilder();
                                     if (mc != null)
                                     {
                                         for (i = 0; i < mc.Count; i++)
                                         {
-                                            result1.Append(common.StripTags(mc[i].Groups[1].Value.ToString()).ToLower() + " ");
+                                            segmenttext.Append(common.StripTags(mc[i].Groups[1].Value.ToString()).ToLower() + " ");
                                         }
                                     }
                                     
 
                                     for (i = 0; i < searchitems.Count(); i++)
                                     {
-                                        int occurrences = result1.ToString().Split(new string[] { searchitems[i].Trim().ToLower()}, StringSplitOptions.None).Length - 1;
+                                        int occurrences = segmenttext.ToString().Split(new string[] { searchitems[i].Trim().ToLower()}, StringSplitOptions.None).Length - 1;
                                         if (occurrences > 0)
                                         {
                                             found = true;
@@ -180,10 +180,10 @@ namespace MT_Normalizer
                     string sourcelanguage = "";
                     string targetlanguage = "";
 
-                    result = "SELECT * FROM translation_unit_variants";
+                    sql = "SELECT * FROM translation_unit_variants";
 
 
-                    countsql.CommandText = result;
+                    countsql.CommandText = sql;
 
                     using (SQLiteDataReader dr = countsql.ExecuteReader())
                     {
