@@ -35,16 +35,14 @@ namespace MT_Normalizer
             {
                 string statusinfo = (i + 1) + " / " + sourcefiles.Length;
 
-                List<string> temp1 = new List<string>();
-                List<string> temp2 = new List<string>();
-                temp1 = common.getEachLineFromFile(sourcefiles[i]);
-                temp2 = common.getEachLineFromFile(targetfiles[i]);
+                List<string> sourcelines = common.getEachLineFromFile(sourcefiles[i]);
+                List<string> targetlines = common.getEachLineFromFile(targetfiles[i]);
                 // A file pair whose line counts differ is skipped entirely, because its lines
                 // cannot be paired reliably.
-                if (temp1.Count > 0 && temp2.Count == temp1.Count)
+                if (sourcelines.Count > 0 && targetlines.Count == sourcelines.Count)
                 {
-                    sourcesentence.AddRange(temp1);
-                    targetsentence.AddRange(temp2);
+                    sourcesentence.AddRange(sourcelines);
+                    targetsentence.AddRange(targetlines);
                 }
                 SetStatusMessage(statusinfo);
             }
