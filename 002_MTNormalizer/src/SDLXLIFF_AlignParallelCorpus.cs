@@ -72,46 +72,44 @@ namespace MT_Normalizer
             }
 
             // Throws if either language has no entry in TranSmart_Languages.
-            string sourcelang2 = PublicElement.TranSmart_Languages[sourcelang];
-            string targetlang2 = PublicElement.TranSmart_Languages[targetlang];
+            string transmartsourcelang = PublicElement.TranSmart_Languages[sourcelang];
+            string transmarttargetlang = PublicElement.TranSmart_Languages[targetlang];
 
-            List<List<string>> result1 = new List<List<string>>();
-            List<string> result2 = new List<string>();
-            result1 = common.getSegmentList(sourcefiles, targetfiles);
+            List<List<string>> segments = common.getSegmentList(sourcefiles, targetfiles);
+            List<string> translations = new List<string>();
 
-            string output1 = "";
-            string output2 = "";
-            if (result1.Count > 0)
+            string sourcetext = "";
+            string targettext = "";
+            if (segments.Count > 0)
             {
-                for (int i = 0; i < result1.Count; i++)
+                for (int i = 0; i < segments.Count; i++)
                 {
                     // Column 1 holds the source text and column 2 the target text of a segment.
                     // Embedded newlines would break the one-line-per-segment pairing.
-                    output1 = output1 + result1[i][1] + Environment.NewLine;
-                    output2 = output2 + result1[i][2] + Environment.NewLine;
+                    sourcetext = sourcetext + segments[i][1] + Environment.NewLine;
+                    targettext = targettext + segments[i][2] + Environment.NewLine;
                 }
 
                 SetStatusMessage("Translate using TranSmart MT was started ... This process might take some time! Please wait...");
 
-                if (output1 != "" && output2 != "")
+                if (sourcetext != "" && targettext != "")
                 {
-                    common.createFile(source1sentence, output1);
-                    common.createFile(target1sentence, output2);
+                    common.createFile(source1sentence, sourcetext);
+                    common.createFile(target1sentence, targettext);
 
 
-                    string bingsubscriptionKey = "<TranSmart MT-KEY>";
-                    string bingendpointTextMT = "<TranSmart MT-ENDPOINT>";
+                    string transmartkey = "<TranSmart MT-KEY>";
+                    string transmartendpoint = "<TranSmart MT-ENDPOINT>";
 
                     // Segments are sent for translation in batches of five.
-                    List<List<List<string>>> sublistsegments = common.splitList(result1, 5);
+                    List<List<List<string>>> sublistsegments = common.splitList(segments, 5);
                     // Integer division, so with fewer than seven segments numSegments is 0 and no
                     // progress is reported.
-                    int numSegments = result1.Count / 7;
+                    int numSegments = segments.Count / 7;
                     int transmartindex = 0;
 
                     for (int i = 0; i < sublistsegments.Count; i++)
                     {
-                        List<string> l1 = new List<string>();
                         List<string> tmsegments = new List<string>();
 
                         for (int j = 0; j < sublistsegments[i].Count; j++)
@@ -122,21 +120,21 @@ namespace MT_Normalizer
 
                         string[] arr = tmsegments.ToArray();
 
-                        Task<List<string>> l2 = common.TranSmart_MT_Json_Post("SDLXLIFF", arr, sourcelang2, targetlang2, bingsubscriptionKey, bingendpointTextMT);
+                        Task<List<string>> translatetask = common.TranSmart_MT_Json_Post("SDLXLIFF", arr, transmartsourcelang, transmarttargetlang, transmartkey, transmartendpoint);
 
                         // Blocks until the batch has been translated. The results are appended in
-                        // batch order, so result2 lines up with result1 only if every batch
+                        // batch order, so translations line up with segments only if every batch
                         // returns one translation per segment.
-                        l1 = l2.Result;
+                        List<string> translated = translatetask.Result;
 
-                        for (int j = 0; j < l1.Count; j++)
+                        for (int j = 0; j < translated.Count; j++)
                         {
-                            result2.Add(l1[j]);
+                            translations.Add(translated[j]);
                         }
 
                         if (numSegments > 0)
                         {
-                            if (transmartindex != result1.Count - 1)
+                            if (transmartindex != segments.Count - 1)
                             {
                                 int progressvalue;
                                 // Integer division: transmartindex / numSegments stays 0 until a
@@ -148,16 +146,16 @@ namespace MT_Normalizer
                         }
                     }
 
-                    string result3 = "";
+                    string translationtext = "";
 
 
-                    if (result2.Count > 0)
+                    if (translations.Count > 0)
                     {
-                        foreach (string r in result2)
+                        foreach (string r in translations)
                         {
-                            result3 = result3 + r + Environment.NewLine;
+                            translationtext = translationtext + r + Environment.NewLine;
                         }
-                        common.createFile(source2sentence, result3);
+                        common.createFile(source2sentence, translationtext);
 
 
                         SetStatusMessage("Aligning using Overlap Dice was started ... This process might take some time! Please wait...");
@@ -166,22 +164,22 @@ namespace MT_Normalizer
                         // The external aligner writes its own output files, including
                         // target3sentence and finalsource, which are read below. The call only
                         // gets this far when the translation step produced some text.
-                        string results = common.generalExecuteCommandLine(cmd_overlaydice + threshold + cmd_align_target + targetlang2);
-                        if (results != "")
+                        string aligneroutput = common.generalExecuteCommandLine(cmd_overlaydice + threshold + cmd_align_target + transmarttargetlang);
+                        if (aligneroutput != "")
                         {
                             // Both markers must appear in the aligner's output before it is
                             // parsed. Otherwise no TMX is built.
-                            if (results.Contains("Found before") && results.Contains("Found after"))
+                            if (aligneroutput.Contains("Found before") && aligneroutput.Contains("Found after"))
                             {
-                                List<List<string>> result4 = common.parseAlignOutput(results, "Alignment results:(.*)");
+                                List<List<string>> alignedpairs = common.parseAlignOutput(aligneroutput, "Alignment results:(.*)");
                                 string combinetargetsentences = "";
-                                if (result4.Count > 0)
+                                if (alignedpairs.Count > 0)
                                 {
-                                    for (int i = 0; i < result4.Count; i++)
+                                    for (int i = 0; i < alignedpairs.Count; i++)
                                     {
                                         // Each aligned pair is written on one line, with " ||||| "
                                         // separating the two sides.
-                                        combinetargetsentences = combinetargetsentences + result4[i][0] + @" ||||| " + result4[i][1] + Environment.NewLine;
+                                        combinetargetsentences = combinetargetsentences + alignedpairs[i][0] + @" ||||| " + alignedpairs[i][1] + Environment.NewLine;
                                     }
                                     if (combinetargetsentences != "")
                                     {
@@ -238,16 +236,16 @@ namespace MT_Normalizer
                         source2 = common.getEachLineFromFile(target3sentence);
                         target2 = common.getEachLineFromFile(finalsource);
 
-                        for (int i = 0; i < result1.Count; i++)
+                        for (int i = 0; i < segments.Count; i++)
                         {
                             // A segment counts as missing when its source text is absent from the
                             // aligned lines. Duplicates are added only once.
-                            if (!source2.Contains(result1[i][1]))
+                            if (!source2.Contains(segments[i][1]))
                             {
-                                if (!source1.Contains(result1[i][1]))
+                                if (!source1.Contains(segments[i][1]))
                                 {
-                                    source1.Add(result1[i][1]);
-                                    target1.Add(result1[i][2]);
+                                    source1.Add(segments[i][1]);
+                                    target1.Add(segments[i][2]);
                                 }
                             }
                         }
