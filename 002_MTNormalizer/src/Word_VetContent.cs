@@ -90,9 +90,9 @@ namespace MT_Normalizer
 
                 Microsoft.Office.Interop.Word.Documents documents = wordApplication.Documents;
 
-                object readOnly = file;
+                object filepath = file;
                 object missing = System.Reflection.Missing.Value;
-                document = documents.Open(ref readOnly,
+                document = documents.Open(ref filepath,
                         ref missing, ref missing, ref missing,
                         ref missing, ref missing, ref missing,
                         ref missing, ref missing, ref missing,
@@ -578,11 +578,11 @@ namespace MT_Normalizer
 
                 return "";
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
                 if (document != null) document.Close(false);
                 if (wordApplication != null) wordApplication.Quit();
-                return ex1.ToString();
+                return ex.ToString();
             }
         }
     }
