@@ -52,9 +52,9 @@ namespace MT_Normalizer
 
                 Microsoft.Office.Interop.Excel.Worksheet oSheet;
 
-                RegexOptions option1 = RegexOptions.Singleline | RegexOptions.IgnoreCase;
+                RegexOptions regexoptions = RegexOptions.Singleline | RegexOptions.IgnoreCase;
 
-                bool tocontinue = false;
+                bool hasissues = false;
                 string statusText = "";
 
                 string sub_file = Path.GetFileName(file);
@@ -151,14 +151,14 @@ namespace MT_Normalizer
                                         }
                                         else if (checkpoints[pt][1] == "Regex")
                                         {
-                                            if (common.VerifyTextWithOption(_text, checkpoints[pt][0], option1))
+                                            if (common.VerifyTextWithOption(_text, checkpoints[pt][0], regexoptions))
                                             {
                                                 reportlist.Add(checkpoints[pt][0]);
                                                 if (checkpointstylest != "")
                                                 {
                                                     int checkpointindex = ExcelFonts[checkpointstylest];
                                                     // Highlight positions come from the pattern without
-                                                    // option1, so they may differ from the
+                                                    // regexoptions, so they may differ from the
                                                     // case-insensitive test that reported the hit.
                                                     List<TextPosition> plainlist = common.getRegxPositionList(_text, checkpoints[pt][0]);
                                                     foreach (TextPosition _p in plainlist)
@@ -221,7 +221,7 @@ namespace MT_Normalizer
                                 // item gets an empty page because sheets have no pages.
                                 if (reportlist.Count > 0)
                                 {
-                                    tocontinue = true;
+                                    hasissues = true;
                                     VetContentReportItem _VetContentReportItem = new VetContentReportItem();
                                     string cell = Common.ColumnAdress(column) + row;
                                     _VetContentReportItem.file = file;
@@ -248,7 +248,7 @@ namespace MT_Normalizer
 
                 // The workbook is saved only if some cell had an issue and at least one style is
                 // set. Otherwise the highlighting is discarded when the workbook closes.
-                if (tocontinue)
+                if (hasissues)
                 {
                     if (checkpointstylest != "" || longsentencestylest != "")
                     {
