@@ -170,7 +170,7 @@ namespace MT_Normalizer
                                         // flagged.
                                         if (checkcharacterlimit == true)
                                         {
-                                            bool usedColor = false;
+                                            bool haslongline = false;
                                             foreach (Microsoft.Office.Interop.PowerPoint.TextRange p in gShape.TextFrame.TextRange.Paragraphs(-1, -1))
                                             {
                                                 List<string> paras = Regex.Split(p.Text, "\r\n|\r|\n").ToList<string>();
@@ -178,7 +178,7 @@ namespace MT_Normalizer
                                                 {
                                                     if (s.Length > characterlimit)
                                                     {
-                                                        usedColor = true;
+                                                        haslongline = true;
                                                         if (longsentencestylest != "")
                                                         {
                                                             int _val = PPTFonts[longsentencestylest];
@@ -205,7 +205,7 @@ namespace MT_Normalizer
                                             }
                                             // However many lines are too long, this adds only one
                                             // issue per shape.
-                                            if (usedColor == true)
+                                            if (haslongline == true)
                                             {
                                                 Issues.Add("Character count greater than: " + characterlimit + "..");
                                             }
@@ -217,14 +217,14 @@ namespace MT_Normalizer
                                         if (Issues.Count > 0)
                                         {
                                             wasEdited = true;
-                                            VetContentReportItem data1 = new VetContentReportItem();
-                                            data1.file = file;
-                                            data1.sheet = "";
-                                            data1.cell = "";
-                                            data1.page = "Slide: " + slide.ToString();
-                                            data1.content = shapeText.Trim();
-                                            data1.issues = Issues;
-                                            VetContentReport.VetContentReportContent.Add(data1);
+                                            VetContentReportItem reportitem = new VetContentReportItem();
+                                            reportitem.file = file;
+                                            reportitem.sheet = "";
+                                            reportitem.cell = "";
+                                            reportitem.page = "Slide: " + slide.ToString();
+                                            reportitem.content = shapeText.Trim();
+                                            reportitem.issues = Issues;
+                                            VetContentReport.VetContentReportContent.Add(reportitem);
                                         }
                                     }
                                 }
@@ -296,7 +296,7 @@ namespace MT_Normalizer
                                 // the shape's own text frame.
                                 if (checkcharacterlimit == true)
                                 {
-                                    bool usedColor = false;
+                                    bool haslongline = false;
                                     foreach (Microsoft.Office.Interop.PowerPoint.TextRange p in shape.TextFrame.TextRange.Paragraphs(-1, -1))
                                     {
                                         List<string> paras = Regex.Split(p.Text, "\r\n|\r|\n").ToList<string>();
@@ -304,7 +304,7 @@ namespace MT_Normalizer
                                         {
                                             if (s.Length > characterlimit)
                                             {
-                                                usedColor = true;
+                                                haslongline = true;
                                                 if (longsentencestylest != "")
                                                 {
                                                     int _val = PPTFonts[longsentencestylest];
@@ -326,7 +326,7 @@ namespace MT_Normalizer
                                             }
                                         }
                                     }
-                                    if (usedColor == true)
+                                    if (haslongline == true)
                                     {
                                         Issues.Add("Character count greater than: " + characterlimit + "..");
                                     }
@@ -334,14 +334,14 @@ namespace MT_Normalizer
                                 if (Issues.Count > 0)
                                 {
                                     wasEdited = true;
-                                    VetContentReportItem data1 = new VetContentReportItem();
-                                    data1.file = file;
-                                    data1.sheet = "";
-                                    data1.cell = "";
-                                    data1.page = "Slide: " + slide.ToString();
-                                    data1.content = shapeText.Trim();
-                                    data1.issues = Issues;
-                                    VetContentReport.VetContentReportContent.Add(data1);
+                                    VetContentReportItem reportitem = new VetContentReportItem();
+                                    reportitem.file = file;
+                                    reportitem.sheet = "";
+                                    reportitem.cell = "";
+                                    reportitem.page = "Slide: " + slide.ToString();
+                                    reportitem.content = shapeText.Trim();
+                                    reportitem.issues = Issues;
+                                    VetContentReport.VetContentReportContent.Add(reportitem);
                                 }
                             }
                         }
