@@ -49,25 +49,25 @@ namespace MT_Normalizer
             targetfiles = files.OrderBy(s => s, System.StringComparer.Ordinal).ToArray();
 
             //remove excisting files
-            List<string> l = new List<string>();
-            l.Add(source1sentence);
-            l.Add(target1sentence);
-            l.Add(source2sentence);
-            l.Add(target2sentence);
-            l.Add(source3sentence);
-            l.Add(target3sentence);
-            l.Add(finalsource);
-            l.Add(finaltarget);
-            l.Add(source_missingsegments);
-            l.Add(target_missingsegments);
+            List<string> outputfiles = new List<string>();
+            outputfiles.Add(source1sentence);
+            outputfiles.Add(target1sentence);
+            outputfiles.Add(source2sentence);
+            outputfiles.Add(target2sentence);
+            outputfiles.Add(source3sentence);
+            outputfiles.Add(target3sentence);
+            outputfiles.Add(finalsource);
+            outputfiles.Add(finaltarget);
+            outputfiles.Add(source_missingsegments);
+            outputfiles.Add(target_missingsegments);
             // Stale outputs are deleted first, because the later File.Exists checks and File.Copy
             // calls would otherwise pick up results from an earlier run, and File.Copy throws if
             // the destination already exists.
-            for (int i = 0; i < l.Count; i++)
+            for (int i = 0; i < outputfiles.Count; i++)
             {
-                if (File.Exists(l[i]))
+                if (File.Exists(outputfiles[i]))
                 {
-                    File.Delete(l[i]);
+                    File.Delete(outputfiles[i]);
                 }
             }
 
@@ -253,16 +253,16 @@ namespace MT_Normalizer
                         // line i still pairs with line i. The last line's newline is left out.
                         if (source1.Count > 0 && target1.Count > 0 && source1.Count == target1.Count)
                         {
-                            StringBuilder output3 = new StringBuilder();
-                            StringBuilder output4 = new StringBuilder();
+                            StringBuilder missingsource = new StringBuilder();
+                            StringBuilder missingtarget = new StringBuilder();
 
                             for (int i = 0; i < source1.Count; i++)
                             {
-                                output3.Append(source1[i] + Environment.NewLine);
-                                output4.Append(target1[i] + Environment.NewLine);
+                                missingsource.Append(source1[i] + Environment.NewLine);
+                                missingtarget.Append(target1[i] + Environment.NewLine);
                             }
-                            common.createFile(source_missingsegments, output3.ToString(0, output3.Length - Environment.NewLine.Length));
-                            common.createFile(target_missingsegments, output4.ToString(0, output4.Length - Environment.NewLine.Length));
+                            common.createFile(source_missingsegments, missingsource.ToString(0, missingsource.Length - Environment.NewLine.Length));
+                            common.createFile(target_missingsegments, missingtarget.ToString(0, missingtarget.Length - Environment.NewLine.Length));
                         }
 
                     }
