@@ -50,13 +50,13 @@ namespace MT_Normalizer
                 sqlconnection.ConnectionString = new SQLiteConnectionStringBuilder { DataSource = file }.ConnectionString;
                 sqlconnection.Open();
 
-                var countsql = sqlconnection.CreateCommand();
+                var sqlcommand = sqlconnection.CreateCommand();
 
                 sql = "SELECT count(*) FROM translation_units;";
 
-                countsql.CommandText = sql;
+                sqlcommand.CommandText = sql;
 
-                using (SQLiteDataReader dr = countsql.ExecuteReader())
+                using (SQLiteDataReader dr = sqlcommand.ExecuteReader())
                 {
                     while (dr.Read())
                     {
@@ -76,8 +76,8 @@ namespace MT_Normalizer
                     int current = 0;
 
                     bool found = false;
-                    countsql.CommandText = "SELECT source_segment, target_segment FROM translation_units;";
-                    using (SQLiteDataReader dr = countsql.ExecuteReader())
+                    sqlcommand.CommandText = "SELECT source_segment, target_segment FROM translation_units;";
+                    using (SQLiteDataReader dr = sqlcommand.ExecuteReader())
                     {
 
                         while (dr.Read())
@@ -183,9 +183,9 @@ namespace MT_Normalizer
                     sql = "SELECT * FROM translation_unit_variants";
 
 
-                    countsql.CommandText = sql;
+                    sqlcommand.CommandText = sql;
 
-                    using (SQLiteDataReader dr = countsql.ExecuteReader())
+                    using (SQLiteDataReader dr = sqlcommand.ExecuteReader())
                     {
                         // When several rows are read, only the last row's values are kept.
                         if (dr.HasRows)
