@@ -318,22 +318,21 @@ namespace MT_Normalizer
             }
             catch (Exception ex)
             {
-                Exception err = ex;
-                MessageBox.Show(err.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
         private void pv()
         {
             // The dispatcher takes both folders at once and pairs their files itself.
-            Dispatcher11 dispathcher = new Dispatcher11();
-            dispathcher.statusstrip = statusstrip;
-            dispathcher.appfolder = appfolder;
-            dispathcher.sourcelang = sourcelang;
-            dispathcher.targetlang = targetlang;
-            dispathcher.filetype = filetype;
-            dispathcher.threshold = threshold;
-            string result = dispathcher.Run<string>(sourcefolder, targetfolder);
+            Dispatcher11 dispatcher = new Dispatcher11();
+            dispatcher.statusstrip = statusstrip;
+            dispatcher.appfolder = appfolder;
+            dispatcher.sourcelang = sourcelang;
+            dispatcher.targetlang = targetlang;
+            dispatcher.filetype = filetype;
+            dispatcher.threshold = threshold;
+            string result = dispatcher.Run<string>(sourcefolder, targetfolder);
             if (result != "")
             {
                 common.createFile(targetfolder + "\\AlignParallelCorpus.tmx", result);
