@@ -1,30 +1,22 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
     public class Dispatcher11 : DispatcherBase
     {
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private StatusStrip _statusstrip;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _appfolder;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _sourcelang;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _targetlang;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _filetype;
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _threshold;
 
         public delegate void SetStatus(string item0text);
@@ -42,12 +34,10 @@ namespace MT_Normalizer
 
         public StatusStrip statusstrip
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _statusstrip;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _statusstrip = value;
@@ -56,12 +46,10 @@ namespace MT_Normalizer
 
         public string appfolder
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _appfolder;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _appfolder = value;
@@ -70,12 +58,10 @@ namespace MT_Normalizer
 
         public string sourcelang
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _sourcelang;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _sourcelang = value;
@@ -84,12 +70,10 @@ namespace MT_Normalizer
 
         public string targetlang
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _targetlang;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _targetlang = value;
@@ -98,12 +82,10 @@ namespace MT_Normalizer
 
         public string filetype
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _filetype;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _filetype = value;
@@ -112,19 +94,16 @@ namespace MT_Normalizer
 
         public string threshold
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _threshold;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _threshold = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetStatusMessage(string item0text)
         {
             // Calls from a worker thread are marshalled to the UI thread; only the first status
@@ -140,14 +119,13 @@ namespace MT_Normalizer
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override T Run<T>(params object[] parameters)
         {
             string currentNamespace = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
             string result = "";
             // At least two parameters are required, and neither may be null.
-            string firstArg = parameters[0].ToString();
-            string secondArg = parameters[1].ToString();
+            string sourcefolder = parameters[0].ToString();
+            string targetfolder = parameters[1].ToString();
             string[] supportedTypes = new string[2]
             {
                 vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(14682),
@@ -163,23 +141,22 @@ namespace MT_Normalizer
                 // The handler is found by its full type name in this assembly, built from this
                 // class's namespace; if no class matches, CreateInstance returns null and the
                 // dynamic calls below throw.
-                object processor = Assembly.GetExecutingAssembly().CreateInstance(currentNamespace + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(11828) + typeName + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(14716));
-                ((dynamic)processor).statusstrip = statusstrip;
-                ((dynamic)processor).appfolder = appfolder;
-                ((dynamic)processor).sourcelang = sourcelang;
-                ((dynamic)processor).targetlang = targetlang;
-                ((dynamic)processor).filetype = filetype;
-                ((dynamic)processor).threshold = threshold;
+                dynamic processor = Assembly.GetExecutingAssembly().CreateInstance(currentNamespace + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(11828) + typeName + vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(14716));
+                processor.statusstrip = statusstrip;
+                processor.appfolder = appfolder;
+                processor.sourcelang = sourcelang;
+                processor.targetlang = targetlang;
+                processor.filetype = filetype;
+                processor.threshold = threshold;
                 // Bound at runtime, so the handler needs an AlignParallelCorpus taking two strings
                 // and members with these exact names, or a binder exception is raised.
-                result = ((dynamic)processor).AlignParallelCorpus(firstArg, secondArg);
+                result = processor.AlignParallelCorpus(sourcefolder, targetfolder);
             }
             // The result is always a string, so T must be a type Convert.ChangeType can produce
             // from a string.
             return (T)Convert.ChangeType(result, typeof(T));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Dispatcher11()
         {
         }

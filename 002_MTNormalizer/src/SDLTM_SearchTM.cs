@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Data.SQLite;
 using System.Globalization;
@@ -22,14 +21,13 @@ namespace MT_Normalizer
         private RegexOptions ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
         private string filename = "";
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string SearchTM(string file)
         {
             int progresscounter;
             List<int> occurrencelist;
-            string sourcesentence, targetsentence, result;
+            string sourcesentence, targetsentence, sql;
             int i;
-            StringBuilder result1;
+            StringBuilder segmenttext;
             MatchCollection mc;
             string[] progressstatus;
             
@@ -52,13 +50,13 @@ namespace MT_Normalizer
                 sqlconnection.ConnectionString = new SQLiteConnectionStringBuilder { DataSource = file }.ConnectionString;
                 sqlconnection.Open();
 
-                var countsql = sqlconnection.CreateCommand();
+                var sqlcommand = sqlconnection.CreateCommand();
 
-                result = "SELECT count(*) FROM translation_units;";
+                sql = "SELECT count(*) FROM translation_units;";
 
-                countsql.CommandText = result;
+                sqlcommand.CommandText = sql;
 
-                using (SQLiteDataReader dr = countsql.ExecuteReader())
+                using (SQLiteDataReader dr = sqlcommand.ExecuteReader())
                 {
                     while (dr.Read())
                     {
@@ -78,8 +76,8 @@ namespace MT_Normalizer
                     int current = 0;
 
                     bool found = false;
-                    countsql.CommandText = "SELECT source_segment, target_segment FROM translation_units;";
-                    using (SQLiteDataReader dr = countsql.ExecuteReader())
+                    sqlcommand.CommandText = "SELECT source_segment, target_segment FROM translation_units;";
+                    using (SQLiteDataReader dr = sqlcommand.ExecuteReader())
                     {
 
                         while (dr.Read())
@@ -96,7 +94,7 @@ namespace MT_Normalizer
                                 if (searchtype == "Source Language")
                                 {
                                     mc = Regex.Matches(sourcesentence, segpattern, ro);
-                                    result1 = new StringBuilder();
+                                    segmenttext = new StringBuilder();
                                     if (mc != null)
                                     {
                                         for (i = 0; i < mc.Count; i++)
@@ -104,7 +102,7 @@ namespace MT_Normalizer
                                             // All text elements of the row are lowercased and
                                             // joined with a space, so a term is not counted across
                                             // two elements that were joined without a separator.
-                                            result1.Append(common.StripTags(mc[i].Groups[1].Value.ToString()).ToLower() + " ");
+                                            segmenttext.Append(common.StripTags(mc[i].Groups[1].Value.ToString()).ToLower() + " ");
                                         }
                                     }
 
@@ -114,7 +112,7 @@ namespace MT_Normalizer
                                         // Occurrences are counted as split pieces minus one, so
                                         // "ab ab" split on "ab" gives 3 pieces and 2 hits. Items
                                         // are lowercased like the text.
-                                        int occurrences = result1.ToString().Split(new string[] { searchitems[i].Trim().ToLower()}, StringSplitOptions.None).Length - 1;
+                                        int occurrences = segmenttext.ToString().Split(new string[] { searchitems[i].Trim().ToLower()}, StringSplitOptions.None).Length - 1;
                                         if (occurrences > 0)
                                         {
                                             found = true;
@@ -125,19 +123,19 @@ namespace MT_Normalizer
                                 else if (searchtype == "Target Language")
                                 {
                                     mc = Regex.Matches(targetsentence, segpattern, ro);
-                                    result1 = new StringBuilder();
+                                    segmenttext = new StringBuilder();
                                     if (mc != null)
                                     {
                                         for (i = 0; i < mc.Count; i++)
                                         {
-                                            result1.Append(common.StripTags(mc[i].Groups[1].Value.ToString()).ToLower() + " ");
+                                            segmenttext.Append(common.StripTags(mc[i].Groups[1].Value.ToString()).ToLower() + " ");
                                         }
                                     }
                                     
 
                                     for (i = 0; i < searchitems.Count(); i++)
                                     {
-                                        int occurrences = result1.ToString().Split(new string[] { searchitems[i].Trim().ToLower()}, StringSplitOptions.None).Length - 1;
+                                        int occurrences = segmenttext.ToString().Split(new string[] { searchitems[i].Trim().ToLower()}, StringSplitOptions.None).Length - 1;
                                         if (occurrences > 0)
                                         {
                                             found = true;
@@ -182,12 +180,12 @@ namespace MT_Normalizer
                     string sourcelanguage = "";
                     string targetlanguage = "";
 
-                    result = "SELECT * FROM translation_unit_variants";
+                    sql = "SELECT * FROM translation_unit_variants";
 
 
-                    countsql.CommandText = result;
+                    sqlcommand.CommandText = sql;
 
-                    using (SQLiteDataReader dr = countsql.ExecuteReader())
+                    using (SQLiteDataReader dr = sqlcommand.ExecuteReader())
                     {
                         // When several rows are read, only the last row's values are kept.
                         if (dr.HasRows)

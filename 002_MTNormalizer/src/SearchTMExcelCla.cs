@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.IO;
 using Microsoft.Office.Interop.Excel;
 using Excel = Microsoft.Office.Interop.Excel;
 using System.Windows.Forms;
-using System.Diagnostics;
 
 namespace MT_Normalizer
 {
@@ -17,19 +15,15 @@ namespace MT_Normalizer
         private Excel.Workbook wb;
         private Excel.Worksheet sheet1;
         private Excel.Worksheet sheet2;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _file;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private List<List<string>> _resultls;
 
         public string file
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _file;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _file = value;
@@ -38,19 +32,16 @@ namespace MT_Normalizer
 
         public List<List<string>> resultls
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _resultls;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _resultls = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CreateExcelFile()
         {
             // Processes are ended before the new instance starts, so a leftover hidden instance
@@ -68,7 +59,7 @@ namespace MT_Normalizer
             this.sheet1.Name = vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(12092);
             this.sheet2 = this.wb.Worksheets.Add(Type.Missing, this.sheet1, Type.Missing, Type.Missing);
             this.sheet2.Name = vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(12104);
-            int num = 0;
+            int sheetrow = 0;
             for (int i = 0; i < this.resultls.Count; i++)
             {
                 // Only entries whose third element differs from this value are written, so each
@@ -76,11 +67,10 @@ namespace MT_Normalizer
                 // with no gaps: if entries 0 and 2 qualify, they land on sheet rows 1 and 2.
                 if (this.resultls[i][2] != vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(12124))
                 {
-                    int num2 = num + 1;
-                    num = num2;
-                    this.sheet1.Cells[num, 1] = this.resultls[i][0];
-                    this.sheet1.Cells[num, 2] = this.resultls[i][1];
-                    this.sheet1.Cells[num, 3] = this.resultls[i][2];
+                    sheetrow++;
+                    this.sheet1.Cells[sheetrow, 1] = this.resultls[i][0];
+                    this.sheet1.Cells[sheetrow, 2] = this.resultls[i][1];
+                    this.sheet1.Cells[sheetrow, 3] = this.resultls[i][2];
                 }
             }
             // The last used cell bounds the pivot source, so with 40 written rows and 3 columns
@@ -137,7 +127,6 @@ namespace MT_Normalizer
             exClose();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void exClose()
         {
             // The workbook is closed with changes saved, then the application quits. The COM
@@ -150,7 +139,6 @@ namespace MT_Normalizer
             GC.Collect();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public SearchTMExcelCla()
         {
             this.miss = Type.Missing;

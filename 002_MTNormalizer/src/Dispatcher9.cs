@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
@@ -29,7 +28,6 @@ namespace MT_Normalizer
 
 		public string styletype { get; set; }
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetStatusMessage(string item0text, string item1text, string item2text, string item3text)
 		{
 			// The strip's items are WinForms controls, so they may only be touched on the thread
@@ -55,25 +53,23 @@ namespace MT_Normalizer
 			statusstrip.Items[3].Text = item3text;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override T Run<T>(params object[] parameters)
 		{
 			string @namespace = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
-			string res = "";
-			string arg = parameters[0].ToString();
+			string file = parameters[0].ToString();
 			// The routine is found by name at run time, so classname must match a public type in
 			// this namespace with a parameterless constructor and a VetContent(string) method; a
-			// wrong name leaves obj null and the next line throws.
-			dynamic obj = Assembly.GetExecutingAssembly().CreateInstance(@namespace + "." + classname);
-			obj.statusstrip = statusstrip;
-			obj.progress = progress;
-			obj.checkcharacterlimit = checkcharacterlimit;
-			obj.characterlimit = characterlimit;
-			obj.checkpoints = checkpoints;
-			obj.checkpointstylest = checkpointstylest;
-			obj.longsentencestylest = longsentencestylest;
-			obj.styletype = styletype;
-			res = obj.VetContent(arg);
+			// wrong name leaves handler null and the next line throws.
+			dynamic handler = Assembly.GetExecutingAssembly().CreateInstance(@namespace + "." + classname);
+			handler.statusstrip = statusstrip;
+			handler.progress = progress;
+			handler.checkcharacterlimit = checkcharacterlimit;
+			handler.characterlimit = characterlimit;
+			handler.checkpoints = checkpoints;
+			handler.checkpointstylest = checkpointstylest;
+			handler.longsentencestylest = longsentencestylest;
+			handler.styletype = styletype;
+			string res = handler.VetContent(file);
 			// ChangeType only succeeds where T is string or a type the returned text converts to,
 			// such as "42" for int.
 			return (T)Convert.ChangeType(res, typeof(T));
@@ -102,7 +98,6 @@ namespace MT_Normalizer
 	{
 		public static List<VetContentReportItem> VetContentReportContent { get; set; }
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		static VetContentReport()
 		{
 			// One list is shared process-wide, so findings from every run accumulate here until
