@@ -1,7 +1,6 @@
 #pragma warning disable
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -9,7 +8,6 @@ using System.Management;
 using System.Reflection;
 using System.Windows.Forms;
 
-using System.Runtime.CompilerServices;
 namespace MT_Normalizer
 {
     public class Dispatcher4 : DispatcherBase
@@ -20,70 +18,48 @@ namespace MT_Normalizer
         /// </summary>
         public delegate void SetStatus(string item0text, string item1text, string item2text, string item3text);
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private StatusStrip _statusstrip;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _progress;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private List<string> _ruleitems;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool _removetag;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool _autoescape;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _checkfield;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool _includecontext;
         public StatusStrip statusstrip
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => _statusstrip;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set => _statusstrip = value;
         }
         public string progress
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => _progress;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set => _progress = value;
         }
         public List<string> ruleitems
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => _ruleitems;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set => _ruleitems = value;
         }
         public bool removetag
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => _removetag;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set => _removetag = value;
         }
         public bool autoescape
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => _autoescape;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set => _autoescape = value;
         }
         public string checkfield
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => _checkfield;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set => _checkfield = value;
         }
         public bool includecontext
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => _includecontext;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set => _includecontext = value;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetStatusMessage(string item0text, string item1text, string item2text, string item3text)
         {
             // The status strip belongs to the UI thread, but Run may be called from a worker.
@@ -103,7 +79,6 @@ namespace MT_Normalizer
                 statusstrip.Items[3].Text = item3text;
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override T Run<T>(params object[] parameters)
         {
             var currentList = new List<List<string>>();
@@ -111,13 +86,13 @@ namespace MT_Normalizer
             // classes must live in that namespace too.
             var namesp = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
             // The first parameter is the input file path. It must be present and non-null.
-            var srclang = parameters[0].ToString();
-            string[] match = new string[] { ".txt", ".xml", ".oxml", ".xliff", ".sdlxliff", ".sdlppx" };
-            if (match.Contains(Path.GetExtension(srclang).ToLowerInvariant()))
+            var filepath = parameters[0].ToString();
+            string[] extensions = new string[] { ".txt", ".xml", ".oxml", ".xliff", ".sdlxliff", ".sdlppx" };
+            if (extensions.Contains(Path.GetExtension(filepath).ToLowerInvariant()))
             {
                 // Substring(1) drops the leading dot of the extension. Text and XML go to the
                 // plain-text parser, anything else to the one XLIFF parser.
-                string ext = Path.GetExtension(srclang).Substring(1).ToUpperInvariant();
+                string ext = Path.GetExtension(filepath).Substring(1).ToUpperInvariant();
                 if (ext != "XML" && ext != "TXT")
                 {
                     ext = "XLIFF";
@@ -129,17 +104,17 @@ namespace MT_Normalizer
                 // This builds a type name such as "TXT_ExtractText" or "XLIFF_ExtractText".
                 // CreateInstance returns null if no such type exists, and the dynamic calls below
                 // would then fail.
-                object obj1 = Assembly.GetExecutingAssembly().CreateInstance(namesp + "." + ext + "_ExtractText");
-                ((dynamic)obj1).statusstrip = statusstrip;
-                ((dynamic)obj1).progress = progress;
-                ((dynamic)obj1).ruleitems = ruleitems;
-                ((dynamic)obj1).removetag = removetag;
-                ((dynamic)obj1).autoescape = autoescape;
-                ((dynamic)obj1).checkfield = checkfield;
-                ((dynamic)obj1).includecontext = includecontext;
+                dynamic parser = Assembly.GetExecutingAssembly().CreateInstance(namesp + "." + ext + "_ExtractText");
+                parser.statusstrip = statusstrip;
+                parser.progress = progress;
+                parser.ruleitems = ruleitems;
+                parser.removetag = removetag;
+                parser.autoescape = autoescape;
+                parser.checkfield = checkfield;
+                parser.includecontext = includecontext;
                 // The parser is bound late, so it must expose writable properties with these exact
                 // names and an ExtractText(string) method that returns List<List<string>>.
-                currentList = ((dynamic)obj1).ExtractText(srclang);
+                currentList = parser.ExtractText(filepath);
             }
             // When no parser ran, an empty list is returned. Convert.ChangeType hands back a
             // List<List<string>> only when T is exactly that type; any other T throws
