@@ -1,9 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace MT_Normalizer
@@ -16,38 +14,28 @@ namespace MT_Normalizer
 	{
 		public delegate void SetStatus(string item0text, string item1text);
 
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private StatusStrip statusStripValue;
 
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private string progressValue;
 
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private bool accurateModeValue;
 
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private string fullMatchColorCodeValue;
 
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private string fullMatchColorValue;
 
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private string mtColorCodeValue;
 
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private string mtColorValue;
 
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private string refFileValue;
 
 		public StatusStrip statusstrip
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return statusStripValue;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				statusStripValue = value;
@@ -56,12 +44,10 @@ namespace MT_Normalizer
 
 		public string progress
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return progressValue;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				progressValue = value;
@@ -70,12 +56,10 @@ namespace MT_Normalizer
 
 		public bool accuratemode
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return accurateModeValue;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				accurateModeValue = value;
@@ -84,12 +68,10 @@ namespace MT_Normalizer
 
 		public string full_match_color_code
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return fullMatchColorCodeValue;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				fullMatchColorCodeValue = value;
@@ -98,12 +80,10 @@ namespace MT_Normalizer
 
 		public string full_match_color
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return fullMatchColorValue;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				fullMatchColorValue = value;
@@ -112,12 +92,10 @@ namespace MT_Normalizer
 
 		public string mt_color_code
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return mtColorCodeValue;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				mtColorCodeValue = value;
@@ -126,12 +104,10 @@ namespace MT_Normalizer
 
 		public string mt_color
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return mtColorValue;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				mtColorValue = value;
@@ -140,19 +116,16 @@ namespace MT_Normalizer
 
 		public string reffile
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return refFileValue;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				refFileValue = value;
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetStatusMessage(string item0text, string item1text)
 		{
 			// Status-strip items may only be changed on the thread that created them, so calls
@@ -168,28 +141,27 @@ namespace MT_Normalizer
 			statusstrip.Items[1].Text = item1text;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override T Run<T>(params object[] parameters)
 		{
 			// The converter type is looked up by name in this same namespace, so it follows any
 			// rename of the namespace without a code change.
-			string text = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
-			string text2 = "";
-			string text3 = parameters[0].ToString();
-			string[] values = new string[1]
+			string namesp = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
+			string result = "";
+			string filepath = parameters[0].ToString();
+			string[] extensions = new string[1]
 			{
 				".sdlxliff"
 			};
 			// Only listed extensions reach a converter; any other file skips the branch and yields
 			// an empty string.
-			if (values.Contains(Path.GetExtension(text3).ToLowerInvariant()))
+			if (extensions.Contains(Path.GetExtension(filepath).ToLowerInvariant()))
 			{
 				// The extension without its dot, upper-cased, forms the class name: "report.sdlxliff"
 				// gives "SDLXLIFF_MarkColorInTargetSegment".
-				string arg = Path.GetExtension(text3).Substring(1).ToUpperInvariant();
+				string ext = Path.GetExtension(filepath).Substring(1).ToUpperInvariant();
 				// If no such class exists, CreateInstance returns null and the assignments below
 				// throw at run time.
-				dynamic instance = Assembly.GetExecutingAssembly().CreateInstance(text + "." + arg + "_MarkColorInTargetSegment");
+				dynamic instance = Assembly.GetExecutingAssembly().CreateInstance(namesp + "." + ext + "_MarkColorInTargetSegment");
 				instance.statusstrip = statusstrip;
 				instance.progress = progress;
 				instance.accuratemode = accuratemode;
@@ -200,14 +172,13 @@ namespace MT_Normalizer
 				instance.reffile = reffile;
 				// All settings must be copied before MarkColorInTargetSegment, since the converter
 				// reads them from its own properties.
-				text2 = instance.MarkColorInTargetSegment(text3);
+				result = instance.MarkColorInTargetSegment(filepath);
 			}
 			// The converter's string result is converted to the caller's type, so T must be a type
 			// the string can convert to.
-			return (T)Convert.ChangeType(text2, typeof(T));
+			return (T)Convert.ChangeType(result, typeof(T));
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Dispatcher5()
 		{
 		}
