@@ -4,31 +4,29 @@ using System.Windows.Forms;
 using System.Reflection;
 using Microsoft.CSharp.RuntimeBinder;
 using System.IO;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
     public class Dispatcher6 : DispatcherBase
     {
         //MT related
-        public StatusStrip statusstrip { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
-        public string progress { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public StatusStrip statusstrip { get; set; }
+        public string progress { get; set; }
 
 
 
 
         //Pseudo-translate related
-        public bool accuratemode { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
-        public string fullmock { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
-        public string mtmock { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
-        public string reffile { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public bool accuratemode { get; set; }
+        public string fullmock { get; set; }
+        public string mtmock { get; set; }
+        public string reffile { get; set; }
 
 
 
 
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetStatusMessage(string item0text, string item1text)
         {
             // Calls from a worker thread are sent to the UI thread. Invoke blocks until the status
@@ -54,7 +52,6 @@ namespace MT_Normalizer
 
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override T Run<T>(params object[] parameters)
         {
             string NameSpace = MethodInfo.GetCurrentMethod().DeclaringType.Namespace.ToString();
@@ -75,23 +72,23 @@ namespace MT_Normalizer
                 // lookup.
                 string tempfiletype = Path.GetExtension(CurrentFile).Substring(1).ToUpperInvariant();
 
-                var data = Assembly.GetExecutingAssembly().CreateInstance(NameSpace + "." + tempfiletype + "_PseudoTranslate");
+                dynamic handler = Assembly.GetExecutingAssembly().CreateInstance(NameSpace + "." + tempfiletype + "_PseudoTranslate");
 
-                ((dynamic)data).statusstrip = statusstrip;
-                ((dynamic)data).progress = progress;
+                handler.statusstrip = statusstrip;
+                handler.progress = progress;
 
 
 
                 //Detect mock logic
-                ((dynamic)data).accuratemode = accuratemode;
-                ((dynamic)data).fullmock = fullmock;
-                ((dynamic)data).mtmock = mtmock;
-                ((dynamic)data).reffile = reffile;
+                handler.accuratemode = accuratemode;
+                handler.fullmock = fullmock;
+                handler.mtmock = mtmock;
+                handler.reffile = reffile;
 
 
                 // The settings must be copied before this call, because PseudoTranslate reads them
                 // while it runs.
-                ret = ((dynamic)data).PseudoTranslate(CurrentFile);
+                ret = handler.PseudoTranslate(CurrentFile);
 
 
             }
