@@ -13,7 +13,6 @@ namespace MT_Normalizer
         string filename;
         System.Collections.Generic.List<System.Collections.Generic.List<string>> resultlist;
         RegexOptions ro;
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public XLIFF_ExtractText()
         {
             MT_Normalizer.Runtime1.PreCheck();
@@ -22,7 +21,6 @@ namespace MT_Normalizer
 
             ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<List<string>> ExtractText(string file)
         {
             filename = Path.GetFileName(file);
@@ -219,7 +217,6 @@ namespace MT_Normalizer
             return resultlist;
 
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void ExtractString(string file, string content, string pattern, int groupnum, string ignorecase, string singline, string context)
         {
 
