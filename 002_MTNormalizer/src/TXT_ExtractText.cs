@@ -20,7 +20,6 @@ namespace MT_Normalizer
         string filename;
         System.Collections.Generic.List<System.Collections.Generic.List<string>> resultlist;
         RegexOptions ro;
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public TXT_ExtractText()
         {
             MT_Normalizer.Runtime1.PreCheck();
@@ -29,7 +28,6 @@ namespace MT_Normalizer
 
             ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<List<string>> ExtractText(string file)
         {
 
@@ -94,7 +92,6 @@ namespace MT_Normalizer
             return resultlist;
 
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void ExtractString(string file, string content, string pattern, int groupnum, string ignorecase, string singline, string context)
         {
 
