@@ -31,7 +31,6 @@ namespace MT_Normalizer
         
 
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public SDLXLIFF_MarkColorInTargetSegment() : base()
         {
             common = new Common();
@@ -49,7 +48,6 @@ namespace MT_Normalizer
             ref_target_list = new List<List<string>>();
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string MarkColorInTargetSegment(string file)
         {
             // The file type is taken from the lower-cased file name, so it decides which style and
@@ -158,7 +156,6 @@ namespace MT_Normalizer
             return tmp_content;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string ReplaceText(Match m)
         {
             string _rTL = m.Value.ToString();
@@ -178,7 +175,6 @@ namespace MT_Normalizer
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string SubReplaceText(Match m)
         {
             string _rTL = m.Value.ToString();
@@ -265,7 +261,6 @@ namespace MT_Normalizer
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private List<string> addFontColor(string filetype, string content, string color, string colorcode)
         {
             List<string> list = new List<string>();
