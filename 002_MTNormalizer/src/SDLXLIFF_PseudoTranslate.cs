@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
@@ -23,7 +22,6 @@ namespace MT_Normalizer
         //for accurate mode
         private List<List<string>> ref_target_list;  //entry format - 0:mid, 1: source segment content, 2: direction
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string PseudoTranslate(string file)
         {
 
@@ -111,7 +109,6 @@ namespace MT_Normalizer
 
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string ReplaceText(Match m)
         {
             string OriginalPart = m.Value.ToString();
@@ -150,7 +147,6 @@ namespace MT_Normalizer
 
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string SubReplaceText(Match m)
         {
             string OriginalPart = m.Value.ToString();
