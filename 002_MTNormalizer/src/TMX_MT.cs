@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Linq;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
@@ -22,7 +21,6 @@ namespace MT_Normalizer
 		RegexOptions ro;
 		string pattern;
 		
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string MT(string file)
 		{
 			List<List<string>> finaltranslationlist = new List<List<string>>();
@@ -174,7 +172,6 @@ namespace MT_Normalizer
 			return tmxstring;
 		}
 		
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public TMX_MT()
 		{
 			
