@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Linq;
 using System.IO.Compression;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
@@ -24,7 +23,6 @@ namespace MT_Normalizer
 		RegexOptions ro;
 		string pattern;
 		
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string MT(string file)
 		{
 			List<List<string>> translationlist = new List<List<string>>();
@@ -221,7 +219,6 @@ namespace MT_Normalizer
 			return translationtags;
 		}
 		
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string ReplaceText(Match m, string newtarget)
 		{
 			string mout = m.Value.ToString();
@@ -252,7 +249,6 @@ namespace MT_Normalizer
 			return mout;
 		}
 		
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string SubReplaceText(Match m, string newtarget)
 		{
 			string omout = m.Value.ToString();
@@ -275,7 +271,6 @@ namespace MT_Normalizer
 			return omout;
 		}
 		
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public XLZ_MT()
 		{
 			
