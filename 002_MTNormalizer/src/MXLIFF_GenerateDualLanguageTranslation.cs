@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 
 namespace MT_Normalizer
@@ -64,7 +63,6 @@ namespace MT_Normalizer
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string ReplaceText(Match m)
         {
             string match = m.Value.ToString();
