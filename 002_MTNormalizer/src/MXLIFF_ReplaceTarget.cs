@@ -39,10 +39,7 @@ namespace MT_Normalizer
         public string ReplaceTargetSegment(string file)
         {
             filename = Path.GetFileName(file);
-            string newinput = "";
-            
-            string input = common.getFileContent(file);
-            newinput = input;
+            string newinput = common.getFileContent(file);
 
             Regex re = new Regex(targetpattern, ro);
             // This match pass only counts units for the final status message.
@@ -68,9 +65,9 @@ namespace MT_Normalizer
             // tunum is not reset between files when an instance is reused.
             tunum += 1;
             string oritransunit = m.Value.ToString();    // orignial trans-unit
-            string tuid = m.Groups[1].Value.ToString();     // trans-unit start tag
-            string header = tuid + m.Groups[2].Value.ToString();     // trans-unit header
-            string sourceseg = m.Groups[3].Value.ToString();   // restored target segment
+            string tustarttag = m.Groups[1].Value.ToString();     // trans-unit start tag
+            string header = tustarttag + m.Groups[2].Value.ToString();     // trans-unit header
+            string targetseg = m.Groups[3].Value.ToString();   // restored target segment
             string footer = m.Groups[4].Value.ToString();
             bool isexception = false;
             // skip segment if it is in containconf
@@ -78,11 +75,11 @@ namespace MT_Normalizer
             {
                 // Units whose captured value contains the resource marker are treated as locked
                 // and are returned unchanged.
-                if (tuid.Contains(Resources.MT9))
+                if (tustarttag.Contains(Resources.MT9))
                     return oritransunit;
             }
             // all processings will skip when seg is empty
-            if (sourceseg != "")
+            if (targetseg != "")
             {
                 // is it on exception list ?
                 if (exceptionitems.Count > 0)
@@ -93,7 +90,7 @@ namespace MT_Normalizer
                         // every segment.
                         if (exceptionitems[i] != "")
                         {
-                            if (sourceseg.Contains(exceptionitems[i]))
+                            if (targetseg.Contains(exceptionitems[i]))
                             {
                                 isexception = true;
                                 break;
@@ -101,7 +98,7 @@ namespace MT_Normalizer
                         }
                     }
                 }
-                string normalizedseg = sourceseg;
+                string normalizedseg = targetseg;
                 if (!isexception)
                 {
                     if (replaceitems.Count > 0)
