@@ -41,10 +41,7 @@ namespace MT_Normalizer
         public string ReplaceTargetSegment(string file)
         {
             filename = Path.GetFileName(file);
-            string newinput = "";
-            
-            string input = common.getFileContent(file);
-            newinput = input;
+            string newinput = common.getFileContent(file);
 
             Regex re = new Regex(tupattern, ro);
             // This match pass only counts units for the status message.
@@ -70,11 +67,11 @@ namespace MT_Normalizer
             tunum += 1;
             string oritransunit = m.Value.ToString();    // orignial trans-unit
             string header = m.Groups[1].Value.ToString();     // trans-unit header
-            string sourceseg = m.Groups[2].Value.ToString();   // restored target segment
+            string targetseg = m.Groups[2].Value.ToString();   // restored target segment
             string footer = m.Groups[3].Value.ToString();
             // This class has no locked-segment or empty-segment check. Every matched unit goes
             // through exceptions and replacements.
-            string normalizedseg = normalizedseg = sourceseg;
+            string normalizedseg = targetseg;
             bool isexception = false;
             
             // is it on exception list ?
