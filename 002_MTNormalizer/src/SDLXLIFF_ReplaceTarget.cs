@@ -44,10 +44,7 @@ namespace MT_Normalizer
         public string ReplaceTargetSegment(string file)
         {
             filename = Path.GetFileName(file);
-            string newinput = "";
-            
-            string input = common.getFileContent(file);
-            newinput = input;
+            string newinput = common.getFileContent(file);
 
             Regex re = new Regex(targetpattern, ro);
             // This separate match pass only counts units for the status text. The actual rewriting
@@ -97,15 +94,15 @@ namespace MT_Normalizer
         {
             string mrksegment = m.Value.ToString();
             string mrkheader = m.Groups[1].Value.ToString();
-            string seginfo = m.Groups[2].Value.ToString();          // segment info
-            string sourcepart = m.Groups[3].Value.ToString();   // restored target segment
+            string mid = m.Groups[2].Value.ToString();
+            string targetpart = m.Groups[3].Value.ToString();   // restored target segment
             bool isexception = false;
             // skip segment if it is in containconf
             if (skiplockedseg)
             {
                 // The lookup is built around this mrk's id and tested against the outer unit's
                 // seginfo. When it matches, the segment is returned untouched.
-                if (common.VerifyText(this.seginfo, Resources.MT6 + seginfo + Resources.MT7))
+                if (common.VerifyText(this.seginfo, Resources.MT6 + mid + Resources.MT7))
                 {
                     return mrksegment;
                 }
@@ -119,7 +116,7 @@ namespace MT_Normalizer
                     // true and every segment would count as an exception.
                     if (exceptionitems[i] != "")
                     {
-                        if (sourcepart.Contains(exceptionitems[i]))
+                        if (targetpart.Contains(exceptionitems[i]))
                         {
                             isexception = true;
                             break;
@@ -127,7 +124,7 @@ namespace MT_Normalizer
                     }
                 }
             }
-            string normalizedseg = sourcepart;
+            string normalizedseg = targetpart;
             if (!isexception)
             {
                 // this should be before all other processings
