@@ -59,8 +59,7 @@ namespace MT_Normalizer
             if(File.Exists(dirnametoextract+"\\document.xlf"))
             {
                 filenametoreplace = dirnametoextract + "\\document.xlf";
-                string input = common.getFileContent(filenametoreplace);
-                newinput = input;
+                newinput = common.getFileContent(filenametoreplace);
                 Regex re = new Regex(targetpattern, ro);
                 MatchCollection matches = Regex.Matches(newinput, targetpattern, ro);
                 if (matches.Count > 0)
@@ -86,23 +85,23 @@ namespace MT_Normalizer
             // RightToLeft makes extractText search from the end of the unit. This favours the last
             // occurrence of the target-start marker.
             RegexOptions lro = RegexOptions.RightToLeft;
-            string tuid = "";
-            string trgname = "(?i)" + Resources.XLZTARGETSTART;
+            string editable = "";
+            string editablepattern = "(?i)" + Resources.XLZTARGETSTART;
             // tunum keeps counting across files when an instance is reused.
             tunum += 1;
             string oritransunit = m.Value.ToString();    // orignial trans-unit
             string header = m.Groups[1].Value.ToString();
-            string sourceseg = header + m.Groups[2].Value.ToString();// trans unit header
+            string tuheader = header + m.Groups[2].Value.ToString();// trans unit header
             string restoredseg = m.Groups[3].Value.ToString();   // target segment
             string footer = m.Groups[4].Value.ToString();     // trans unit footer
             bool isexception = false;
-            tuid = common.extractText(oritransunit, trgname, 1, lro);
+            editable = common.extractText(oritransunit, editablepattern, 1, lro);
             // skip segment if it is in containconf
             if (skiplockedseg)
             {
                 // The extracted value "False" marks a unit that is skipped and left unchanged when
                 // locked segments are skipped.
-                if (tuid == "False")
+                if (editable == "False")
                     return oritransunit;
             }
             // all processings will skip when seg is empty
@@ -179,9 +178,9 @@ namespace MT_Normalizer
                 }
                 // The unit is rebuilt only when the result differs. Otherwise the original match
                 // is kept.
-                if (oritransunit != sourceseg + normalizedseg + footer)
+                if (oritransunit != tuheader + normalizedseg + footer)
                 {
-                    return sourceseg + normalizedseg + footer;
+                    return tuheader + normalizedseg + footer;
                 }
             }
             return oritransunit;
