@@ -44,7 +44,7 @@ namespace MT_Normalizer
         {
             List<List<string>> translationlist = new List<List<string>>();
 
-            if (mtengine == "baidu")
+            if (mtengine == IMTENGINE)
             {
                 sourcelangcode = PublicElement.Baidu_MT_Languages[sourcelangname];
                 targetlangcode = PublicElement.Baidu_MT_Languages[targetlangname];
@@ -59,19 +59,19 @@ namespace MT_Normalizer
                 
             filename = Path.GetFileName(file);
 
-            string tuv = "";
+            string newcontent = "";
             string tmx = "";
             string tmxfile = file + ".tmx";
 
-            string list = common.getFileContent(file);
+            string content = common.getFileContent(file);
 
             // An unreadable or empty file, or a language pair with no engine code, returns an
             // empty string, which callers get as "nothing changed". Codes are looked up for the
             // "baidu" engine; any other engine takes the language names as they are.
-            if (list == "" || sourcelangcode == "" || targetlangcode == "") return tuv;
+            if (content == "" || sourcelangcode == "" || targetlangcode == "") return newcontent;
 
             Regex r = new Regex(pattern, ro);
-            MatchCollection mc = Regex.Matches(list, pattern, ro);
+            MatchCollection mc = Regex.Matches(content, pattern, ro);
             if (mc.Count > 0)
             {
                 foreach (Match m in mc)
@@ -210,7 +210,7 @@ namespace MT_Normalizer
                                     }
                                 }
                             }
-                            if (mtengine == "baidu")
+                            if (mtengine == IMTENGINE)
                             {
                                 // Waits one second between batches for this engine, which keeps
                                 // the request rate at or below one batch per second.
@@ -233,7 +233,7 @@ namespace MT_Normalizer
 
                         // Write-back starts from the original text, and each translation is
                         // applied to the result of the one before it.
-                        tuv = list;
+                        newcontent = content;
 
                         totalnum = translationlist.Count;
                         for (int i = 0; i < translationlist.Count; i++)
@@ -242,14 +242,14 @@ namespace MT_Normalizer
                             string pt = "";
 
                             r = new Regex(pt, ro);
-                            MatchCollection rmc = Regex.Matches(tuv, pt, ro);
+                            MatchCollection rmc = Regex.Matches(newcontent, pt, ro);
                             if (rmc.Count > 0)
                             {
                                 // Reset for each translation unit; SubReplaceText sets it when a
                                 // segment actually changes, and ReplaceText reads it to decide on
                                 // the marker.
                                 insertflag = false;
-                                tuv = r.Replace(tuv,
+                                newcontent = r.Replace(newcontent,
                                     delegate (Match match)
                                     {
                                         return ReplaceText(match, translationlist[i][0], translationlist[i][2]);
@@ -268,9 +268,9 @@ namespace MT_Normalizer
             }
 
             // An empty return means the document is unchanged, so there is nothing to save.
-            if (tuv != list)
+            if (newcontent != content)
             {
-                return tuv;
+                return newcontent;
             }
             else
             {
