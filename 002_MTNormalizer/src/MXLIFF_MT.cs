@@ -41,7 +41,7 @@ namespace MT_Normalizer
         {
             List<List<string>> translationlist = new List<List<string>>();
 
-            if (mtengine == "baidu")
+            if (mtengine == IMTENGINE)
             {
                 sourcelangcode = PublicElement.Baidu_MT_Languages[sourcelangname];
                 targetlangcode = PublicElement.Baidu_MT_Languages[targetlangname];
@@ -56,17 +56,17 @@ namespace MT_Normalizer
 
             filename = Path.GetFileName(file);
 
-            string tuv = "";
+            string newcontent = "";
             string tmxfile = file + ".tmx";
 
-            string list = common.getFileContent(file);
+            string content = common.getFileContent(file);
 
             // Nothing is done if the file is empty or the language pair has no engine code. Codes
             // are looked up for the "baidu" engine; any other engine takes the language names.
-            if (list == "" || sourcelangcode == "" || targetlangcode == "") return tuv;
+            if (content == "" || sourcelangcode == "" || targetlangcode == "") return newcontent;
 
             Regex r = new Regex(pattern, ro);
-            MatchCollection mc = Regex.Matches(list, pattern, ro);
+            MatchCollection mc = Regex.Matches(content, pattern, ro);
             if (mc.Count > 0)
             {
                 foreach (Match m in mc)
@@ -182,7 +182,7 @@ namespace MT_Normalizer
                                     }
                                 }
                             }
-                            if (mtengine == "baidu")
+                            if (mtengine == IMTENGINE)
                             {
                                 // One-second pause after each batch for this engine.
                                 Thread.Sleep(1000);
@@ -190,7 +190,7 @@ namespace MT_Normalizer
                         }
     
                     }
-                    // The TMX text is kept apart from tuv, so without write-back nothing is returned.
+                    // The TMX text is kept apart from newcontent, so without write-back nothing is returned.
                     string tmx = common.createTMX(translationlist, sourcelangname, targetlangname);
                     if (tmx != "")
                     {
@@ -202,7 +202,7 @@ namespace MT_Normalizer
                 {
                     if (translationlist.Count > 0)
                     {
-                        tuv = list;
+                        newcontent = content;
 
                         totalnum = translationlist.Count;
                         for (int i = 0; i < translationlist.Count; i++)
@@ -213,11 +213,11 @@ namespace MT_Normalizer
                             // to its target, the target's start tag, its text, the rest of the unit.
                             string pt = "(<trans-unit \\s*id=\"" + translationlist[i][0] + "\"[^>]*? xml:space=\"preserve\"[^>]*?>(?:(?!</trans-unit>).)*?)(<target\\b[^>]*>)((?:(?!</trans-unit>).)*?)(</target>.*?</trans-unit>)";
                             r = new Regex(pt, ro);
-                            MatchCollection rmc = Regex.Matches(tuv, pt, ro);
+                            MatchCollection rmc = Regex.Matches(newcontent, pt, ro);
                             if (rmc.Count > 0)
                             {
 
-                                tuv = r.Replace(tuv,
+                                newcontent = r.Replace(newcontent,
                                     delegate (Match match)
                                     {
                                         return ReplaceText(match, translationlist[i][0], translationlist[i][2]);
@@ -235,15 +235,15 @@ namespace MT_Normalizer
 
             }
 
-            // Both branches return tuv, so an unchanged document still comes back non-empty,
+            // Both branches return newcontent, so an unchanged document still comes back non-empty,
             // unlike the SDLXLIFF variant.
-            if (tuv != list)
+            if (newcontent != content)
             {
-                return tuv;
+                return newcontent;
             }
             else
             {
-                return tuv;
+                return newcontent;
             }
 
         }
