@@ -24,9 +24,7 @@ namespace MT_Normalizer
         public string GenerateDualLanguageTranslation(string file)
         {
             filename = Path.GetFileName(file);
-            string input = "";
-            string fulltext = common.getFileContent(file);
-            input = fulltext;
+            string input = common.getFileContent(file);
 
 
             Regex r = new Regex(targetpattern, ro);
