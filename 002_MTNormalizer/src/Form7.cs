@@ -457,8 +457,7 @@ namespace MT_Normalizer
             }
             catch (Exception ex)
             {
-                Exception err = ex;
-                MessageBox.Show(err.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
