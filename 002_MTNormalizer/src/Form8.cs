@@ -264,8 +264,7 @@ namespace MT_Normalizer
             }
             catch (Exception ex)
             {
-                Exception err = ex;
-                MessageBox.Show(err.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
