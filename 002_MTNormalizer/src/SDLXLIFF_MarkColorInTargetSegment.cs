@@ -75,8 +75,7 @@ namespace MT_Normalizer
                 // worked out from content that already holds the new full match entries.
                 if (full_match_color != "" && full_match_color_code != "")
                 {
-                    List<string> re;
-                    re = addFontColor(file_type, tmp_content, full_match_color, full_match_color_code);
+                    List<string> re = addFontColor(file_type, tmp_content, full_match_color, full_match_color_code);
                     // An unrecognised file type gives an empty list, which leaves both the content
                     // and the tag id unchanged.
                     if (re.Count > 0)
@@ -88,8 +87,7 @@ namespace MT_Normalizer
 
                 if (mt_color != "" && mt_color_code != "")
                 {
-                    List<string> re;
-                    re = addFontColor(file_type, tmp_content, mt_color, mt_color_code);
+                    List<string> re = addFontColor(file_type, tmp_content, mt_color, mt_color_code);
                     if (re.Count > 0)
                     {
                         tmp_content = re[0];
@@ -158,14 +156,14 @@ namespace MT_Normalizer
 
         private string ReplaceText(Match m)
         {
-            string _rTL = m.Value.ToString();
-            string content = _rTL;
+            string original = m.Value.ToString();
+            string content = original;
             
             Regex r = new Regex(segpattern, ro);
             // 因為一定會取代文字，為了能分辨是否有取代過，所以需要回傳原始字串
             content = r.Replace(content, new MatchEvaluator(SubReplaceText));
 
-            if (_rTL != content) // 如果取代過
+            if (original != content) // 如果取代過
             {
                 return content;
             }
@@ -177,8 +175,8 @@ namespace MT_Normalizer
 
         private string SubReplaceText(Match m)
         {
-            string _rTL = m.Value.ToString();
-            string content = _rTL;
+            string original = m.Value.ToString();
+            string content = original;
 
             // Get seg-source and target text
             string seg_id = m.Groups[1].Value.ToString();
@@ -251,7 +249,7 @@ namespace MT_Normalizer
                 }
             }
 
-            if (_rTL != content) // 如果取代過
+            if (original != content) // 如果取代過
             {
                 return content;
             }
@@ -265,7 +263,7 @@ namespace MT_Normalizer
         {
             List<string> list = new List<string>();
             string tagid = "";
-            string tagid1 = "";
+            string markid = "";
             List<int> int_font_styles = new List<int>();
             List<int> int_marks = new List<int>();
 
@@ -321,8 +319,8 @@ namespace MT_Normalizer
                     // carries no new marker id.
                     if (int_marks.Count > 0)
                     {
-                        tagid1 = (int_marks.Max() + 1).ToString();
-                        add_mark1 = StringResources.Get(28718) + tagid1 + StringResources.Get(28740) + colorcode + StringResources.Get(27926) + colorcode + StringResources.Get(28314) + colorcode + StringResources.Get(28482) + tagid + StringResources.Get(28870);
+                        markid = (int_marks.Max() + 1).ToString();
+                        add_mark1 = StringResources.Get(28718) + markid + StringResources.Get(28740) + colorcode + StringResources.Get(27926) + colorcode + StringResources.Get(28314) + colorcode + StringResources.Get(28482) + tagid + StringResources.Get(28870);
                     }
 
                     // 加入新的屬性值
@@ -342,11 +340,11 @@ namespace MT_Normalizer
                     else
                     {
                         content = content.Replace(StringResources.Get(28944), add_mark1 + StringResources.Get(28944));
-                        tagid1 = StringResources.Get(12228);
+                        markid = StringResources.Get(12228);
                     }
 
                     list.Add(content);
-                    list.Add(tagid1);
+                    list.Add(markid);
                 }
                 else if (filetype == StringResources.Get(27120))
                 {
@@ -370,8 +368,8 @@ namespace MT_Normalizer
 
                     if (int_marks.Count > 0)
                     {
-                        tagid1 = (int_marks.Max() + 1).ToString();
-                        add_mark1 = StringResources.Get(28718) + tagid1 + StringResources.Get(31080) + colorcode + StringResources.Get(30694) + tagid + StringResources.Get(28870);
+                        markid = (int_marks.Max() + 1).ToString();
+                        add_mark1 = StringResources.Get(28718) + markid + StringResources.Get(31080) + colorcode + StringResources.Get(30694) + tagid + StringResources.Get(28870);
                     }
 
                     // 加入新的屬性值
@@ -387,11 +385,11 @@ namespace MT_Normalizer
                     else
                     {
                         content = content.Replace(StringResources.Get(28944), add_mark1 + StringResources.Get(28944));
-                        tagid1 = StringResources.Get(12228);
+                        markid = StringResources.Get(12228);
                     }
 
                     list.Add(content);
-                    list.Add(tagid1);
+                    list.Add(markid);
                 }
                 else if (filetype == StringResources.Get(27132))
                 {
@@ -418,8 +416,8 @@ namespace MT_Normalizer
 
                     if (int_marks.Count > 0)
                     {
-                        tagid1 = (int_marks.Max() + 1).ToString();
-                        add_mark1 = StringResources.Get(32818) + tagid1 + StringResources.Get(32840) + colorcode + StringResources.Get(31912) + colorcode + StringResources.Get(32478) + tagid + StringResources.Get(32982);
+                        markid = (int_marks.Max() + 1).ToString();
+                        add_mark1 = StringResources.Get(32818) + markid + StringResources.Get(32840) + colorcode + StringResources.Get(31912) + colorcode + StringResources.Get(32478) + tagid + StringResources.Get(32982);
                         add_mark1 = add_mark1.Replace(StringResources.Get(314), StringResources.Get(6674));
                     }
 
@@ -436,11 +434,11 @@ namespace MT_Normalizer
                     else
                     {
                         content = content.Replace(StringResources.Get(28944), add_mark1 + StringResources.Get(28944));
-                        tagid1 = StringResources.Get(12228);
+                        markid = StringResources.Get(12228);
                     }
 
                     list.Add(content);
-                    list.Add(tagid1);
+                    list.Add(markid);
                 }
             }
             return list;
