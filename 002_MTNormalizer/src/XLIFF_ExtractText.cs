@@ -100,29 +100,29 @@ namespace MT_Normalizer
                     for (int i = 0; i < ruleitems.Count; i++)
                     {
                         //Add configure file check start
-                        string[] strArrayTemp = ruleitems[i].Split('\t');
+                        string[] fields = ruleitems[i].Split('\t');
                         // A rule line must have at least four tab-separated fields: a pattern, a
                         // group number, and two option words. Extra fields are ignored. Any
                         // malformed line only sets the shared error text and is skipped, so later
                         // rules still run, and the last error overwrites earlier ones.
-                        if (strArrayTemp.Length >= 4)
+                        if (fields.Length >= 4)
                         {
-                            if (strArrayTemp[0].Trim() != "")
+                            if (fields[0].Trim() != "")
                             {
                                 // The group number is checked with isInteger before
                                 // Convert.ToInt32. A rule whose group is higher than the pattern's
                                 // group count is not caught here; the match then records an empty
                                 // value.
-                                if (common.isInteger(strArrayTemp[1]))
+                                if (common.isInteger(fields[1]))
                                 {
                                     // Both option fields are lower-cased and trimmed before
                                     // comparison, so these checks ignore case and surrounding
                                     // spaces. ExtractString receives the same normalized forms.
-                                    if (strArrayTemp[2].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(384) || strArrayTemp[2].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(394))
+                                    if (fields[2].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(384) || fields[2].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(394))
                                     {
-                                        if (strArrayTemp[3].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(384) || strArrayTemp[3].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(394))
+                                        if (fields[3].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(384) || fields[3].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(394))
                                         {
-                                            ExtractString(file, content, strArrayTemp[0], Convert.ToInt32(strArrayTemp[1]), strArrayTemp[2].ToLower().Trim(), strArrayTemp[3].ToLower().Trim(), "");
+                                            ExtractString(file, content, fields[0], Convert.ToInt32(fields[1]), fields[2].ToLower().Trim(), fields[3].ToLower().Trim(), "");
                                         }
                                         else
                                         {
@@ -166,18 +166,18 @@ namespace MT_Normalizer
                         {
                             //Add configure file check start
 
-                            string[] strArrayTemp = ruleitems[i].Split('\t');
-                            if (strArrayTemp.Length >= 4)
+                            string[] fields = ruleitems[i].Split('\t');
+                            if (fields.Length >= 4)
                             {
-                                if (strArrayTemp[0].Trim() != "")
+                                if (fields[0].Trim() != "")
                                 {
-                                    if (common.isInteger(strArrayTemp[1]))
+                                    if (common.isInteger(fields[1]))
                                     {
-                                        if (strArrayTemp[2].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(384) || strArrayTemp[2].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(394))
+                                        if (fields[2].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(384) || fields[2].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(394))
                                         {
-                                            if (strArrayTemp[3].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(384) || strArrayTemp[3].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(394))
+                                            if (fields[3].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(384) || fields[3].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(394))
                                             {
-                                                ExtractString(file, content, strArrayTemp[0], Convert.ToInt32(strArrayTemp[1]), strArrayTemp[2].ToLower().Trim(), strArrayTemp[3].ToLower().Trim(), content);
+                                                ExtractString(file, content, fields[0], Convert.ToInt32(fields[1]), fields[2].ToLower().Trim(), fields[3].ToLower().Trim(), content);
                                             }
                                             else
                                             {
