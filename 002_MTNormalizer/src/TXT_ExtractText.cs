@@ -44,20 +44,20 @@ namespace MT_Normalizer
             for (int i = 0; i < ruleitems.Count; i++)
             {
                 //Add configure file check start
-                string[] strArrayTemp = ruleitems[i].Split('\t');
+                string[] fields = ruleitems[i].Split('\t');
                 // The same four-field rule check as the exchange-file extractor applies here. A
                 // bad line sets the shared error text and is skipped, and later lines still run.
-                if (strArrayTemp.Length >= 4)
+                if (fields.Length >= 4)
                 {
-                    if (strArrayTemp[0].Trim() != "")
+                    if (fields[0].Trim() != "")
                     {
-                        if (common.isInteger(strArrayTemp[1]))
+                        if (common.isInteger(fields[1]))
                         {
-                            if (strArrayTemp[2].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(384) || strArrayTemp[2].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(394))
+                            if (fields[2].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(384) || fields[2].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(394))
                             {
-                                if (strArrayTemp[3].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(384) || strArrayTemp[3].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(394))
+                                if (fields[3].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(384) || fields[3].ToLower().Trim() == Runtime1.AvQWFNLASpRdeoT7QPma(394))
                                 {
-                                    ExtractString(file, content, strArrayTemp[0], Convert.ToInt32(strArrayTemp[1]), strArrayTemp[2].ToLower().Trim(), strArrayTemp[3].ToLower().Trim(), "");
+                                    ExtractString(file, content, fields[0], Convert.ToInt32(fields[1]), fields[2].ToLower().Trim(), fields[3].ToLower().Trim(), "");
                                 }
                                 else
                                 {
