@@ -26,7 +26,7 @@ namespace MT_Normalizer
 		public string MT(string file)
 		{
 			List<List<string>> translationlist = new List<List<string>>();
-			string translationtags = "";
+			string result = "";
 			
 			string newtmx = file+".tmx";
 			
@@ -49,21 +49,21 @@ namespace MT_Normalizer
 			// never writes over it. Remove that folder to process the package again.
 			if (Directory.Exists(filepath))
 			{
-				return translationtags;
+				return result;
 			}
 			// Extraction happens before the content and language checks, so the folder stays even
 			// when nothing is translated.
 			ZipFile.ExtractToDirectory(file, filepath);
 			if (!File.Exists(xlf))
 			{
-				return translationtags;
+				return result;
 			}
 			
 			string content = common.getFileContent(xlf);
 			
 			if(content == "" || sourcelangcode == "" || targetlangcode == "")
 			{
-				return translationtags;
+				return result;
 			}
 			
 			Regex sre = new Regex(pattern, ro);
@@ -176,11 +176,11 @@ namespace MT_Normalizer
 						if(mtengine==IMTENGINE) System.Threading.Thread.Sleep(1000);
 					}
 					
-					translationtags = common.createTMX(translationlist, sourcelangname, targetlangname, "template.tmx");
+					result = common.createTMX(translationlist, sourcelangname, targetlangname, "template.tmx");
 					
-					if(translationtags!="")
+					if(result!="")
 					{
-						common.createFile(newtmx, translationtags);
+						common.createFile(newtmx, result);
 					}
 				}
 				
@@ -189,7 +189,7 @@ namespace MT_Normalizer
 				// empty.
 				if(populatetranslation && translationlist.Count>0)
 				{
-					translationtags = content;
+					result = content;
 					totalnum = translationlist.Count;
 					
 					for(int i=0;i<translationlist.Count;i++)
@@ -202,10 +202,10 @@ namespace MT_Normalizer
 						string ntextpattern = @"<source([^>]*?) id=""" + translationlist[i][0] + @"""[^>]*?>([^<]*?)</source>(.*)<target([^>]*?)></target>";
 						
 						Regex ntextre = new Regex(ntextpattern, ro);
-						MatchCollection mca1 = Regex.Matches(translationtags, ntextpattern, ro);
+						MatchCollection mca1 = Regex.Matches(result, ntextpattern, ro);
 						if(mca1.Count>0)
 						{
-							translationtags = ntextre.Replace(translationtags, match => ReplaceText(match, translationlist[i][2]));
+							result = ntextre.Replace(result, match => ReplaceText(match, translationlist[i][2]));
 						}
 						
 						if(totalnum>0) 
@@ -216,7 +216,7 @@ namespace MT_Normalizer
 					}
 				}
 			}
-			return translationtags;
+			return result;
 		}
 		
 		private string ReplaceText(Match m, string newtarget)
