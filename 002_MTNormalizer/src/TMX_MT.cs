@@ -82,11 +82,11 @@ namespace MT_Normalizer
 						{
 							robj = robj.Replace("<", "&lt;");
 						}
-						List<string> tuvnum = new List<string>();
-						tuvnum.Add(tunum.ToString());
-						tuvnum.Add(robj);
-						tuvnum.Add("");
-						translationlist.Add(tuvnum);
+						List<string> segment = new List<string>();
+						segment.Add(tunum.ToString());
+						segment.Add(robj);
+						segment.Add("");
+						translationlist.Add(segment);
 					}
 				}
 				
@@ -146,11 +146,11 @@ namespace MT_Normalizer
 								// Empty translations are dropped and never reach the TMX.
 								if(target != "")
 								{
-									List<string> m_tuvnum = new List<string>();
-									m_tuvnum.Add(number);
-									m_tuvnum.Add(source);
-									m_tuvnum.Add(target);
-									finaltranslationlist.Add(m_tuvnum);
+									List<string> segment = new List<string>();
+									segment.Add(number);
+									segment.Add(source);
+									segment.Add(target);
+									finaltranslationlist.Add(segment);
 								}
 							}
 						}
