@@ -324,14 +324,14 @@ namespace MT_Normalizer
             for (int i = 0; i < files.Length; i++)
             {
                 progress = (i + 1).ToString() + "/" + files.Length.ToString();
-                Dispatcher4 dispathcher = new Dispatcher4();
-                dispathcher.statusstrip = statusstrip;
-                dispathcher.progress = progress;
-                dispathcher.ruleitems = ruleitems;
-                dispathcher.removetag = removetag;
-                dispathcher.checkfield = checkfield;
-                dispathcher.includecontext = includecontext;
-                List<List<string>> answer = dispathcher.Run<List<List<string>>>(files[i]);
+                Dispatcher4 dispatcher = new Dispatcher4();
+                dispatcher.statusstrip = statusstrip;
+                dispatcher.progress = progress;
+                dispatcher.ruleitems = ruleitems;
+                dispatcher.removetag = removetag;
+                dispatcher.checkfield = checkfield;
+                dispatcher.includecontext = includecontext;
+                List<List<string>> answer = dispatcher.Run<List<List<string>>>(files[i]);
                 foreach (List<string> row in answer)
                 {
                     result.AppendLine(string.Join("\t", row));
