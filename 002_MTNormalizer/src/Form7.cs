@@ -467,20 +467,20 @@ namespace MT_Normalizer
             for (int i = 0; i < files.Length; i++)
             {
                 progress = (i + 1).ToString() + "/" + files.Length.ToString();
-                Dispatcher7 dispathcher = new Dispatcher7();
-                dispathcher.statusstrip = statusstrip;
-                dispathcher.progress = progress;
-                dispathcher.mtengine = mtengine;
-                dispathcher.sourcelangname = sourcelangname;
-                dispathcher.targetlangname = targetlangname;
-                dispathcher.pid = pid;
-                dispathcher.key = key;
-                dispathcher.groupcapacity = groupcapacity;
-                dispathcher.populatetranslation = populatetranslation;
-                dispathcher.addmtmarker = addmtmarker;
-                dispathcher.translaterepetition = translaterepetition;
-                dispathcher.skiplockedseg = skiplockedseg;
-                string result = dispathcher.Run<string>(files[i]);
+                Dispatcher7 dispatcher = new Dispatcher7();
+                dispatcher.statusstrip = statusstrip;
+                dispatcher.progress = progress;
+                dispatcher.mtengine = mtengine;
+                dispatcher.sourcelangname = sourcelangname;
+                dispatcher.targetlangname = targetlangname;
+                dispatcher.pid = pid;
+                dispatcher.key = key;
+                dispatcher.groupcapacity = groupcapacity;
+                dispatcher.populatetranslation = populatetranslation;
+                dispatcher.addmtmarker = addmtmarker;
+                dispatcher.translaterepetition = translaterepetition;
+                dispatcher.skiplockedseg = skiplockedseg;
+                string result = dispatcher.Run<string>(files[i]);
                 if (result != "")
                 {
                     common.createBackupFile(files[i]);
