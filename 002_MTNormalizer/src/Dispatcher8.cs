@@ -59,7 +59,7 @@ namespace MT_Normalizer
         /// </summary>
         public override T Run<T>(params object[] parameters)
         {
-            string currentcall = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
+            string namesp = MethodBase.GetCurrentMethod().DeclaringType.Namespace.ToString();
 
             string results = "";
 
@@ -74,7 +74,7 @@ namespace MT_Normalizer
             {
                 string selectedfiletype = Path.GetExtension(file).Substring(1).ToUpperInvariant();
                 // Both extensions are handled by MXLIFF_GenerateDualLanguageTranslation in this namespace.
-                dynamic callclass = Assembly.GetExecutingAssembly().CreateInstance(currentcall + ".MXLIFF_GenerateDualLanguageTranslation");
+                dynamic callclass = Assembly.GetExecutingAssembly().CreateInstance(namesp + ".MXLIFF_GenerateDualLanguageTranslation");
 
                 callclass.statusstrip = statusstrip;
                 callclass.progress = progress;
