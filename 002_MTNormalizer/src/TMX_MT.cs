@@ -124,7 +124,7 @@ namespace MT_Normalizer
 						
 						// Progress is shown as a ratio; for example, 150 of 600 translated gives
 						// "0.25".
-						SetStatusMessage(((float)totalnum/(float)translationlist.Count).ToString("0.00"), totalnum.ToString(), filename, progress);
+						SetStatusMessage(((float)totalnum/translationlist.Count).ToString("0.00"), totalnum.ToString(), filename, progress);
 						
 						if(mtstringlist.Count>0)
 						{

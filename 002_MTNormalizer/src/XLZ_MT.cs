@@ -143,7 +143,7 @@ namespace MT_Normalizer
 						
 						totalnum = totalnum+mtstringlist.Count;
 						
-						SetStatusMessage(((float)totalnum/(float)segmentslist.Count).ToString("0.00"), totalnum.ToString(), filename, progress);
+						SetStatusMessage(((float)totalnum/segmentslist.Count).ToString("0.00"), totalnum.ToString(), filename, progress);
 						
 						if(mtstringlist.Count>0)
 						{
