@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 
 namespace MT_Normalizer
@@ -25,9 +24,7 @@ namespace MT_Normalizer
         public string GenerateDualLanguageTranslation(string file)
         {
             filename = Path.GetFileName(file);
-            string input = "";
-            string fulltext = common.getFileContent(file);
-            input = fulltext;
+            string input = common.getFileContent(file);
 
 
             Regex r = new Regex(targetpattern, ro);
@@ -64,7 +61,6 @@ namespace MT_Normalizer
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string ReplaceText(Match m)
         {
             string match = m.Value.ToString();

@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Linq;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
@@ -22,7 +21,6 @@ namespace MT_Normalizer
 		RegexOptions ro;
 		string pattern;
 		
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string MT(string file)
 		{
 			List<List<string>> finaltranslationlist = new List<List<string>>();
@@ -84,11 +82,11 @@ namespace MT_Normalizer
 						{
 							robj = robj.Replace("<", "&lt;");
 						}
-						List<string> tuvnum = new List<string>();
-						tuvnum.Add(tunum.ToString());
-						tuvnum.Add(robj);
-						tuvnum.Add("");
-						translationlist.Add(tuvnum);
+						List<string> segment = new List<string>();
+						segment.Add(tunum.ToString());
+						segment.Add(robj);
+						segment.Add("");
+						translationlist.Add(segment);
 					}
 				}
 				
@@ -126,7 +124,7 @@ namespace MT_Normalizer
 						
 						// Progress is shown as a ratio; for example, 150 of 600 translated gives
 						// "0.25".
-						SetStatusMessage(((float)totalnum/(float)translationlist.Count).ToString("0.00"), totalnum.ToString(), filename, progress);
+						SetStatusMessage(((float)totalnum/translationlist.Count).ToString("0.00"), totalnum.ToString(), filename, progress);
 						
 						if(mtstringlist.Count>0)
 						{
@@ -148,11 +146,11 @@ namespace MT_Normalizer
 								// Empty translations are dropped and never reach the TMX.
 								if(target != "")
 								{
-									List<string> m_tuvnum = new List<string>();
-									m_tuvnum.Add(number);
-									m_tuvnum.Add(source);
-									m_tuvnum.Add(target);
-									finaltranslationlist.Add(m_tuvnum);
+									List<string> segment = new List<string>();
+									segment.Add(number);
+									segment.Add(source);
+									segment.Add(target);
+									finaltranslationlist.Add(segment);
 								}
 							}
 						}
@@ -174,7 +172,6 @@ namespace MT_Normalizer
 			return tmxstring;
 		}
 		
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public TMX_MT()
 		{
 			

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Linq;
 using System.IO.Compression;
-using System.Runtime.CompilerServices;
 
 namespace MT_Normalizer
 {
@@ -24,11 +23,10 @@ namespace MT_Normalizer
 		RegexOptions ro;
 		string pattern;
 		
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string MT(string file)
 		{
 			List<List<string>> translationlist = new List<List<string>>();
-			string translationtags = "";
+			string result = "";
 			
 			string newtmx = file+".tmx";
 			
@@ -51,21 +49,21 @@ namespace MT_Normalizer
 			// never writes over it. Remove that folder to process the package again.
 			if (Directory.Exists(filepath))
 			{
-				return translationtags;
+				return result;
 			}
 			// Extraction happens before the content and language checks, so the folder stays even
 			// when nothing is translated.
 			ZipFile.ExtractToDirectory(file, filepath);
 			if (!File.Exists(xlf))
 			{
-				return translationtags;
+				return result;
 			}
 			
 			string content = common.getFileContent(xlf);
 			
 			if(content == "" || sourcelangcode == "" || targetlangcode == "")
 			{
-				return translationtags;
+				return result;
 			}
 			
 			Regex sre = new Regex(pattern, ro);
@@ -145,7 +143,7 @@ namespace MT_Normalizer
 						
 						totalnum = totalnum+mtstringlist.Count;
 						
-						SetStatusMessage(((float)totalnum/(float)segmentslist.Count).ToString("0.00"), totalnum.ToString(), filename, progress);
+						SetStatusMessage(((float)totalnum/segmentslist.Count).ToString("0.00"), totalnum.ToString(), filename, progress);
 						
 						if(mtstringlist.Count>0)
 						{
@@ -178,11 +176,11 @@ namespace MT_Normalizer
 						if(mtengine==IMTENGINE) System.Threading.Thread.Sleep(1000);
 					}
 					
-					translationtags = common.createTMX(translationlist, sourcelangname, targetlangname, "template.tmx");
+					result = common.createTMX(translationlist, sourcelangname, targetlangname, "template.tmx");
 					
-					if(translationtags!="")
+					if(result!="")
 					{
-						common.createFile(newtmx, translationtags);
+						common.createFile(newtmx, result);
 					}
 				}
 				
@@ -191,7 +189,7 @@ namespace MT_Normalizer
 				// empty.
 				if(populatetranslation && translationlist.Count>0)
 				{
-					translationtags = content;
+					result = content;
 					totalnum = translationlist.Count;
 					
 					for(int i=0;i<translationlist.Count;i++)
@@ -204,10 +202,10 @@ namespace MT_Normalizer
 						string ntextpattern = @"<source([^>]*?) id=""" + translationlist[i][0] + @"""[^>]*?>([^<]*?)</source>(.*)<target([^>]*?)></target>";
 						
 						Regex ntextre = new Regex(ntextpattern, ro);
-						MatchCollection mca1 = Regex.Matches(translationtags, ntextpattern, ro);
+						MatchCollection mca1 = Regex.Matches(result, ntextpattern, ro);
 						if(mca1.Count>0)
 						{
-							translationtags = ntextre.Replace(translationtags, match => ReplaceText(match, translationlist[i][2]));
+							result = ntextre.Replace(result, match => ReplaceText(match, translationlist[i][2]));
 						}
 						
 						if(totalnum>0) 
@@ -218,10 +216,9 @@ namespace MT_Normalizer
 					}
 				}
 			}
-			return translationtags;
+			return result;
 		}
 		
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string ReplaceText(Match m, string newtarget)
 		{
 			string mout = m.Value.ToString();
@@ -252,7 +249,6 @@ namespace MT_Normalizer
 			return mout;
 		}
 		
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string SubReplaceText(Match m, string newtarget)
 		{
 			string omout = m.Value.ToString();
@@ -275,7 +271,6 @@ namespace MT_Normalizer
 			return omout;
 		}
 		
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public XLZ_MT()
 		{
 			
