@@ -8,7 +8,6 @@ using System.Net;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Web.Script.Serialization;
@@ -24,7 +23,6 @@ namespace MT_Normalizer
     public class Common
     {
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string xmlStringEscape(string st)
         {
             string rs = "";
@@ -33,14 +31,12 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string xmlStringUnescape(string st)
         {
             string rs = "";
             rs = System.Net.WebUtility.HtmlDecode(st);
             return rs;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public float fractionToDecimal(string input)
         {
             var split = input.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
@@ -64,7 +60,6 @@ namespace MT_Normalizer
             throw new ArgumentException();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool matchGroupExist(string inputst,string pattern,string groupnum,RegexOptions ro)
         {
             bool br = false;
@@ -75,7 +70,6 @@ namespace MT_Normalizer
             return br;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool isInteger(string inputst)
         {
             bool br = false;
@@ -87,7 +81,6 @@ namespace MT_Normalizer
             return br;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool hasExceptionalItem(string inputst,List<string> exceptionitems)
         {
             bool br = false;
@@ -105,7 +98,6 @@ namespace MT_Normalizer
             return br;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string replaceTextsInString(string content,string searchpattern,string replacepattern,string ignorecase,string singline,string regxnum,List<List<string>> exceptionitems)
         {
             string rs = content;
@@ -132,7 +124,6 @@ namespace MT_Normalizer
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string replaceTextsInString_ReplaceText(Match m,string searchpattern,string replacepattern,string regxnum, List<List<string>> exceptionitems, RegexOptions ro)
         {
             bool isexception = false;
@@ -169,7 +160,6 @@ namespace MT_Normalizer
             return st;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string removePlainTexts(string inputst,string[] replacels)
         {
             string rs = inputst;
@@ -179,14 +169,12 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public double stringToTwoDecimal(string st)
         {
             double db = Convert.ToDouble(st);
             return (int)(db * 10000) / 10000.0;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string generalExecuteCommandLine(string command)
         {
             StringBuilder sb = new StringBuilder();
@@ -212,7 +200,6 @@ namespace MT_Normalizer
             return sb.ToString();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string generateTMX(List<string> sourcelist,List<string> targetlist,string sourcelangcode,string targetlangcode)
         {
             string rs = "";
@@ -246,7 +233,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string trimUnusefulCharacters(string inputst)
         {
             string rs = inputst;
@@ -254,7 +240,6 @@ namespace MT_Normalizer
             return rs.Trim();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<List<string>> getSegmentList(string[] srcfiles,string[] tgtfiles)
         {
             List<List<string>> rl = new List<List<string>>();
@@ -354,7 +339,6 @@ namespace MT_Normalizer
             return rl;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<List<string>> parseAlignOutput(string output,string pattern)
         {
             List<List<string>> rl = new List<List<string>>();
@@ -387,7 +371,6 @@ namespace MT_Normalizer
         }
 
         //修改界面上语言项
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void setSettingDefaultLanguage(string xmlfile,string lang)
         {
             XDocument doc = XDocument.Load(xmlfile);
@@ -400,7 +383,6 @@ namespace MT_Normalizer
             doc.Save(xmlfile);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string getSettingDefaultLanguage(string xmlfile)
         {
             string rs = "";
@@ -414,13 +396,11 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string simpleEscapeRegularExpression(string inputreg)
         {
             string rs = inputreg;
             return Regex.Escape(rs);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string StringToUnicode(string s)
         {
             char[] charbuf = s.ToCharArray(); //将字符串转换为字符数组
@@ -434,7 +414,6 @@ namespace MT_Normalizer
             return sb.ToString();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string UnicodeToString(string srcText)
         {
             string dst = "";
@@ -454,7 +433,6 @@ namespace MT_Normalizer
         }
 
         //移除原版trados用的segid替代unicode格式的字符串为原来的字符串
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string ConvertUnicodeInSegidToPlaintext(string segid)
         {
             string rs = segid;
@@ -469,7 +447,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string ConvertUnicodeInSegidToPlaintext_ReplaceText(Match m)
         {
             string rs = m.Value.ToString();
@@ -482,7 +459,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<List<string>> removeDuplicateSeg(List<List<string>> seglist, int checkindex)
         {
             List<List<string>> rl = new List<List<string>>();
@@ -510,7 +486,6 @@ namespace MT_Normalizer
 
 
         //读入并抽取tmx中的source和target，组成<index，string1，string2>并返回
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<List<string>> readTMX(string tmxfile)
         {
             int segnum = 0;
@@ -548,7 +523,6 @@ namespace MT_Normalizer
         }
 
         //根据传入的tmx信息【index,source,target】和转入相应语言后生成一个tmx字符串
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string createTMX(List<List<string>> inputlist,string sourcelangname,string targetlangname,string mode = "Trados")
         {
             string rs = "";
@@ -599,7 +573,6 @@ namespace MT_Normalizer
 
 
         //将list拆分为相应大小的子list，返回含子list的list 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<List<T>> splitList<T>(List<T> ls, int nSize)
         {
             List<List<T>> returnList = new List<List<T>>();
@@ -611,7 +584,6 @@ namespace MT_Normalizer
         }
 
         //通过post返回翻译
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<List<string>> TranSmart_MT_Json_Post(string Url, string[] sourcelist, string sl, string tl, string user,string token)
         {
             string Url1 = Url;
@@ -668,7 +640,6 @@ namespace MT_Normalizer
         }
 
         //通过post返回翻译
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<List<List<string>>> MT_Json_Post(string Url, List<List<string>> inputlist,string mtengine, string sourcelangcode, string targetlangcode,string pid,string key)
         {
             List<List<string>> resultlist = new List<List<string>>();
@@ -732,7 +703,6 @@ namespace MT_Normalizer
         }
 
         //通过post返回post的结果
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<string> Http_Post(string Url,string postDataStr)
         {
             string retString = "";
@@ -754,7 +724,6 @@ namespace MT_Normalizer
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private byte[] GetKey(byte[] keyBytes)
         {
             int basecount = 16;
@@ -770,7 +739,6 @@ namespace MT_Normalizer
             return keyBytes;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string AES_Encrypt(string str,string key)
         {
             if (string.IsNullOrEmpty(str)) return null;
@@ -788,7 +756,6 @@ namespace MT_Normalizer
             return Convert.ToBase64String(resultArray, 0, resultArray.Length);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string AES_Decrypt(string str, string key)
         {
             if (string.IsNullOrEmpty(str)) return null;
@@ -805,7 +772,6 @@ namespace MT_Normalizer
             return Encoding.UTF8.GetString(resultArray);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public async static Task<string> getNewVersion()
         {
             string result = "";
@@ -834,7 +800,6 @@ namespace MT_Normalizer
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool isUpdateAvailable(string newversion)
         {
             string currentversion = Application.ProductVersion;
@@ -847,7 +812,6 @@ namespace MT_Normalizer
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string getFoldername(string folderpath)
         {
             folderpath = folderpath.Replace("/", "\\") ;
@@ -858,7 +822,6 @@ namespace MT_Normalizer
             return folderpath;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetUUID()
         {
             string result = "";
@@ -872,7 +835,6 @@ namespace MT_Normalizer
             return result;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ColumnAdress(int col)
         {
             if (col <= 26)  //26个英文字母范围内
@@ -893,7 +855,6 @@ namespace MT_Normalizer
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int ColumnNumber(string colAdress)
         {
             int[] digits = new int[colAdress.Length];
@@ -910,21 +871,18 @@ namespace MT_Normalizer
             return res;  //返回res就可得列号
         }
         //根据dictationary的key得到value在dic中的序列
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int getDictIndex(Dictionary<string,int> dict,string key)
         {
             int index = Array.IndexOf(dict.Keys.ToArray(), key);
             return index;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int getStrDictIndex(Dictionary<string, string> dict, string key)
         {
             int index = Array.IndexOf(dict.Keys.ToArray(), key);
             return index;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<int> AllIndexesOf(string str, string value)
         {
             if (String.IsNullOrEmpty(value))
@@ -938,7 +896,6 @@ namespace MT_Normalizer
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<TextPosition> getPlainPositionList(string longst,string shortst)
         {
             List<TextPosition> rl = new List<TextPosition>();
@@ -956,7 +913,6 @@ namespace MT_Normalizer
             return rl;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<TextPosition> getRegxPositionList(string longst,string pattern)
         {
             RegexOptions ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
@@ -977,7 +933,6 @@ namespace MT_Normalizer
         }
 
         //判断传入值是否为数值（0-9或正负号）
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsInteger(string s)
         {
             string pattern = @"^[-+]?\d+$";
@@ -986,7 +941,6 @@ namespace MT_Normalizer
 
         //结束传入名称的进程
         // Only processes without a window (instances left hidden) end; ones the user has open stay.
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void killProcess(string processname)
         {
             Process[] processes = Process.GetProcessesByName(processname);
@@ -1000,7 +954,6 @@ namespace MT_Normalizer
         }
 
         //抽取完整的s1*s2内容项
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<List<string>> getItemList(List<string> list,int colnum)
         {
             List<List<string>> returnlist = new List<List<string>>();
@@ -1026,7 +979,6 @@ namespace MT_Normalizer
         }
 
         //转换16进制的字符串为RGB颜色
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string ConvertHexColorToRGB(string hexcolor)
         {
             Color color = ColorTranslator.FromHtml(hexcolor);
@@ -1040,7 +992,6 @@ namespace MT_Normalizer
         //下面部分为xml相关
 
         //读取xml配置文件内容
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<List<string>> LoadSetting(string xmlfile)
         {
             XmlDocument doc1 = new XmlDocument();
@@ -1091,7 +1042,6 @@ namespace MT_Normalizer
         }
 
         //更新xml文件的相应配置
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool UpdateSetting(string xmlfile,List<string> optionls)
         {
             try
@@ -1169,7 +1119,6 @@ namespace MT_Normalizer
             return true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string getNodeValue(XmlNode genernal_node, string xpath)
         {
             string rs = "";
@@ -1181,7 +1130,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string[] FolderLookUp(string path, int currentLevel, int maxLevel)
         {
             if (currentLevel > maxLevel)
@@ -1211,7 +1159,6 @@ namespace MT_Normalizer
 
         //伪翻译使用的替换替代函数
         //主要用于将传入的单词替换为特定字母字符串
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string pesudoTranslate(string inputst,string mock)
         {
             string rs = inputst;
@@ -1237,7 +1184,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string PesudoTranslateReplaceTextRegx(Match m, string mock)
         {
             string targetmandatest = m.Value.ToString();
@@ -1273,7 +1219,6 @@ namespace MT_Normalizer
             return targetmandatest;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string PesudoTranslateReplaceTextString(string st,string mock)
         {
             string rs = st;
@@ -1303,7 +1248,6 @@ namespace MT_Normalizer
             return htmlencode(rs);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string htmlencode(string str)
         {
             if (str == null || str == "") return "";
@@ -1313,7 +1257,6 @@ namespace MT_Normalizer
             return str;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string htmldecode(string str)
         {
             if (str == null || str == "") return "";
@@ -1323,7 +1266,6 @@ namespace MT_Normalizer
             return str;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool VerifyText(string targetst, string pattern)
         {
             RegexOptions ro = RegexOptions.Singleline;
@@ -1335,7 +1277,6 @@ namespace MT_Normalizer
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool VerifyTextWithOption(string targetst, string pattern,RegexOptions options)
         {
             Regex reg1 = new Regex(pattern, options);
@@ -1346,7 +1287,6 @@ namespace MT_Normalizer
             return false;
         }
         //获取文件类型
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string getFileType(string inputst)
         {
             string rs = "";
@@ -1358,7 +1298,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string getFileContent(string file)
         {
             FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read);
@@ -1369,7 +1308,6 @@ namespace MT_Normalizer
             return content;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void createFile(string file, string content)
         {
             using (StreamWriter sw = new StreamWriter(file))
@@ -1379,7 +1317,6 @@ namespace MT_Normalizer
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void createFileWithEncoding(string file, string content,Encoding enc)
         {
             using (StreamWriter sw = new StreamWriter(file,false,enc))
@@ -1390,7 +1327,6 @@ namespace MT_Normalizer
         }
 
         //添加内容到文件
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void appendTextToFile(string file, string content)
         {
             if (File.Exists(file))
@@ -1411,7 +1347,6 @@ namespace MT_Normalizer
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void createBackupFile(string oldfile)
         {
             string newfile = oldfile + ".bak";
@@ -1422,7 +1357,6 @@ namespace MT_Normalizer
             File.Copy(oldfile,newfile);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void addU8Bom(string file)
         {
             using (FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read))
@@ -1445,7 +1379,6 @@ namespace MT_Normalizer
             }
         }
 		
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsTextFile(string fileName)
         {
 		    FileStream fs =new FileStream(fileName, FileMode.Open, FileAccess.Read); 
@@ -1475,7 +1408,6 @@ namespace MT_Normalizer
 		    }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<string> getEachLineFromFile(string file)
         {
             List<string> rs = new List<string>();
@@ -1494,7 +1426,6 @@ namespace MT_Normalizer
             return rs;
         }
 		
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<string> getEachLineFromString(string s)
         {
             List<string> rs = new List<string>();
@@ -1508,7 +1439,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int getLineAmountFromString(string s)
         {
             int rs = 0;
@@ -1522,7 +1452,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool checkUrlVisit(string url)
         {
             try
@@ -1544,7 +1473,6 @@ namespace MT_Normalizer
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Int32 GetRGBFromColor(Color color)
         {
             Byte r, g, b;
@@ -1555,7 +1483,6 @@ namespace MT_Normalizer
             return value;
         }
         //return a form by its name
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public System.Windows.Forms.Form GetReflactForm(string formName)
         {
             foreach (var form in System.Windows.Forms.Application.OpenForms)
@@ -1569,7 +1496,6 @@ namespace MT_Normalizer
         }
 
         //Return the control from the form
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public System.Windows.Forms.Control GetControl(Form form, string controlName)
         {
             System.Reflection.FieldInfo[] fields = form.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
@@ -1586,7 +1512,6 @@ namespace MT_Normalizer
         }
 
         //移除tag
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string StripTags(string inputst)
         {
             string rs = inputst;
@@ -1596,7 +1521,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string strictStripTags(string inputst)
         {
             string rs = inputst;
@@ -1608,7 +1532,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string mqStripTags(string inputst,bool includetag)
         {
             string rs = inputst;
@@ -1640,7 +1563,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string RemoveNamespace(string inputst)
         {
             string rs = inputst;
@@ -1660,7 +1582,6 @@ namespace MT_Normalizer
         }
 
         //match evaluator function
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static string RemoveNamespace_ReplaceText(Match m, List<string> namespacelist)
         {
             string rs = m.Value.ToString();
@@ -1677,7 +1598,6 @@ namespace MT_Normalizer
         }
 
         //提取match结果中某组的值
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string extractText(string inputst,string pattern,int groupnum,RegexOptions options)
         {
             Regex reg1 = new Regex(pattern, options);
@@ -1691,7 +1611,6 @@ namespace MT_Normalizer
         }
 
         //替换掉文本中特定字符
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string CTReplaceTargetSegment(string inputst,bool addspace,string langpair)
         {
             string rs = inputst;
@@ -1791,7 +1710,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string encapsulateNewString(string revisedtarget,string target)
         {
 string target1 = target;
@@ -1847,7 +1765,6 @@ return finalstr;
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static int[] DiffCharCodes(string aText, bool ignoreCase)
         {
             if (ignoreCase) aText = aText.ToUpperInvariant();
