@@ -25,17 +25,13 @@ namespace MT_Normalizer
 
         public string xmlStringEscape(string st)
         {
-            string rs = "";
-            rs = System.Security.SecurityElement.Escape(st);
-            rs = rs.Replace("\n", "&#xA;");
-            return rs;
+            string rs = System.Security.SecurityElement.Escape(st);
+            return rs.Replace("\n", "&#xA;");
         }
 
         public string xmlStringUnescape(string st)
         {
-            string rs = "";
-            rs = System.Net.WebUtility.HtmlDecode(st);
-            return rs;
+            return System.Net.WebUtility.HtmlDecode(st);
         }
         public float fractionToDecimal(string input)
         {
@@ -62,12 +58,10 @@ namespace MT_Normalizer
 
         public bool matchGroupExist(string inputst,string pattern,string groupnum,RegexOptions ro)
         {
-            bool br = false;
             Regex regex = new Regex(pattern, ro);
             Match m = regex.Match(inputst);
             Group group = m.Groups[Convert.ToInt32(groupnum)];
-            br = group.Success;
-            return br;
+            return group.Success;
         }
 
         public bool isInteger(string inputst)
@@ -235,8 +229,7 @@ namespace MT_Normalizer
 
         public string trimUnusefulCharacters(string inputst)
         {
-            string rs = inputst;
-            rs = Regex.Replace(rs, "[\x00-\x08\x0B\x0C\x0E-\x1F]|[$]","");
+            string rs = Regex.Replace(inputst, "[\x00-\x08\x0B\x0C\x0E-\x1F]|[$]","");
             return rs.Trim();
         }
 
@@ -398,8 +391,7 @@ namespace MT_Normalizer
 
         public static string simpleEscapeRegularExpression(string inputreg)
         {
-            string rs = inputreg;
-            return Regex.Escape(rs);
+            return Regex.Escape(inputreg);
         }
         public static string StringToUnicode(string s)
         {
@@ -421,8 +413,7 @@ namespace MT_Normalizer
             int len = srcText.Length / 6;
             for (int i = 0; i <= len - 1; i++)
             {
-                string str = "";
-                str = src.Substring(0, 6).Substring(2);
+                string str = src.Substring(0, 6).Substring(2);
                 src = src.Substring(6);
                 byte[] bytes = new byte[2];
                 bytes[1] = byte.Parse(int.Parse(str.Substring(0, 2), System.Globalization.NumberStyles.HexNumber).ToString());
@@ -466,16 +457,16 @@ namespace MT_Normalizer
             {
                 for (int i = 0; i < seglist.Count; i++)
                 {
-                    bool rsn = false;
+                    bool found = false;
                     for (int j = 0; j < rl.Count; j++)
                     {
                         if (seglist[i][checkindex] == rl[j][checkindex])
                         {
-                            rsn = true;
+                            found = true;
                             break;
                         }
                     }
-                    if (!rsn)
+                    if (!found)
                     {
                         rl.Add(seglist[i]);
                     }
@@ -586,9 +577,7 @@ namespace MT_Normalizer
         //通过post返回翻译
         public async Task<List<string>> TranSmart_MT_Json_Post(string Url, string[] sourcelist, string sl, string tl, string user,string token)
         {
-            string Url1 = Url;
             List<string> resultlist = new List<string>();
-            string jsonString = "";
             TranSmart_header th = new TranSmart_header();
             th.fn = "MTHub";
             th.token = token;
@@ -608,10 +597,10 @@ namespace MT_Normalizer
             string tref1 = jss.Serialize(tref);
             string tsource1 = jss.Serialize(tsource);
             string ttarget1 = jss.Serialize(ttarget);
-            jsonString = "{\"header\":" + th1 + ",\"reference\":" + tref1 + ",\"source\":" + tsource1 + ",\"target\":" + ttarget1 + "}";
+            string jsonString = "{\"header\":" + th1 + ",\"reference\":" + tref1 + ",\"source\":" + tsource1 + ",\"target\":" + ttarget1 + "}";
             await Task.Run(() =>
             {
-                HttpWebRequest request = WebRequest.Create(Url1) as HttpWebRequest;
+                HttpWebRequest request = WebRequest.Create(Url) as HttpWebRequest;
                 request.ContentType = "application/json";
                 request.Method = "POST";
                 using (StreamWriter writer = new StreamWriter(request.GetRequestStream()))
@@ -643,7 +632,6 @@ namespace MT_Normalizer
         public async Task<List<List<string>>> MT_Json_Post(string Url, List<List<string>> inputlist,string mtengine, string sourcelangcode, string targetlangcode,string pid,string key)
         {
             List<List<string>> resultlist = new List<List<string>>();
-            string jsonString = "";
             List<MachineTrans> ls = new List<MachineTrans>();
             for(int i = 0; i < inputlist.Count; i++)
             {
@@ -665,7 +653,7 @@ namespace MT_Normalizer
             };
             JavaScriptSerializer jss = new JavaScriptSerializer();
             jss.MaxJsonLength = int.MaxValue;
-            jsonString = jss.Serialize(mt);
+            string jsonString = jss.Serialize(mt);
             await Task.Run(() =>
             {
                 HttpWebRequest request = WebRequest.Create(Url) as HttpWebRequest;
@@ -759,7 +747,7 @@ namespace MT_Normalizer
         public string AES_Decrypt(string str, string key)
         {
             if (string.IsNullOrEmpty(str)) return null;
-            Byte[] toEncryptArray = Convert.FromBase64String(str);
+            Byte[] toDecryptArray = Convert.FromBase64String(str);
 
             RijndaelManaged rms = new RijndaelManaged
             {
@@ -768,7 +756,7 @@ namespace MT_Normalizer
                 Padding = PaddingMode.PKCS7
             };
             ICryptoTransform cTransform = rms.CreateDecryptor();
-            Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+            Byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
             return Encoding.UTF8.GetString(resultArray);
         }
 
@@ -839,8 +827,7 @@ namespace MT_Normalizer
         {
             if (col <= 26)  //26个英文字母范围内
             {
-                string ss = Convert.ToChar(col + 64).ToString();//将数字转换成字符串
-                return ss;
+                return Convert.ToChar(col + 64).ToString();//将数字转换成字符串
             }
             else   //AA以上的列号
             {
@@ -873,14 +860,12 @@ namespace MT_Normalizer
         //根据dictationary的key得到value在dic中的序列
         public int getDictIndex(Dictionary<string,int> dict,string key)
         {
-            int index = Array.IndexOf(dict.Keys.ToArray(), key);
-            return index;
+            return Array.IndexOf(dict.Keys.ToArray(), key);
         }
 
         public int getStrDictIndex(Dictionary<string, string> dict, string key)
         {
-            int index = Array.IndexOf(dict.Keys.ToArray(), key);
-            return index;
+            return Array.IndexOf(dict.Keys.ToArray(), key);
         }
 
         public IEnumerable<int> AllIndexesOf(string str, string value)
@@ -901,11 +886,11 @@ namespace MT_Normalizer
             List<TextPosition> rl = new List<TextPosition>();
             if (!(longst.Length < shortst.Length))
             {
-                var enm1 = AllIndexesOf(longst, shortst);
-                for (int i = 0; i < enm1.Count(); i++)
+                var indexes = AllIndexesOf(longst, shortst);
+                for (int i = 0; i < indexes.Count(); i++)
                 {
                     TextPosition tp = new TextPosition();
-                    tp.startCharacterIndex = enm1.ElementAt(i) + 1;
+                    tp.startCharacterIndex = indexes.ElementAt(i) + 1;
                     tp.endCharacterIndex = shortst.Length;
                     rl.Add(tp);
                 }
@@ -918,15 +903,15 @@ namespace MT_Normalizer
             RegexOptions ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
             List<TextPosition> rl = new List<TextPosition>();
             Regex regex = new Regex(pattern, ro);
-            var enm1 = from Match match in regex.Matches(longst)
+            var starts = from Match match in regex.Matches(longst)
                        select match.Index;
-            var enm2 = from Match match in regex.Matches(longst)
+            var lengths = from Match match in regex.Matches(longst)
                        select match.Length;
-            for (int i = 0; i < enm1.Count(); i++)
+            for (int i = 0; i < starts.Count(); i++)
             {
                 TextPosition tp = new TextPosition();
-                tp.startCharacterIndex = enm1.ElementAt(i) + 1;
-                tp.endCharacterIndex = enm2.ElementAt(i);
+                tp.startCharacterIndex = starts.ElementAt(i) + 1;
+                tp.endCharacterIndex = lengths.ElementAt(i);
                 rl.Add(tp);
             }
             return rl;
@@ -1149,8 +1134,7 @@ namespace MT_Normalizer
                             subdir.Add(sub);
                     }
                 }
-                string[] temp = (string[])subdir.ToArray(typeof(string));
-                return temp;
+                return (string[])subdir.ToArray(typeof(string));
             }
         }
 
@@ -1187,10 +1171,10 @@ namespace MT_Normalizer
         private string PesudoTranslateReplaceTextRegx(Match m, string mock)
         {
             string targetmandatest = m.Value.ToString();
-            string temp1 = m.Groups[1].Value.ToString();
-            temp1 = htmldecode(temp1);
-            string temp2 = m.Groups[2].Value.ToString();
-            char[] ss = temp1.ToCharArray();
+            string text = m.Groups[1].Value.ToString();
+            text = htmldecode(text);
+            string tag = m.Groups[2].Value.ToString();
+            char[] ss = text.ToCharArray();
             for (int i = 0; i < ss.Length; i++)
             {
                 //如果是标签则略过
@@ -1211,10 +1195,10 @@ namespace MT_Normalizer
                     ss[i] = mock.ToCharArray()[0];
                 }
             }
-            temp1 = new string(ss);
-            if (targetmandatest != (htmlencode(temp1) + temp2))
+            text = new string(ss);
+            if (targetmandatest != (htmlencode(text) + tag))
             {
-                return (htmlencode(temp1) + temp2);
+                return (htmlencode(text) + tag);
             }
             return targetmandatest;
         }
@@ -1289,13 +1273,12 @@ namespace MT_Normalizer
         //获取文件类型
         public string getFileType(string inputst)
         {
-            string rs = "";
             string[] temp = inputst.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
             if (!(temp.Length < 3))
             {
                 return temp[temp.Length - 2];
             }
-            return rs;
+            return "";
         }
 
         public string getFileContent(string file)
@@ -1465,9 +1448,8 @@ namespace MT_Normalizer
                     return true;
                 }
             }
-            catch (WebException we)
+            catch (WebException)
             {
-                string rs =  we.Message.ToString();
                 return false;
             }
             return false;
@@ -1479,8 +1461,7 @@ namespace MT_Normalizer
             r = color.R;
             g = color.G;
             b = color.B;
-            Int32 value = (r & 0xFF) | ((g & 0xFF) << 8) | ((b & 0xFF) << 16);
-            return value;
+            return (r & 0xFF) | ((g & 0xFF) << 8) | ((b & 0xFF) << 16);
         }
         //return a form by its name
         public System.Windows.Forms.Form GetReflactForm(string formName)
@@ -1712,11 +1693,10 @@ namespace MT_Normalizer
 
         public string encapsulateNewString(string revisedtarget,string target)
         {
-string target1 = target;
 string fixedtarget = revisedtarget;
-int[] num1 = DiffCharCodes(target1, false);
-int[] num2 = DiffCharCodes(fixedtarget, false);
-var diffinfo = Diff.DiffInt(num1, num2);
+int[] targetcodes = DiffCharCodes(target, false);
+int[] fixedcodes = DiffCharCodes(fixedtarget, false);
+var diffinfo = Diff.DiffInt(targetcodes, fixedcodes);
 string finalstr = "";
 
 int startIndex = 0;
@@ -1732,9 +1712,9 @@ for (int i = 0; i < diffinfo.Length; i++)
     if (d.deletedA > 0)
     {
         finalstr += "<x_df w=\"1\" h=\"800\" va=\"1\" vm=\"cc0000\" id=\"1422\" lightvm=\"facccc\"/>";
-        for (int i3 = 0; i3 < d.deletedA; i3++)
+        for (int j = 0; j < d.deletedA; j++)
         {
-            finalstr += target1[d.StartA + i3];
+            finalstr += target[d.StartA + j];
         }
         finalstr += "<x_df w=\"1\" h=\"800\" va=\"-800\" vm=\"cc0000\" id=\"1422\" lightvm=\"facccc\"/>";
     }
