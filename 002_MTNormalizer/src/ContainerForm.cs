@@ -507,13 +507,13 @@ namespace MT_Normalizer
         /// </summary>
         private async void checkUpdateToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string downloadFileUrl = await Common.getNewVersion();
+            string newversion = await Common.getNewVersion();
             // An empty result from getNewVersion is treated as "could not determine the latest
             // version" and gets a warning. It is not read as "no update".
-            if (downloadFileUrl == "")
+            if (newversion == "")
                 MessageBox.Show(PublicElement.myHelp.Text(8), PublicElement.myHelp.Text(2), MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
-            else if (common.isUpdateAvailable(downloadFileUrl))
+            else if (common.isUpdateAvailable(newversion))
             {
                 DialogResult dr1 = MessageBox.Show(PublicElement.myHelp.Text(7), PublicElement.myHelp.Text(1),
                     MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
