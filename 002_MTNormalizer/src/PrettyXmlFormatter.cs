@@ -40,15 +40,15 @@ namespace MT_Normalizer
 
         private sealed class StringWriterWithEncoding : StringWriter
         {
-            private readonly Encoding _StringWriterWithEncoding;
+            private readonly Encoding _encoding;
             public StringWriterWithEncoding(Encoding encoding)
             {
-                this._StringWriterWithEncoding = encoding;
+                this._encoding = encoding;
             }
 
             public override Encoding Encoding
             {
-                get { return _StringWriterWithEncoding; }
+                get { return _encoding; }
             }
         }
     }
