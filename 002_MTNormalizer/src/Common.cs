@@ -245,12 +245,12 @@ namespace MT_Normalizer
             //提取目标文内容
             for (int i = 0; i < srcfiles.Length && i < tgtfiles.Length; i++)
             {
-                List<List<string>> l1 = new List<List<string>>();
-                List<List<string>> l2 = new List<List<string>>();
-                var s1 = getFileContent(srcfiles[i]);
-                var s2 = getFileContent(tgtfiles[i]);
-                //先matchcollection提取s2中的trans-unit内容，之后每个unit中用matchcollection提取datepattern。
-                MatchCollection m1 = Regex.Matches(s2, transunitpattern, ro);
+                List<List<string>> sourcesegs = new List<List<string>>();
+                List<List<string>> targetsegs = new List<List<string>>();
+                var srccontent = getFileContent(srcfiles[i]);
+                var tgtcontent = getFileContent(tgtfiles[i]);
+                //先matchcollection提取tgtcontent中的trans-unit内容，之后每个unit中用matchcollection提取datepattern。
+                MatchCollection m1 = Regex.Matches(tgtcontent, transunitpattern, ro);
                 if (m1 != null)
                 {
                     foreach (Match mn in m1)
@@ -271,14 +271,14 @@ namespace MT_Normalizer
                                     List<string> l = new List<string>();
                                     l.Add(transid);
                                     l.Add(translatedvalue);
-                                    l2.Add(l);
+                                    targetsegs.Add(l);
                                 }
                             }
                         }
                     }
                 }
                 //提取源文内容
-                MatchCollection m = Regex.Matches(s1, transunitpattern, ro);
+                MatchCollection m = Regex.Matches(srccontent, transunitpattern, ro);
                 List<string> s = new List<string>();
                 if (m != null)
                 {
@@ -301,28 +301,28 @@ namespace MT_Normalizer
                                     List<string> l = new List<string>();
                                     l.Add(transid);
                                     l.Add(sourcevalue);
-                                    l1.Add(l);
+                                    sourcesegs.Add(l);
                                 }
                             }
                         }
                     }
                 }
                 //同时将segid一致的值作为一个返回套装
-                int checknum = l1.Count;
-                if (l1.Count > l2.Count)
+                int checknum = sourcesegs.Count;
+                if (sourcesegs.Count > targetsegs.Count)
                 {
-                    checknum = l2.Count;
+                    checknum = targetsegs.Count;
                 }
                 for (int j = 0; j < checknum; j++)
                 {
-                    for (int n = 0; n < l2.Count; n++)
+                    for (int n = 0; n < targetsegs.Count; n++)
                     {
-                        if (l1[j][0] == l2[n][0])
+                        if (sourcesegs[j][0] == targetsegs[n][0])
                         {
                             List<string> lsn = new List<string>();
-                            lsn.Add(l1[j][0]);
-                            lsn.Add(l1[j][1]);
-                            lsn.Add(l2[n][1]);
+                            lsn.Add(sourcesegs[j][0]);
+                            lsn.Add(sourcesegs[j][1]);
+                            lsn.Add(targetsegs[n][1]);
                             rl.Add(lsn);
                             break;
                         }
@@ -367,7 +367,7 @@ namespace MT_Normalizer
         public static void setSettingDefaultLanguage(string xmlfile,string lang)
         {
             XDocument doc = XDocument.Load(xmlfile);
-            IEnumerable<XElement> langitems = doc.Elements("config").Select(c => (XElement)c);
+            IEnumerable<XElement> langitems = doc.Elements("config");
             foreach (XElement xe in langitems)
             {
                 xe.Attribute("lang").Value = lang;
@@ -486,23 +486,22 @@ namespace MT_Normalizer
             string content = getFileContent(tmxfile);
             if (content != "")
             {
-                Regex reg = new Regex(pattern, ro);
                 MatchCollection mc = Regex.Matches(content, pattern, ro);
                 if (mc.Count > 0)
                 {
                     foreach (Match m in mc)
                     {
                         segnum++;
-                        string rs1 = m.Groups[1].Value.ToString();
-                        rs1 = strictStripTags(rs1).Trim();
-                        string rs2 = m.Groups[2].Value.ToString();
-                        rs2 = strictStripTags(rs2).Trim();
-                        if (rs1 != "")
+                        string source = m.Groups[1].Value.ToString();
+                        source = strictStripTags(source).Trim();
+                        string target = m.Groups[2].Value.ToString();
+                        target = strictStripTags(target).Trim();
+                        if (source != "")
                         {
                             List<string> l = new List<string>();
                             l.Add(segnum.ToString());
-                            l.Add(rs1);
-                            l.Add(rs2);
+                            l.Add(source);
+                            l.Add(target);
                             returnlist.Add(l);
                         }
 
