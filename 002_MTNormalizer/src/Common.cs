@@ -8,7 +8,6 @@ using System.Net;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Web.Script.Serialization;
@@ -24,23 +23,16 @@ namespace MT_Normalizer
     public class Common
     {
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string xmlStringEscape(string st)
         {
-            string rs = "";
-            rs = System.Security.SecurityElement.Escape(st);
-            rs = rs.Replace("\n", "&#xA;");
-            return rs;
+            string rs = System.Security.SecurityElement.Escape(st);
+            return rs.Replace("\n", "&#xA;");
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string xmlStringUnescape(string st)
         {
-            string rs = "";
-            rs = System.Net.WebUtility.HtmlDecode(st);
-            return rs;
+            return System.Net.WebUtility.HtmlDecode(st);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public float fractionToDecimal(string input)
         {
             var split = input.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
@@ -64,18 +56,14 @@ namespace MT_Normalizer
             throw new ArgumentException();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool matchGroupExist(string inputst,string pattern,string groupnum,RegexOptions ro)
         {
-            bool br = false;
             Regex regex = new Regex(pattern, ro);
             Match m = regex.Match(inputst);
             Group group = m.Groups[Convert.ToInt32(groupnum)];
-            br = group.Success;
-            return br;
+            return group.Success;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool isInteger(string inputst)
         {
             bool br = false;
@@ -87,7 +75,6 @@ namespace MT_Normalizer
             return br;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool hasExceptionalItem(string inputst,List<string> exceptionitems)
         {
             bool br = false;
@@ -105,7 +92,6 @@ namespace MT_Normalizer
             return br;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string replaceTextsInString(string content,string searchpattern,string replacepattern,string ignorecase,string singline,string regxnum,List<List<string>> exceptionitems)
         {
             string rs = content;
@@ -132,7 +118,6 @@ namespace MT_Normalizer
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string replaceTextsInString_ReplaceText(Match m,string searchpattern,string replacepattern,string regxnum, List<List<string>> exceptionitems, RegexOptions ro)
         {
             bool isexception = false;
@@ -169,7 +154,6 @@ namespace MT_Normalizer
             return st;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string removePlainTexts(string inputst,string[] replacels)
         {
             string rs = inputst;
@@ -179,14 +163,12 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public double stringToTwoDecimal(string st)
         {
             double db = Convert.ToDouble(st);
             return (int)(db * 10000) / 10000.0;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string generalExecuteCommandLine(string command)
         {
             StringBuilder sb = new StringBuilder();
@@ -212,7 +194,6 @@ namespace MT_Normalizer
             return sb.ToString();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string generateTMX(List<string> sourcelist,List<string> targetlist,string sourcelangcode,string targetlangcode)
         {
             string rs = "";
@@ -246,15 +227,12 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string trimUnusefulCharacters(string inputst)
         {
-            string rs = inputst;
-            rs = Regex.Replace(rs, "[\x00-\x08\x0B\x0C\x0E-\x1F]|[$]","");
+            string rs = Regex.Replace(inputst, "[\x00-\x08\x0B\x0C\x0E-\x1F]|[$]","");
             return rs.Trim();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<List<string>> getSegmentList(string[] srcfiles,string[] tgtfiles)
         {
             List<List<string>> rl = new List<List<string>>();
@@ -267,12 +245,12 @@ namespace MT_Normalizer
             //提取目标文内容
             for (int i = 0; i < srcfiles.Length && i < tgtfiles.Length; i++)
             {
-                List<List<string>> l1 = new List<List<string>>();
-                List<List<string>> l2 = new List<List<string>>();
-                var s1 = getFileContent(srcfiles[i]);
-                var s2 = getFileContent(tgtfiles[i]);
-                //先matchcollection提取s2中的trans-unit内容，之后每个unit中用matchcollection提取datepattern。
-                MatchCollection m1 = Regex.Matches(s2, transunitpattern, ro);
+                List<List<string>> sourcesegs = new List<List<string>>();
+                List<List<string>> targetsegs = new List<List<string>>();
+                var srccontent = getFileContent(srcfiles[i]);
+                var tgtcontent = getFileContent(tgtfiles[i]);
+                //先matchcollection提取tgtcontent中的trans-unit内容，之后每个unit中用matchcollection提取datepattern。
+                MatchCollection m1 = Regex.Matches(tgtcontent, transunitpattern, ro);
                 if (m1 != null)
                 {
                     foreach (Match mn in m1)
@@ -293,14 +271,14 @@ namespace MT_Normalizer
                                     List<string> l = new List<string>();
                                     l.Add(transid);
                                     l.Add(translatedvalue);
-                                    l2.Add(l);
+                                    targetsegs.Add(l);
                                 }
                             }
                         }
                     }
                 }
                 //提取源文内容
-                MatchCollection m = Regex.Matches(s1, transunitpattern, ro);
+                MatchCollection m = Regex.Matches(srccontent, transunitpattern, ro);
                 List<string> s = new List<string>();
                 if (m != null)
                 {
@@ -323,28 +301,28 @@ namespace MT_Normalizer
                                     List<string> l = new List<string>();
                                     l.Add(transid);
                                     l.Add(sourcevalue);
-                                    l1.Add(l);
+                                    sourcesegs.Add(l);
                                 }
                             }
                         }
                     }
                 }
                 //同时将segid一致的值作为一个返回套装
-                int checknum = l1.Count;
-                if (l1.Count > l2.Count)
+                int checknum = sourcesegs.Count;
+                if (sourcesegs.Count > targetsegs.Count)
                 {
-                    checknum = l2.Count;
+                    checknum = targetsegs.Count;
                 }
                 for (int j = 0; j < checknum; j++)
                 {
-                    for (int n = 0; n < l2.Count; n++)
+                    for (int n = 0; n < targetsegs.Count; n++)
                     {
-                        if (l1[j][0] == l2[n][0])
+                        if (sourcesegs[j][0] == targetsegs[n][0])
                         {
                             List<string> lsn = new List<string>();
-                            lsn.Add(l1[j][0]);
-                            lsn.Add(l1[j][1]);
-                            lsn.Add(l2[n][1]);
+                            lsn.Add(sourcesegs[j][0]);
+                            lsn.Add(sourcesegs[j][1]);
+                            lsn.Add(targetsegs[n][1]);
                             rl.Add(lsn);
                             break;
                         }
@@ -354,7 +332,6 @@ namespace MT_Normalizer
             return rl;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<List<string>> parseAlignOutput(string output,string pattern)
         {
             List<List<string>> rl = new List<List<string>>();
@@ -387,11 +364,10 @@ namespace MT_Normalizer
         }
 
         //修改界面上语言项
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void setSettingDefaultLanguage(string xmlfile,string lang)
         {
             XDocument doc = XDocument.Load(xmlfile);
-            IEnumerable<XElement> langitems = doc.Elements("config").Select(c => (XElement)c);
+            IEnumerable<XElement> langitems = doc.Elements("config");
             foreach (XElement xe in langitems)
             {
                 xe.Attribute("lang").Value = lang;
@@ -400,7 +376,6 @@ namespace MT_Normalizer
             doc.Save(xmlfile);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string getSettingDefaultLanguage(string xmlfile)
         {
             string rs = "";
@@ -414,13 +389,10 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string simpleEscapeRegularExpression(string inputreg)
         {
-            string rs = inputreg;
-            return Regex.Escape(rs);
+            return Regex.Escape(inputreg);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string StringToUnicode(string s)
         {
             char[] charbuf = s.ToCharArray(); //将字符串转换为字符数组
@@ -434,7 +406,6 @@ namespace MT_Normalizer
             return sb.ToString();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string UnicodeToString(string srcText)
         {
             string dst = "";
@@ -442,8 +413,7 @@ namespace MT_Normalizer
             int len = srcText.Length / 6;
             for (int i = 0; i <= len - 1; i++)
             {
-                string str = "";
-                str = src.Substring(0, 6).Substring(2);
+                string str = src.Substring(0, 6).Substring(2);
                 src = src.Substring(6);
                 byte[] bytes = new byte[2];
                 bytes[1] = byte.Parse(int.Parse(str.Substring(0, 2), System.Globalization.NumberStyles.HexNumber).ToString());
@@ -454,7 +424,6 @@ namespace MT_Normalizer
         }
 
         //移除原版trados用的segid替代unicode格式的字符串为原来的字符串
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string ConvertUnicodeInSegidToPlaintext(string segid)
         {
             string rs = segid;
@@ -469,7 +438,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string ConvertUnicodeInSegidToPlaintext_ReplaceText(Match m)
         {
             string rs = m.Value.ToString();
@@ -482,7 +450,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<List<string>> removeDuplicateSeg(List<List<string>> seglist, int checkindex)
         {
             List<List<string>> rl = new List<List<string>>();
@@ -490,16 +457,16 @@ namespace MT_Normalizer
             {
                 for (int i = 0; i < seglist.Count; i++)
                 {
-                    bool rsn = false;
+                    bool found = false;
                     for (int j = 0; j < rl.Count; j++)
                     {
                         if (seglist[i][checkindex] == rl[j][checkindex])
                         {
-                            rsn = true;
+                            found = true;
                             break;
                         }
                     }
-                    if (!rsn)
+                    if (!found)
                     {
                         rl.Add(seglist[i]);
                     }
@@ -510,7 +477,6 @@ namespace MT_Normalizer
 
 
         //读入并抽取tmx中的source和target，组成<index，string1，string2>并返回
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<List<string>> readTMX(string tmxfile)
         {
             int segnum = 0;
@@ -520,23 +486,22 @@ namespace MT_Normalizer
             string content = getFileContent(tmxfile);
             if (content != "")
             {
-                Regex reg = new Regex(pattern, ro);
                 MatchCollection mc = Regex.Matches(content, pattern, ro);
                 if (mc.Count > 0)
                 {
                     foreach (Match m in mc)
                     {
                         segnum++;
-                        string rs1 = m.Groups[1].Value.ToString();
-                        rs1 = strictStripTags(rs1).Trim();
-                        string rs2 = m.Groups[2].Value.ToString();
-                        rs2 = strictStripTags(rs2).Trim();
-                        if (rs1 != "")
+                        string source = m.Groups[1].Value.ToString();
+                        source = strictStripTags(source).Trim();
+                        string target = m.Groups[2].Value.ToString();
+                        target = strictStripTags(target).Trim();
+                        if (source != "")
                         {
                             List<string> l = new List<string>();
                             l.Add(segnum.ToString());
-                            l.Add(rs1);
-                            l.Add(rs2);
+                            l.Add(source);
+                            l.Add(target);
                             returnlist.Add(l);
                         }
 
@@ -548,7 +513,6 @@ namespace MT_Normalizer
         }
 
         //根据传入的tmx信息【index,source,target】和转入相应语言后生成一个tmx字符串
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string createTMX(List<List<string>> inputlist,string sourcelangname,string targetlangname,string mode = "Trados")
         {
             string rs = "";
@@ -599,7 +563,6 @@ namespace MT_Normalizer
 
 
         //将list拆分为相应大小的子list，返回含子list的list 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<List<T>> splitList<T>(List<T> ls, int nSize)
         {
             List<List<T>> returnList = new List<List<T>>();
@@ -611,12 +574,9 @@ namespace MT_Normalizer
         }
 
         //通过post返回翻译
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<List<string>> TranSmart_MT_Json_Post(string Url, string[] sourcelist, string sl, string tl, string user,string token)
         {
-            string Url1 = Url;
             List<string> resultlist = new List<string>();
-            string jsonString = "";
             TranSmart_header th = new TranSmart_header();
             th.fn = "MTHub";
             th.token = token;
@@ -636,10 +596,10 @@ namespace MT_Normalizer
             string tref1 = jss.Serialize(tref);
             string tsource1 = jss.Serialize(tsource);
             string ttarget1 = jss.Serialize(ttarget);
-            jsonString = "{\"header\":" + th1 + ",\"reference\":" + tref1 + ",\"source\":" + tsource1 + ",\"target\":" + ttarget1 + "}";
+            string jsonString = "{\"header\":" + th1 + ",\"reference\":" + tref1 + ",\"source\":" + tsource1 + ",\"target\":" + ttarget1 + "}";
             await Task.Run(() =>
             {
-                HttpWebRequest request = WebRequest.Create(Url1) as HttpWebRequest;
+                HttpWebRequest request = WebRequest.Create(Url) as HttpWebRequest;
                 request.ContentType = "application/json";
                 request.Method = "POST";
                 using (StreamWriter writer = new StreamWriter(request.GetRequestStream()))
@@ -668,11 +628,9 @@ namespace MT_Normalizer
         }
 
         //通过post返回翻译
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<List<List<string>>> MT_Json_Post(string Url, List<List<string>> inputlist,string mtengine, string sourcelangcode, string targetlangcode,string pid,string key)
         {
             List<List<string>> resultlist = new List<List<string>>();
-            string jsonString = "";
             List<MachineTrans> ls = new List<MachineTrans>();
             for(int i = 0; i < inputlist.Count; i++)
             {
@@ -694,7 +652,7 @@ namespace MT_Normalizer
             };
             JavaScriptSerializer jss = new JavaScriptSerializer();
             jss.MaxJsonLength = int.MaxValue;
-            jsonString = jss.Serialize(mt);
+            string jsonString = jss.Serialize(mt);
             await Task.Run(() =>
             {
                 HttpWebRequest request = WebRequest.Create(Url) as HttpWebRequest;
@@ -732,7 +690,6 @@ namespace MT_Normalizer
         }
 
         //通过post返回post的结果
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<string> Http_Post(string Url,string postDataStr)
         {
             string retString = "";
@@ -754,7 +711,6 @@ namespace MT_Normalizer
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private byte[] GetKey(byte[] keyBytes)
         {
             int basecount = 16;
@@ -770,7 +726,6 @@ namespace MT_Normalizer
             return keyBytes;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string AES_Encrypt(string str,string key)
         {
             if (string.IsNullOrEmpty(str)) return null;
@@ -788,11 +743,10 @@ namespace MT_Normalizer
             return Convert.ToBase64String(resultArray, 0, resultArray.Length);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string AES_Decrypt(string str, string key)
         {
             if (string.IsNullOrEmpty(str)) return null;
-            Byte[] toEncryptArray = Convert.FromBase64String(str);
+            Byte[] toDecryptArray = Convert.FromBase64String(str);
 
             RijndaelManaged rms = new RijndaelManaged
             {
@@ -801,11 +755,10 @@ namespace MT_Normalizer
                 Padding = PaddingMode.PKCS7
             };
             ICryptoTransform cTransform = rms.CreateDecryptor();
-            Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+            Byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
             return Encoding.UTF8.GetString(resultArray);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public async static Task<string> getNewVersion()
         {
             string result = "";
@@ -834,7 +787,6 @@ namespace MT_Normalizer
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool isUpdateAvailable(string newversion)
         {
             string currentversion = Application.ProductVersion;
@@ -847,7 +799,6 @@ namespace MT_Normalizer
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string getFoldername(string folderpath)
         {
             folderpath = folderpath.Replace("/", "\\") ;
@@ -858,7 +809,6 @@ namespace MT_Normalizer
             return folderpath;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetUUID()
         {
             string result = "";
@@ -872,13 +822,11 @@ namespace MT_Normalizer
             return result;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ColumnAdress(int col)
         {
             if (col <= 26)  //26个英文字母范围内
             {
-                string ss = Convert.ToChar(col + 64).ToString();//将数字转换成字符串
-                return ss;
+                return Convert.ToChar(col + 64).ToString();//将数字转换成字符串
             }
             else   //AA以上的列号
             {
@@ -893,7 +841,6 @@ namespace MT_Normalizer
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int ColumnNumber(string colAdress)
         {
             int[] digits = new int[colAdress.Length];
@@ -910,21 +857,16 @@ namespace MT_Normalizer
             return res;  //返回res就可得列号
         }
         //根据dictationary的key得到value在dic中的序列
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int getDictIndex(Dictionary<string,int> dict,string key)
         {
-            int index = Array.IndexOf(dict.Keys.ToArray(), key);
-            return index;
+            return Array.IndexOf(dict.Keys.ToArray(), key);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int getStrDictIndex(Dictionary<string, string> dict, string key)
         {
-            int index = Array.IndexOf(dict.Keys.ToArray(), key);
-            return index;
+            return Array.IndexOf(dict.Keys.ToArray(), key);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<int> AllIndexesOf(string str, string value)
         {
             if (String.IsNullOrEmpty(value))
@@ -938,17 +880,16 @@ namespace MT_Normalizer
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<TextPosition> getPlainPositionList(string longst,string shortst)
         {
             List<TextPosition> rl = new List<TextPosition>();
             if (!(longst.Length < shortst.Length))
             {
-                var enm1 = AllIndexesOf(longst, shortst);
-                for (int i = 0; i < enm1.Count(); i++)
+                var indexes = AllIndexesOf(longst, shortst);
+                for (int i = 0; i < indexes.Count(); i++)
                 {
                     TextPosition tp = new TextPosition();
-                    tp.startCharacterIndex = enm1.ElementAt(i) + 1;
+                    tp.startCharacterIndex = indexes.ElementAt(i) + 1;
                     tp.endCharacterIndex = shortst.Length;
                     rl.Add(tp);
                 }
@@ -956,28 +897,26 @@ namespace MT_Normalizer
             return rl;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<TextPosition> getRegxPositionList(string longst,string pattern)
         {
             RegexOptions ro = RegexOptions.IgnoreCase | RegexOptions.Singleline;
             List<TextPosition> rl = new List<TextPosition>();
             Regex regex = new Regex(pattern, ro);
-            var enm1 = from Match match in regex.Matches(longst)
+            var starts = from Match match in regex.Matches(longst)
                        select match.Index;
-            var enm2 = from Match match in regex.Matches(longst)
+            var lengths = from Match match in regex.Matches(longst)
                        select match.Length;
-            for (int i = 0; i < enm1.Count(); i++)
+            for (int i = 0; i < starts.Count(); i++)
             {
                 TextPosition tp = new TextPosition();
-                tp.startCharacterIndex = enm1.ElementAt(i) + 1;
-                tp.endCharacterIndex = enm2.ElementAt(i);
+                tp.startCharacterIndex = starts.ElementAt(i) + 1;
+                tp.endCharacterIndex = lengths.ElementAt(i);
                 rl.Add(tp);
             }
             return rl;
         }
 
         //判断传入值是否为数值（0-9或正负号）
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsInteger(string s)
         {
             string pattern = @"^[-+]?\d+$";
@@ -986,7 +925,6 @@ namespace MT_Normalizer
 
         //结束传入名称的进程
         // Only processes without a window (instances left hidden) end; ones the user has open stay.
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void killProcess(string processname)
         {
             Process[] processes = Process.GetProcessesByName(processname);
@@ -1000,7 +938,6 @@ namespace MT_Normalizer
         }
 
         //抽取完整的s1*s2内容项
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<List<string>> getItemList(List<string> list,int colnum)
         {
             List<List<string>> returnlist = new List<List<string>>();
@@ -1026,7 +963,6 @@ namespace MT_Normalizer
         }
 
         //转换16进制的字符串为RGB颜色
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string ConvertHexColorToRGB(string hexcolor)
         {
             Color color = ColorTranslator.FromHtml(hexcolor);
@@ -1040,7 +976,6 @@ namespace MT_Normalizer
         //下面部分为xml相关
 
         //读取xml配置文件内容
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<List<string>> LoadSetting(string xmlfile)
         {
             XmlDocument doc1 = new XmlDocument();
@@ -1091,7 +1026,6 @@ namespace MT_Normalizer
         }
 
         //更新xml文件的相应配置
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool UpdateSetting(string xmlfile,List<string> optionls)
         {
             try
@@ -1169,7 +1103,6 @@ namespace MT_Normalizer
             return true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string getNodeValue(XmlNode genernal_node, string xpath)
         {
             string rs = "";
@@ -1181,7 +1114,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string[] FolderLookUp(string path, int currentLevel, int maxLevel)
         {
             if (currentLevel > maxLevel)
@@ -1201,8 +1133,7 @@ namespace MT_Normalizer
                             subdir.Add(sub);
                     }
                 }
-                string[] temp = (string[])subdir.ToArray(typeof(string));
-                return temp;
+                return (string[])subdir.ToArray(typeof(string));
             }
         }
 
@@ -1211,7 +1142,6 @@ namespace MT_Normalizer
 
         //伪翻译使用的替换替代函数
         //主要用于将传入的单词替换为特定字母字符串
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string pesudoTranslate(string inputst,string mock)
         {
             string rs = inputst;
@@ -1237,14 +1167,13 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string PesudoTranslateReplaceTextRegx(Match m, string mock)
         {
             string targetmandatest = m.Value.ToString();
-            string temp1 = m.Groups[1].Value.ToString();
-            temp1 = htmldecode(temp1);
-            string temp2 = m.Groups[2].Value.ToString();
-            char[] ss = temp1.ToCharArray();
+            string text = m.Groups[1].Value.ToString();
+            text = htmldecode(text);
+            string tag = m.Groups[2].Value.ToString();
+            char[] ss = text.ToCharArray();
             for (int i = 0; i < ss.Length; i++)
             {
                 //如果是标签则略过
@@ -1265,15 +1194,14 @@ namespace MT_Normalizer
                     ss[i] = mock.ToCharArray()[0];
                 }
             }
-            temp1 = new string(ss);
-            if (targetmandatest != (htmlencode(temp1) + temp2))
+            text = new string(ss);
+            if (targetmandatest != (htmlencode(text) + tag))
             {
-                return (htmlencode(temp1) + temp2);
+                return (htmlencode(text) + tag);
             }
             return targetmandatest;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string PesudoTranslateReplaceTextString(string st,string mock)
         {
             string rs = st;
@@ -1303,7 +1231,6 @@ namespace MT_Normalizer
             return htmlencode(rs);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string htmlencode(string str)
         {
             if (str == null || str == "") return "";
@@ -1313,7 +1240,6 @@ namespace MT_Normalizer
             return str;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string htmldecode(string str)
         {
             if (str == null || str == "") return "";
@@ -1323,7 +1249,6 @@ namespace MT_Normalizer
             return str;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool VerifyText(string targetst, string pattern)
         {
             RegexOptions ro = RegexOptions.Singleline;
@@ -1335,7 +1260,6 @@ namespace MT_Normalizer
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool VerifyTextWithOption(string targetst, string pattern,RegexOptions options)
         {
             Regex reg1 = new Regex(pattern, options);
@@ -1346,19 +1270,16 @@ namespace MT_Normalizer
             return false;
         }
         //获取文件类型
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string getFileType(string inputst)
         {
-            string rs = "";
             string[] temp = inputst.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
             if (!(temp.Length < 3))
             {
                 return temp[temp.Length - 2];
             }
-            return rs;
+            return "";
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string getFileContent(string file)
         {
             FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read);
@@ -1369,7 +1290,6 @@ namespace MT_Normalizer
             return content;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void createFile(string file, string content)
         {
             using (StreamWriter sw = new StreamWriter(file))
@@ -1379,7 +1299,6 @@ namespace MT_Normalizer
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void createFileWithEncoding(string file, string content,Encoding enc)
         {
             using (StreamWriter sw = new StreamWriter(file,false,enc))
@@ -1390,7 +1309,6 @@ namespace MT_Normalizer
         }
 
         //添加内容到文件
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void appendTextToFile(string file, string content)
         {
             if (File.Exists(file))
@@ -1411,7 +1329,6 @@ namespace MT_Normalizer
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void createBackupFile(string oldfile)
         {
             string newfile = oldfile + ".bak";
@@ -1422,7 +1339,6 @@ namespace MT_Normalizer
             File.Copy(oldfile,newfile);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void addU8Bom(string file)
         {
             using (FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read))
@@ -1445,7 +1361,6 @@ namespace MT_Normalizer
             }
         }
 		
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsTextFile(string fileName)
         {
 		    FileStream fs =new FileStream(fileName, FileMode.Open, FileAccess.Read); 
@@ -1475,7 +1390,6 @@ namespace MT_Normalizer
 		    }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<string> getEachLineFromFile(string file)
         {
             List<string> rs = new List<string>();
@@ -1494,7 +1408,6 @@ namespace MT_Normalizer
             return rs;
         }
 		
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<string> getEachLineFromString(string s)
         {
             List<string> rs = new List<string>();
@@ -1508,7 +1421,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int getLineAmountFromString(string s)
         {
             int rs = 0;
@@ -1522,7 +1434,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool checkUrlVisit(string url)
         {
             try
@@ -1536,26 +1447,22 @@ namespace MT_Normalizer
                     return true;
                 }
             }
-            catch (WebException we)
+            catch (WebException)
             {
-                string rs =  we.Message.ToString();
                 return false;
             }
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Int32 GetRGBFromColor(Color color)
         {
             Byte r, g, b;
             r = color.R;
             g = color.G;
             b = color.B;
-            Int32 value = (r & 0xFF) | ((g & 0xFF) << 8) | ((b & 0xFF) << 16);
-            return value;
+            return (r & 0xFF) | ((g & 0xFF) << 8) | ((b & 0xFF) << 16);
         }
         //return a form by its name
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public System.Windows.Forms.Form GetReflactForm(string formName)
         {
             foreach (var form in System.Windows.Forms.Application.OpenForms)
@@ -1569,7 +1476,6 @@ namespace MT_Normalizer
         }
 
         //Return the control from the form
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public System.Windows.Forms.Control GetControl(Form form, string controlName)
         {
             System.Reflection.FieldInfo[] fields = form.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
@@ -1586,7 +1492,6 @@ namespace MT_Normalizer
         }
 
         //移除tag
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string StripTags(string inputst)
         {
             string rs = inputst;
@@ -1596,7 +1501,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string strictStripTags(string inputst)
         {
             string rs = inputst;
@@ -1608,7 +1512,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string mqStripTags(string inputst,bool includetag)
         {
             string rs = inputst;
@@ -1640,7 +1543,6 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string RemoveNamespace(string inputst)
         {
             string rs = inputst;
@@ -1660,7 +1562,6 @@ namespace MT_Normalizer
         }
 
         //match evaluator function
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static string RemoveNamespace_ReplaceText(Match m, List<string> namespacelist)
         {
             string rs = m.Value.ToString();
@@ -1677,7 +1578,6 @@ namespace MT_Normalizer
         }
 
         //提取match结果中某组的值
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string extractText(string inputst,string pattern,int groupnum,RegexOptions options)
         {
             Regex reg1 = new Regex(pattern, options);
@@ -1691,7 +1591,6 @@ namespace MT_Normalizer
         }
 
         //替换掉文本中特定字符
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string CTReplaceTargetSegment(string inputst,bool addspace,string langpair)
         {
             string rs = inputst;
@@ -1791,14 +1690,12 @@ namespace MT_Normalizer
             return rs;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string encapsulateNewString(string revisedtarget,string target)
         {
-string target1 = target;
 string fixedtarget = revisedtarget;
-int[] num1 = DiffCharCodes(target1, false);
-int[] num2 = DiffCharCodes(fixedtarget, false);
-var diffinfo = Diff.DiffInt(num1, num2);
+int[] targetcodes = DiffCharCodes(target, false);
+int[] fixedcodes = DiffCharCodes(fixedtarget, false);
+var diffinfo = Diff.DiffInt(targetcodes, fixedcodes);
 string finalstr = "";
 
 int startIndex = 0;
@@ -1814,9 +1711,9 @@ for (int i = 0; i < diffinfo.Length; i++)
     if (d.deletedA > 0)
     {
         finalstr += "<x_df w=\"1\" h=\"800\" va=\"1\" vm=\"cc0000\" id=\"1422\" lightvm=\"facccc\"/>";
-        for (int i3 = 0; i3 < d.deletedA; i3++)
+        for (int j = 0; j < d.deletedA; j++)
         {
-            finalstr += target1[d.StartA + i3];
+            finalstr += target[d.StartA + j];
         }
         finalstr += "<x_df w=\"1\" h=\"800\" va=\"-800\" vm=\"cc0000\" id=\"1422\" lightvm=\"facccc\"/>";
     }
@@ -1847,7 +1744,6 @@ return finalstr;
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static int[] DiffCharCodes(string aText, bool ignoreCase)
         {
             if (ignoreCase) aText = aText.ToUpperInvariant();
